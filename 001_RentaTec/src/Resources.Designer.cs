@@ -1,0 +1,41 @@
+#pragma warning disable 1591
+
+namespace RentaTec {
+	
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
+	public partial class Resource {
+		static Resource() {
+			Android.Runtime.ResourceIdManager.UpdateIdValues();
+		}
+		
+		public Resource() {
+		}
+		
+		public partial class String {
+			
+			// aapt resource value: 0x7f020001
+			public static int ApplicationName = 2130837505;
+			
+			// aapt resource value: 0x7f020000
+			public static int Hello = 2130837504;
+			
+			static String() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private String() {
+			}
+		}
+		
+		public partial class Attribute {
+			static Attribute() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private Attribute() {
+			}
+		}
+	}
+}
+#pragma warning restore 1591

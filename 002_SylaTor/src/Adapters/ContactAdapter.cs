@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Views;
+using Android.Widget;
+
+using RentaTec.DataLayer;
+using RentaTec.Utils;
+
+namespace SylaTor.Adapters
+{
+    public class ContactAdapter : ArrayAdapter<Contact>
+    {
+        class ViewHolder : Java.Lang.Object
+        {
+            View _view;
+            TextView _nameLabel, _addressLabel, _dateLabel, _unreadCountLabel;
+            ImageView _envelopeImage, _avatarImage;
+
+            public ViewHolder(View view)
+            {
+                _view = view;
+                _nameLabel = view.FindViewById<TextView>(Resource.Id.cnvName);
+                _addressLabel = view.FindViewById<TextView>(Resource.Id.cnvAddress);
+                _dateLabel = view.FindViewById<TextView>(Resource.Id.cnvDate);
+                _unreadCountLabel = view.FindViewById<TextView>(Resource.Id.cnvUnreadCount);
+                _envelopeImage = view.FindViewById<ImageView>(Resource.Id.cnvEnvelope);
+                _avatarImage = view.FindViewById<ImageView>(Resource.Id.cnvAvatar);
+            }
+
+            public void Bind(Contact message, bool isSecureBag)
+            {
+                if (!string.IsNullOrEmpty(message.Name) && message.Name != message.Address)
+                {
+                    _nameLabel.Text = message.Name;
+                    _addressLabel.Visibility = ViewStates.Visible;
+                    _addressLabel.Text = message.Address;
+                }
+                else if (!string.IsNullOrEmpty(message.Address))
+                {
+                    _addressLabel.Visibility = ViewStates.Gone;
+                    var atIndex = message.Address.IndexOf("@", StringComparison.Ordinal);
+                    _nameLabel.Text = atIndex >= 0 ? message.Address.Substring(0, atIndex) : message.Address;
+                }
+
+                if (message.Time > 0)
+                {
+                    _dateLabel.Visibility = ViewStates.Visible;
+                    _dateLabel.Text = Utility.ToDateTime(message.Time).ToString(Utils.Utils.DateFormat);
+                }
+                else
+                {
+                    _dateLabel.Visibility = ViewStates.Invisible;
+                }
+
+                if (message.UnreadCount > 0 && !isSecureBag)
+                {
+                    _unreadCountLabel.Visibility = ViewStates.Visible;
+                    _unreadCountLabel.Text = message.UnreadCount.ToString();
+                    _envelopeImage.Visibility = ViewStates.Visible;
+                    _nameLabel.Typeface = Utils.Fonts.Singleton.Bold;
+                }
+                else if (message.MessageCount > 0 && !isSecureBag)
+                {
+                    _unreadCountLabel.Visibility = ViewStates.Visible;
+                    _unreadCountLabel.Text = message.MessageCount.ToString();
+                    _envelopeImage.Visibility = ViewStates.Gone;
+                    _nameLabel.Typeface = Utils.Fonts.Singleton.Bold;
+                }
+                else
+                {
+                    _nameLabel.Typeface = Utils.Fonts.Singleton.Light;
+                    _envelopeImage.Visibility = ViewStates.Gone;
+                    _unreadCountLabel.Visibility = ViewStates.Gone;
+                }
+
+                if (message.Image != null)
+                {
+                    _avatarImage.SetImageBitmap(Utility.ScaleBitmap(message.Image, _avatarImage.Drawable.IntrinsicWidth, _avatarImage.Drawable.IntrinsicHeight));
+                }
+                else
+                {
+                    _avatarImage.SetImageDrawable(Android.App.Application.Context.Resources.GetDrawable(Resource.Drawable.avatar_anon));
+                }
+
+                if (string.IsNullOrEmpty(message.Address) && string.IsNullOrEmpty(message.Name))
+                {
+                    _avatarImage.Visibility = ViewStates.Gone;
+                    _addressLabel.Visibility = ViewStates.Gone;
+                    _nameLabel.Text = Android.App.Application.Context.Resources.GetString(Resource.String.mli_disabled_add_new_contact);
+                }
+            }
+        }
+
+        bool _isSecureBag;
+        bool _isDisabled;
+
+        LayoutInflater _inflater { get; set; }
+        
+        public ContactAdapter(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
+            : base(handle, transfer)
+        {
+            Initialize();
+        }
+
+        public ContactAdapter(Context context, int textViewResourceId)
+            : base(context, textViewResourceId)
+        {
+            Initialize();
+        }
+
+        public ContactAdapter(Context context, int resource, int textViewResourceId)
+            : base(context, resource, textViewResourceId)
+        {
+            Initialize();
+        }
+
+        public ContactAdapter(Context context, int textViewResourceId, Contact[] objects)
+            : base(context, textViewResourceId, objects)
+        {
+            Initialize();
+        }
+
+        public ContactAdapter(Context context, int resource, int textViewResourceId, Contact[] objects)
+            : base(context, resource, textViewResourceId, objects)
+        {
+            Initialize();
+        }
+
+        public ContactAdapter(Context context, int textViewResourceId, IList<Contact> objects)
+            : base(context, textViewResourceId, objects)
+        {
+            Initialize();
+        }
+
+        public ContactAdapter(Context context, int textViewResourceId, IList<Contact> objects, bool isSecureBag)
+            : base(context, textViewResourceId, objects)
+        {
+            Initialize();
+            _isSecureBag = isSecureBag;
+        }
+
+        public ContactAdapter(Context context, int resource, int textViewResourceId, IList<Contact> objects)
+            : base(context, resource, textViewResourceId, objects)
+        {
+            Initialize();
+        }
+
+        void Initialize()
+        {
+            var themedContext = new ContextThemeWrapper(Android.App.Application.Context, Resource.Style.mlScrollBar);
+            this._inflater = LayoutInflater.From(this.Context);
+            this._inflater = _inflater.CloneInContext(themedContext);
+            _isSecureBag = false;
+
+            if (this.Count > 0)
+            {
+                var c = this.GetItem(0);
+                _isDisabled = string.IsNullOrEmpty(c.Address) && string.IsNullOrEmpty(c.Name);
+            }
+            else
+            {
+                _isDisabled = false;
+            }
+        }
+
+        public override bool IsEnabled(int position)
+        {
+            return !_isDisabled;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            View v = convertView;
+            var c = this.GetItem(position);
+            ViewHolder vh = null;
+
+            if (v == null)
+            {
+                v = _inflater.Inflate(Resource.Layout.ContactListItem, null);
+
+                vh = new ViewHolder(v);
+                v.SetTag(Resource.Id.Holder, vh);
+            }
+
+            vh = vh ?? (ViewHolder)v.GetTag(Resource.Id.Holder);
+            vh.Bind(c, _isSecureBag);
+
+            return v;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+/*
+ * Flag sets describing how code counts as used when nothing references it directly, and which
+ * targets that covers.
+ */
+using System;
+
+namespace SylaTor.Annotations
+{
+    [Flags]
+    public enum ImplicitUseKindFlags
+    {
+        /// <summary>
+        /// Combines 1, 2 and 4, so its value is 7.
+        /// </summary>
+        Default = Access | Assign | InstantiatedWithFixedConstructorSignature,
+        /// <summary>Only entity marked with attribute considered used</summary>
+        Access = 1,
+        /// <summary>Indicates implicit assignment to a member</summary>
+        Assign = 2,
+        /// <summary>Indicates implicit instantiation of a type with fixed constructor signature. That means any unused constructor parameters won't be reported as such</summary>
+        InstantiatedWithFixedConstructorSignature = 4,
+        /// <summary>Indicates implicit instantiation of a type</summary>
+        InstantiatedNoFixedConstructorSignature = 8,
+    }
+
+    [Flags]
+    public enum ImplicitUseTargetFlags
+    {
+        /// <summary>
+        /// Equals Itself, which is 1; C# allows this forward reference. WithMembers is 3.
+        /// </summary>
+        Default = Itself,
+        Itself = 1,
+        /// <summary>Members of entity marked with attribute are considered used</summary>
+        Members = 2,
+        /// <summary>Entity marked with attribute and all its members considered used</summary>
+        WithMembers = Itself | Members
+    }
+}
