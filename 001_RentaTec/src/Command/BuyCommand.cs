@@ -10,8 +10,6 @@ namespace RentaTec.Command
         private readonly string _item;
         private readonly string _sessionID;
 
-        public string Result { get; set; }
-
         public BuyCommand(string item, string sessionID)
         {
             _item = item;

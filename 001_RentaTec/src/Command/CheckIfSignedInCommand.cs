@@ -1,5 +1,4 @@
 using System;
-using RandomKeyGenerator;
 using RentaTec.Utils.Security;
 
 namespace RentaTec.Command

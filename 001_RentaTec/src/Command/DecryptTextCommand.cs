@@ -20,6 +20,11 @@ namespace RentaTec.Command
 
         #region implemented abstract members of Command
 
+        public override bool CanExecute()
+        {
+            return true;
+        }
+
         public override void Execute()
         {
             // The HttpManager is disposed when the block exits, even if decoding or decryption

@@ -53,13 +53,5 @@ namespace RentaTec.Command
                     Cryptography.Encrypt(Xml.ToUTF8(Xml.Delete(newId)), Transform.Secret(Cryptography.Secret))), _sessionId);
             }
         }
-
-        public string Result { get; set; }
-
-        public BackgroundWorker Worker
-        {
-            get;
-            set;
-        }
 	}
 }

@@ -15,6 +15,11 @@ namespace RentaTec.Command
 
         #region implemented abstract members of Command
 
+        public override bool CanExecute()
+        {
+            return true;
+        }
+
         public override void Execute()
         {
             Result = Cryptography.EncryptText(_text);

@@ -1,4 +1,3 @@
-using RandomKeyGenerator;
 using RentaTec.DataAccessLayer;
 using RentaTec.DataLayer;
 using RentaTec.Utils;

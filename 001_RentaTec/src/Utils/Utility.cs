@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using System.Linq;
 using System.IO;
-using Java.Util;
 using RentaTec.DataLayer;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -19,7 +18,18 @@ namespace RentaTec.Utils
 			Inbox,
 			SecureBag,
 			Contacts,
-			Settings
+			Settings,
+
+			All = Inbox,
+			Contact = Inbox,
+			Secure = SecureBag,
+			Encrypt = SecureBag,
+			InIndex = Contacts
+		}
+
+		public static class MessageType
+		{
+			public const CryptoMode Incoming = CryptoMode.None;
 		}
 		
 		/// <summary>
@@ -279,7 +289,7 @@ namespace RentaTec.Utils
 		/// </summary>
 		/// <param name="fileSize"></param>
 		/// <returns></returns>
-		public static string FormatByteSize (long fileSize)
+		public static string FormatByteSize (this long fileSize)
 		{
 			string[] units = new string[]{ "B", "KB", "MB", "GB" };
 			short counter = 0;
@@ -298,7 +308,7 @@ namespace RentaTec.Utils
 		/// <param name='obj'>
 		/// Object.
 		/// </param>
-		public static string Serialize (object obj)
+		public static string Serialize (this object obj)
 		{
 			var serializer = new System.Xml.Serialization.XmlSerializer (obj.GetType ());
 			
@@ -315,7 +325,7 @@ namespace RentaTec.Utils
 		/// <param name='str'>
 		/// String.
 		/// </param>
-		public static T DeSerialize<T> (string str) where T : class 
+		public static T DeSerialize<T> (this string str) where T : class 
 		{
 			System.Xml.Serialization.XmlSerializer s = new System.Xml.Serialization.XmlSerializer (typeof(T));
 			using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create (new StringReader (str))) {

@@ -15,7 +15,7 @@ namespace RentaTec.Utils.Security
 		/// <param name='str'>
 		/// String.
 		/// </param>
-		public static string ToBase64 (byte[] str)
+		public static string ToBase64 (this byte[] str)
 		{
 			return Convert.ToBase64String (str);
 		}
@@ -26,7 +26,7 @@ namespace RentaTec.Utils.Security
 		/// <param name='str'>
 		/// Text.
 		/// </param>
-		public static byte[] FromBase64 (string str)
+		public static byte[] FromBase64 (this string str)
 		{
 			return Convert.FromBase64String (str);
 		}

@@ -1,0 +1,7 @@
+namespace RentaTec.DataLayer
+{
+    public interface IDatabase
+    {
+        int Id { get; }
+    }
+}
