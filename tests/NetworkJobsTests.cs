@@ -17,9 +17,17 @@ using EncryptedMessages = RentaTec.DataAccessLayer.EncryptedMessage;
 
 public class ServerFixture
 {
-    public ServerFixture()
+    /// <summary>
+    /// The data folder is fresh for each run, before anything opens the database.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseFreshDataFolder()
     {
         Environment.SetEnvironmentVariable("SYLATOR_DATA", Directory.CreateTempSubdirectory("sylator").FullName);
+    }
+
+    public ServerFixture()
+    {
         var free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         var port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -42,7 +50,7 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         _server = fixture.Server;
     }
 
-    private static Invoker.InvokerEventArgs Run(ICommand command)
+    internal static Invoker.InvokerEventArgs Run(ICommand command)
     {
         var finished = new TaskCompletionSource<Invoker.InvokerEventArgs>();
         var invoker = new Invoker();
