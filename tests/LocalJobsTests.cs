@@ -13,7 +13,8 @@ using Information = RentaTec.DataLayer.Information;
 
 public class LocalJobsTests
 {
-    private static int _nextId = 900000;
+    // Below zero, so that the highest id that reload sends the server stays the server's.
+    private static int _nextId = -100000;
 
     private static Invoker.InvokerEventArgs Run(ICommand command)
     {

@@ -44,8 +44,23 @@ namespace SylaTor {
 		
 		public partial class Animation {
 			
+			// aapt resource value: 0x7f040003
+			public const int left_in = 2130968579;
+			
+			// aapt resource value: 0x7f040004
+			public const int left_out = 2130968580;
+			
 			// aapt resource value: 0x7f040000
 			public const int None = 2130968576;
+			
+			// aapt resource value: 0x7f040005
+			public const int slide_from_bottom = 2130968581;
+			
+			// aapt resource value: 0x7f040006
+			public const int slide_from_top = 2130968582;
+			
+			// aapt resource value: 0x7f040007
+			public const int slide_from_top_exit = 2130968583;
 			
 			// aapt resource value: 0x7f040001
 			public const int SlideDown = 2130968577;
@@ -382,6 +397,9 @@ namespace SylaTor {
 			// aapt resource value: 0x7f020004
 			public const int aiff = 2130837508;
 			
+			// aapt resource value: 0x7f0200e0
+			public const int android_progress_bar = 2130837728;
+			
 			// aapt resource value: 0x7f020005
 			public const int attach_audio = 2130837509;
 			
@@ -408,6 +426,9 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f02000d
 			public const int avatar = 2130837517;
+			
+			// aapt resource value: 0x7f0200e1
+			public const int avatar_anon = 2130837729;
 			
 			// aapt resource value: 0x7f02000e
 			public const int avi = 2130837518;
@@ -549,6 +570,24 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f02003c
 			public const int cpp = 2130837564;
+			
+			// aapt resource value: 0x7f0200da
+			public const int CreateDotLock = 2130837722;
+			
+			// aapt resource value: 0x7f0200db
+			public const int CreateDotLockA = 2130837723;
+			
+			// aapt resource value: 0x7f0200dc
+			public const int CreateGPS = 2130837724;
+			
+			// aapt resource value: 0x7f0200dd
+			public const int CreateGPSA = 2130837725;
+			
+			// aapt resource value: 0x7f0200de
+			public const int CreatePassword = 2130837726;
+			
+			// aapt resource value: 0x7f0200df
+			public const int CreatePasswordA = 2130837727;
 			
 			// aapt resource value: 0x7f02003d
 			public const int css = 2130837565;
@@ -724,6 +763,12 @@ namespace SylaTor {
 			// aapt resource value: 0x7f020076
 			public const int lockCircleRedHolo = 2130837622;
 			
+			// aapt resource value: 0x7f0200e2
+			public const int lockpatternIconDeselected = 2130837730;
+			
+			// aapt resource value: 0x7f0200e3
+			public const int lockpatternIconSelected = 2130837731;
+			
 			// aapt resource value: 0x7f020077
 			public const int lockSmall = 2130837623;
 			
@@ -747,6 +792,9 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f02007e
 			public const int newmessage_stop = 2130837630;
+			
+			// aapt resource value: 0x7f0200e4
+			public const int notification_icon = 2130837732;
 			
 			// aapt resource value: 0x7f02007f
 			public const int odf = 2130837631;
@@ -772,17 +820,32 @@ namespace SylaTor {
 			// aapt resource value: 0x7f020086
 			public const int passwordButton = 2130837638;
 			
+			// aapt resource value: 0x7f0200e5
+			public const int passwordIconDeselected = 2130837733;
+			
+			// aapt resource value: 0x7f0200e6
+			public const int passwordIconSelected = 2130837734;
+			
 			// aapt resource value: 0x7f020087
 			public const int passwordRed = 2130837639;
 			
 			// aapt resource value: 0x7f020088
 			public const int passwordRedButton = 2130837640;
 			
+			// aapt resource value: 0x7f0200e7
+			public const int pause = 2130837735;
+			
+			// aapt resource value: 0x7f0200e8
+			public const int pb = 2130837736;
+			
 			// aapt resource value: 0x7f020089
 			public const int pdf = 2130837641;
 			
 			// aapt resource value: 0x7f02008a
 			public const int php = 2130837642;
+			
+			// aapt resource value: 0x7f0200e9
+			public const int play = 2130837737;
 			
 			// aapt resource value: 0x7f02008b
 			public const int plus = 2130837643;
@@ -795,6 +858,9 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f02008e
 			public const int progress_indeterminate_horizontal_holo_light = 2130837646;
+			
+			// aapt resource value: 0x7f0200ea
+			public const int progressbar = 2130837738;
 			
 			// aapt resource value: 0x7f02008f
 			public const int progressbar_indeterminate_holo1 = 2130837647;
@@ -982,6 +1048,18 @@ namespace SylaTor {
 			// aapt resource value: 0x7f0200cc
 			public const int trash = 2130837708;
 			
+			// aapt resource value: 0x7f0200eb
+			public const int trash_default_big = 2130837739;
+			
+			// aapt resource value: 0x7f0200ec
+			public const int trash_default_small = 2130837740;
+			
+			// aapt resource value: 0x7f0200ed
+			public const int trash_red_big = 2130837741;
+			
+			// aapt resource value: 0x7f0200ee
+			public const int trash_red_small = 2130837742;
+			
 			// aapt resource value: 0x7f0200cd
 			public const int trashOpen = 2130837709;
 			
@@ -996,6 +1074,12 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f0200d1
 			public const int vpi__tab_indicator = 2130837713;
+			
+			// aapt resource value: 0x7f0200ef
+			public const int watchIconDeselected = 2130837743;
+			
+			// aapt resource value: 0x7f0200f0
+			public const int watchIconSelected = 2130837744;
 			
 			// aapt resource value: 0x7f0200d2
 			public const int wav = 2130837714;
@@ -1031,17 +1115,404 @@ namespace SylaTor {
 		
 		public partial class Id {
 			
+			// aapt resource value: 0x7f0600b5
+			public const int actv_address_text = 2131099829;
+			
+			// aapt resource value: 0x7f0600b6
+			public const int attachedFileIcon = 2131099830;
+			
+			// aapt resource value: 0x7f0600b7
+			public const int attachedMessageLayout = 2131099831;
+			
+			// aapt resource value: 0x7f0600b8
+			public const int avatar = 2131099832;
+			
+			// aapt resource value: 0x7f0600b9
+			public const int b_delete_button = 2131099833;
+			
+			// aapt resource value: 0x7f0600ba
+			public const int b_erase_button = 2131099834;
+			
+			// aapt resource value: 0x7f0600bb
+			public const int b_save_button = 2131099835;
+			
+			// aapt resource value: 0x7f06009e
+			public const int Back = 2131099806;
+			
+			// aapt resource value: 0x7f0600bc
+			public const int calendarView = 2131099836;
+			
+			// aapt resource value: 0x7f0600bd
+			public const int checkBox1 = 2131099837;
+			
+			// aapt resource value: 0x7f0600be
+			public const int checkBox2 = 2131099838;
+			
+			// aapt resource value: 0x7f0600bf
+			public const int cnvAddress = 2131099839;
+			
+			// aapt resource value: 0x7f0600c0
+			public const int cnvAvatar = 2131099840;
+			
+			// aapt resource value: 0x7f0600c1
+			public const int cnvDate = 2131099841;
+			
+			// aapt resource value: 0x7f0600c2
+			public const int cnvEnvelope = 2131099842;
+			
+			// aapt resource value: 0x7f0600c3
+			public const int cnvName = 2131099843;
+			
+			// aapt resource value: 0x7f0600c4
+			public const int cnvUnreadCount = 2131099844;
+			
+			// aapt resource value: 0x7f0600c5
+			public const int contact_tab_contact_status = 2131099845;
+			
+			// aapt resource value: 0x7f0600c6
+			public const int current_date_label = 2131099846;
+			
+			// aapt resource value: 0x7f06009f
+			public const int CurrentTimeLabel = 2131099807;
+			
+			// aapt resource value: 0x7f0600c7
+			public const int decryptImageButton = 2131099847;
+			
+			// aapt resource value: 0x7f0600a0
+			public const int DeleteBtn = 2131099808;
+			
+			// aapt resource value: 0x7f0600c8
+			public const int dialog_layout = 2131099848;
+			
+			// aapt resource value: 0x7f0600c9
+			public const int dialog_tlayout = 2131099849;
+			
+			// aapt resource value: 0x7f0600ca
+			public const int dropdown_item_first_line = 2131099850;
+			
+			// aapt resource value: 0x7f0600cb
+			public const int editText_address = 2131099851;
+			
+			// aapt resource value: 0x7f0600cc
+			public const int editText_date = 2131099852;
+			
+			// aapt resource value: 0x7f0600cd
+			public const int emailText = 2131099853;
+			
+			// aapt resource value: 0x7f0600a1
+			public const int ErrorTextview = 2131099809;
+			
+			// aapt resource value: 0x7f0600ce
+			public const int etxt_search = 2131099854;
+			
+			// aapt resource value: 0x7f0600cf
+			public const int expiration_date_button = 2131099855;
+			
+			// aapt resource value: 0x7f0600d0
+			public const int expiration_time_label = 2131099856;
+			
+			// aapt resource value: 0x7f0600d1
+			public const int expireLabel = 2131099857;
+			
+			// aapt resource value: 0x7f0600a2
+			public const int FileManagerFileDate = 2131099810;
+			
+			// aapt resource value: 0x7f0600a3
+			public const int FileManagerFileImage = 2131099811;
+			
+			// aapt resource value: 0x7f0600a4
+			public const int FileManagerFileName = 2131099812;
+			
+			// aapt resource value: 0x7f0600a5
+			public const int FileManagerFileSize = 2131099813;
+			
+			// aapt resource value: 0x7f0600d3
+			public const int files_item_check_button = 2131099859;
+			
+			// aapt resource value: 0x7f0600d4
+			public const int files_item_image = 2131099860;
+			
+			// aapt resource value: 0x7f0600d5
+			public const int files_item_text = 2131099861;
+			
+			// aapt resource value: 0x7f0600d2
+			public const int fileScrollLayout = 2131099858;
+			
+			// aapt resource value: 0x7f0600d6
+			public const int forwardMailButton = 2131099862;
+			
+			// aapt resource value: 0x7f0600a6
+			public const int Holder = 2131099814;
+			
+			// aapt resource value: 0x7f0600d7
+			public const int imageText = 2131099863;
+			
+			// aapt resource value: 0x7f0600d8
+			public const int imageView_profilePicture = 2131099864;
+			
+			// aapt resource value: 0x7f0600d9
+			public const int info_web_view = 2131099865;
+			
+			// aapt resource value: 0x7f0600da
+			public const int lpv_lock_pattern_view = 2131099866;
+			
+			// aapt resource value: 0x7f0600db
+			public const int mail_from_text = 2131099867;
+			
+			// aapt resource value: 0x7f0600dc
+			public const int mail_to_input = 2131099868;
+			
+			// aapt resource value: 0x7f0600dd
+			public const int mainLayout = 2131099869;
+			
+			// aapt resource value: 0x7f0600de
+			public const int mainLayout1 = 2131099870;
+			
+			// aapt resource value: 0x7f0600df
+			public const int map = 2131099871;
+			
+			// aapt resource value: 0x7f0600a7
+			public const int MaxTimeLabel = 2131099815;
+			
+			// aapt resource value: 0x7f0600e2
+			public const int message_dialog_parent = 2131099874;
+			
+			// aapt resource value: 0x7f0600e0
+			public const int messageImage = 2131099872;
+			
+			// aapt resource value: 0x7f0600a8
+			public const int MessageIsSecure = 2131099816;
+			
+			// aapt resource value: 0x7f0600a9
+			public const int MessageIsSet = 2131099817;
+			
+			// aapt resource value: 0x7f0600aa
+			public const int MessageIsUnSecure = 2131099818;
+			
+			// aapt resource value: 0x7f0600e1
+			public const int messageLayoutBase = 2131099873;
+			
+			// aapt resource value: 0x7f0600e3
+			public const int messages_attach_audio = 2131099875;
+			
+			// aapt resource value: 0x7f0600e4
+			public const int messages_attach_icon = 2131099876;
+			
+			// aapt resource value: 0x7f0600e5
+			public const int messages_attach_layout = 2131099877;
+			
+			// aapt resource value: 0x7f0600e6
+			public const int messages_calendar = 2131099878;
+			
+			// aapt resource value: 0x7f0600e7
+			public const int messages_cc_bcc = 2131099879;
+			
+			// aapt resource value: 0x7f0600e8
+			public const int messages_delete_audio = 2131099880;
+			
+			// aapt resource value: 0x7f0600e9
+			public const int messages_encryptions = 2131099881;
+			
+			// aapt resource value: 0x7f0600ea
+			public const int messages_file = 2131099882;
+			
+			// aapt resource value: 0x7f0600eb
+			public const int messages_first_icon = 2131099883;
+			
+			// aapt resource value: 0x7f0600ec
+			public const int messages_gallery = 2131099884;
+			
+			// aapt resource value: 0x7f0600ed
+			public const int messages_header = 2131099885;
+			
+			// aapt resource value: 0x7f0600ee
+			public const int messages_reader = 2131099886;
+			
+			// aapt resource value: 0x7f0600ef
+			public const int messages_record_after_layout = 2131099887;
+			
+			// aapt resource value: 0x7f0600f0
+			public const int messages_record_current_time_node = 2131099888;
+			
+			// aapt resource value: 0x7f0600f1
+			public const int messages_record_max_time_node = 2131099889;
+			
+			// aapt resource value: 0x7f0600f2
+			public const int messages_record_play_button = 2131099890;
+			
+			// aapt resource value: 0x7f0600f3
+			public const int messages_record_playback_progress_bar = 2131099891;
+			
+			// aapt resource value: 0x7f0600f4
+			public const int messages_record_playback_stop_button = 2131099892;
+			
+			// aapt resource value: 0x7f0600f5
+			public const int messages_record_start_button = 2131099893;
+			
+			// aapt resource value: 0x7f0600f6
+			public const int messages_record_stop_button = 2131099894;
+			
+			// aapt resource value: 0x7f0600f7
+			public const int messages_second_icon = 2131099895;
+			
+			// aapt resource value: 0x7f0600f8
+			public const int messages_selected_attach_files_layout = 2131099896;
+			
+			// aapt resource value: 0x7f0600f9
+			public const int messages_send_button = 2131099897;
+			
+			// aapt resource value: 0x7f0600fa
+			public const int messages_subject = 2131099898;
+			
+			// aapt resource value: 0x7f0600fb
+			public const int messages_third_icon = 2131099899;
+			
+			// aapt resource value: 0x7f0600ab
+			public const int MessagesTopLayout = 2131099819;
+			
+			// aapt resource value: 0x7f0600fc
+			public const int mliGenericName = 2131099900;
+			
+			// aapt resource value: 0x7f0600fd
+			public const int new_message = 2131099901;
+			
+			// aapt resource value: 0x7f0600fe
+			public const int next = 2131099902;
+			
+			// aapt resource value: 0x7f0600ac
+			public const int PasswordText = 2131099820;
+			
+			// aapt resource value: 0x7f0600ff
+			public const int passwordText = 2131099903;
+			
+			// aapt resource value: 0x7f0600ad
+			public const int PasswordTextRe = 2131099821;
+			
+			// aapt resource value: 0x7f0600ae
+			public const int PasswordView = 2131099822;
+			
+			// aapt resource value: 0x7f060100
+			public const int path = 2131099904;
+			
+			// aapt resource value: 0x7f0600b0
+			public const int PlaybackProgress = 2131099824;
+			
+			// aapt resource value: 0x7f0600af
+			public const int PlayPauseButton = 2131099823;
+			
+			// aapt resource value: 0x7f0600b1
+			public const int PointWebView = 2131099825;
+			
+			// aapt resource value: 0x7f060102
+			public const int progress_progessbar = 2131099906;
+			
+			// aapt resource value: 0x7f060101
+			public const int progressLayout = 2131099905;
+			
 			// aapt resource value: 0x7f060080
 			public const int PullToRefreshButton = 2131099776;
 			
 			// aapt resource value: 0x7f06007e
 			public const int PullToRefreshHeader = 2131099774;
 			
+			// aapt resource value: 0x7f060103
+			public const int pulltorefreshlistview_imagebutton = 2131099907;
+			
+			// aapt resource value: 0x7f060104
+			public const int pulltorefreshlistview_progressbar = 2131099908;
+			
+			// aapt resource value: 0x7f060105
+			public const int pulltorefreshlistview_textview = 2131099909;
+			
 			// aapt resource value: 0x7f060081
 			public const int PullToRefreshProgress = 2131099777;
 			
 			// aapt resource value: 0x7f06007f
 			public const int PullToRefreshText = 2131099775;
+			
+			// aapt resource value: 0x7f060106
+			public const int read_contacts_button = 2131099910;
+			
+			// aapt resource value: 0x7f060107
+			public const int read_contacts_progressbar = 2131099911;
+			
+			// aapt resource value: 0x7f060108
+			public const int read_contacts_text = 2131099912;
+			
+			// aapt resource value: 0x7f060109
+			public const int recordSaveBtn = 2131099913;
+			
+			// aapt resource value: 0x7f06010a
+			public const int recordText = 2131099914;
+			
+			// aapt resource value: 0x7f06010b
+			public const int repasswordText = 2131099915;
+			
+			// aapt resource value: 0x7f06010c
+			public const int rightArrowLayout = 2131099916;
+			
+			// aapt resource value: 0x7f06010d
+			public const int save_button = 2131099917;
+			
+			// aapt resource value: 0x7f0600b2
+			public const int SaveBtn = 2131099826;
+			
+			// aapt resource value: 0x7f06010e
+			public const int smallExpiredImage = 2131099918;
+			
+			// aapt resource value: 0x7f06010f
+			public const int smallIconLayout = 2131099919;
+			
+			// aapt resource value: 0x7f060110
+			public const int smallLocationImage = 2131099920;
+			
+			// aapt resource value: 0x7f060111
+			public const int smallLockPatternImage = 2131099921;
+			
+			// aapt resource value: 0x7f060112
+			public const int smallPasswdImage = 2131099922;
+			
+			// aapt resource value: 0x7f0600b3
+			public const int SmallTrashButton = 2131099827;
+			
+			// aapt resource value: 0x7f060113
+			public const int taptorefreshheader_button = 2131099923;
+			
+			// aapt resource value: 0x7f060114
+			public const int taptorefreshheader_progressbar = 2131099924;
+			
+			// aapt resource value: 0x7f060115
+			public const int taptorefreshheader_status = 2131099925;
+			
+			// aapt resource value: 0x7f0600b4
+			public const int TextView1 = 2131099828;
+			
+			// aapt resource value: 0x7f060116
+			public const int textView1 = 2131099926;
+			
+			// aapt resource value: 0x7f060117
+			public const int textView3 = 2131099927;
+			
+			// aapt resource value: 0x7f060118
+			public const int textView4 = 2131099928;
+			
+			// aapt resource value: 0x7f060119
+			public const int timeView = 2131099929;
+			
+			// aapt resource value: 0x7f06011a
+			public const int trashImageButton = 2131099930;
+			
+			// aapt resource value: 0x7f06011b
+			public const int tutorial_header = 2131099931;
+			
+			// aapt resource value: 0x7f06011c
+			public const int tutorial_message = 2131099932;
+			
+			// aapt resource value: 0x7f06011d
+			public const int tv_pattern_info_pattern_view = 2131099933;
+			
+			// aapt resource value: 0x7f06011e
+			public const int txt_progresstitle = 2131099934;
 			
 			// aapt resource value: 0x7f060051
 			public const int Webview = 2131099729;
@@ -1537,11 +2008,20 @@ namespace SylaTor {
 			// aapt resource value: 0x7f030000
 			public const int appirater = 2130903040;
 			
+			// aapt resource value: 0x7f030025
+			public const int AttachedFileView = 2130903077;
+			
 			// aapt resource value: 0x7f030001
 			public const int Calendar = 2130903041;
 			
+			// aapt resource value: 0x7f030037
+			public const int calendar_activity = 2130903095;
+			
 			// aapt resource value: 0x7f030002
 			public const int Contact = 2130903042;
+			
+			// aapt resource value: 0x7f030026
+			public const int ContactListItem = 2130903078;
 			
 			// aapt resource value: 0x7f030003
 			public const int Contacts = 2130903043;
@@ -1552,11 +2032,23 @@ namespace SylaTor {
 			// aapt resource value: 0x7f030005
 			public const int ContactsFooter = 2130903045;
 			
+			// aapt resource value: 0x7f030027
+			public const int ContactsFragment = 2130903079;
+			
+			// aapt resource value: 0x7f030028
+			public const int ContactsView = 2130903080;
+			
 			// aapt resource value: 0x7f030006
 			public const int ContactTab2 = 2130903046;
 			
+			// aapt resource value: 0x7f030038
+			public const int dropdown_list_item = 2130903096;
+			
 			// aapt resource value: 0x7f030007
 			public const int DropDownListItem = 2130903047;
+			
+			// aapt resource value: 0x7f030039
+			public const int expiration_date = 2130903097;
 			
 			// aapt resource value: 0x7f030008
 			public const int ExpirationDate = 2130903048;
@@ -1576,8 +2068,26 @@ namespace SylaTor {
 			// aapt resource value: 0x7f03000d
 			public const int FileList = 2130903053;
 			
+			// aapt resource value: 0x7f030029
+			public const int FileManagerListItem = 2130903081;
+			
+			// aapt resource value: 0x7f03003a
+			public const int files = 2130903098;
+			
+			// aapt resource value: 0x7f03002a
+			public const int GenericListItem = 2130903082;
+			
 			// aapt resource value: 0x7f03000e
 			public const int GoogleMap = 2130903054;
+			
+			// aapt resource value: 0x7f03002b
+			public const int GoogleMapLayout = 2130903083;
+			
+			// aapt resource value: 0x7f03003b
+			public const int header = 2130903099;
+			
+			// aapt resource value: 0x7f03003c
+			public const int headerview = 2130903100;
 			
 			// aapt resource value: 0x7f03000f
 			public const int IncomingMessage = 2130903055;
@@ -1585,11 +2095,23 @@ namespace SylaTor {
 			// aapt resource value: 0x7f030010
 			public const int Info = 2130903056;
 			
+			// aapt resource value: 0x7f03002d
+			public const int InfoLayout = 2130903085;
+			
+			// aapt resource value: 0x7f03002c
+			public const int InMessageLayout = 2130903084;
+			
 			// aapt resource value: 0x7f030011
 			public const int layout1 = 2130903057;
 			
 			// aapt resource value: 0x7f030012
 			public const int layout2 = 2130903058;
+			
+			// aapt resource value: 0x7f03003d
+			public const int layout_popup_with_search_view = 2130903101;
+			
+			// aapt resource value: 0x7f03002e
+			public const int ListDropDown1 = 2130903086;
 			
 			// aapt resource value: 0x7f030013
 			public const int ListSectionHeader = 2130903059;
@@ -1600,11 +2122,20 @@ namespace SylaTor {
 			// aapt resource value: 0x7f030015
 			public const int LockPattern = 2130903061;
 			
+			// aapt resource value: 0x7f03002f
+			public const int LockPatternLayout = 2130903087;
+			
+			// aapt resource value: 0x7f03003e
+			public const int message_dialog = 2130903102;
+			
 			// aapt resource value: 0x7f030016
 			public const int MessageDialog = 2130903062;
 			
 			// aapt resource value: 0x7f030017
 			public const int Messages = 2130903063;
+			
+			// aapt resource value: 0x7f030030
+			public const int MessagesFooter = 2130903088;
 			
 			// aapt resource value: 0x7f030018
 			public const int MessagesHeader = 2130903064;
@@ -1615,17 +2146,38 @@ namespace SylaTor {
 			// aapt resource value: 0x7f03001a
 			public const int OutgoingMessage = 2130903066;
 			
+			// aapt resource value: 0x7f030031
+			public const int OutMessageLayout = 2130903089;
+			
 			// aapt resource value: 0x7f03001b
 			public const int Password = 2130903067;
+			
+			// aapt resource value: 0x7f030032
+			public const int PasswordView = 2130903090;
+			
+			// aapt resource value: 0x7f030033
+			public const int PointView = 2130903091;
 			
 			// aapt resource value: 0x7f03001c
 			public const int ProgressBar = 2130903068;
 			
+			// aapt resource value: 0x7f03003f
+			public const int progressbar = 2130903103;
+			
 			// aapt resource value: 0x7f03001d
 			public const int PullToRefreshHeader = 2130903069;
 			
+			// aapt resource value: 0x7f030040
+			public const int pulltorefreshlistview_item = 2130903104;
+			
 			// aapt resource value: 0x7f03001e
 			public const int RecordAudio = 2130903070;
+			
+			// aapt resource value: 0x7f030034
+			public const int RecordAudioView = 2130903092;
+			
+			// aapt resource value: 0x7f030041
+			public const int selected_file_item = 2130903105;
 			
 			// aapt resource value: 0x7f03001f
 			public const int SeparatorLayout = 2130903071;
@@ -1642,6 +2194,15 @@ namespace SylaTor {
 			// aapt resource value: 0x7f030023
 			public const int Tab2 = 2130903075;
 			
+			// aapt resource value: 0x7f030035
+			public const int TapToRefreshHeader = 2130903093;
+			
+			// aapt resource value: 0x7f030036
+			public const int ThreadContactView = 2130903094;
+			
+			// aapt resource value: 0x7f030042
+			public const int tutorialdialog = 2130903106;
+			
 			// aapt resource value: 0x7f030024
 			public const int TutorialMessage = 2130903076;
 			
@@ -1655,23 +2216,173 @@ namespace SylaTor {
 		
 		public partial class String {
 			
+			// aapt resource value: 0x7f0700e1
+			public const int add_file_fatal = 2131165409;
+			
+			// aapt resource value: 0x7f0700e2
+			public const int add_file_successful = 2131165410;
+			
 			// aapt resource value: 0x7f070020
 			public const int ApplicationName = 2131165216;
+			
+			// aapt resource value: 0x7f0700e3
+			public const int cant_add_audio = 2131165411;
+			
+			// aapt resource value: 0x7f0700e4
+			public const int cant_open_file = 2131165412;
+			
+			// aapt resource value: 0x7f0700e5
+			public const int contact_picker_title = 2131165413;
+			
+			// aapt resource value: 0x7f0700e6
+			public const int contact_tab_all_text = 2131165414;
+			
+			// aapt resource value: 0x7f0700e7
+			public const int contact_tab_error_dialog_cancel = 2131165415;
+			
+			// aapt resource value: 0x7f0700e8
+			public const int contact_tab_error_dialog_ok = 2131165416;
+			
+			// aapt resource value: 0x7f0700e9
+			public const int contact_tab_insec_contacts_text = 2131165417;
+			
+			// aapt resource value: 0x7f0700ea
+			public const int contact_tab_is_refreshing = 2131165418;
+			
+			// aapt resource value: 0x7f0700eb
+			public const int contact_tab_last_refresh = 2131165419;
+			
+			// aapt resource value: 0x7f0700ec
+			public const int contact_tab_names_text = 2131165420;
+			
+			// aapt resource value: 0x7f0700ed
+			public const int contact_tab_no_contacts_in_secure = 2131165421;
+			
+			// aapt resource value: 0x7f0700ee
+			public const int contact_tab_no_contacts_with_secure = 2131165422;
+			
+			// aapt resource value: 0x7f0700ef
+			public const int contact_tab_no_siob_contacts = 2131165423;
+			
+			// aapt resource value: 0x7f0700f0
+			public const int contact_tab_settings_text = 2131165424;
+			
+			// aapt resource value: 0x7f0700f1
+			public const int contactsenderReceiver_fillEmailHint = 2131165425;
 			
 			// aapt resource value: 0x7f070088
 			public const int CurrentDate = 2131165320;
 			
+			// aapt resource value: 0x7f0700f2
+			public const int decoding = 2131165426;
+			
+			// aapt resource value: 0x7f0700f3
+			public const int empty_sign_in_text = 2131165427;
+			
+			// aapt resource value: 0x7f0700f4
+			public const int enable_location_service = 2131165428;
+			
+			// aapt resource value: 0x7f0700f5
+			public const int encrypt_text_progress = 2131165429;
+			
+			// aapt resource value: 0x7f0700f6
+			public const int error_302 = 2131165430;
+			
+			// aapt resource value: 0x7f0700f7
+			public const int error_405 = 2131165431;
+			
+			// aapt resource value: 0x7f0700f8
+			public const int error_406 = 2131165432;
+			
+			// aapt resource value: 0x7f0700f9
+			public const int error_407 = 2131165433;
+			
+			// aapt resource value: 0x7f0700fa
+			public const int error_create_box_text = 2131165434;
+			
+			// aapt resource value: 0x7f0700fb
+			public const int error_expiration_date = 2131165435;
+			
+			// aapt resource value: 0x7f0700fc
+			public const int error_expiration_date_format = 2131165436;
+			
+			// aapt resource value: 0x7f0700fd
+			public const int error_new_machine_url = 2131165437;
+			
+			// aapt resource value: 0x7f0700fe
+			public const int error_no_302 = 2131165438;
+			
+			// aapt resource value: 0x7f0700ff
+			public const int error_no_402 = 2131165439;
+			
+			// aapt resource value: 0x7f070100
+			public const int error_no_405 = 2131165440;
+			
+			// aapt resource value: 0x7f070101
+			public const int error_no_406 = 2131165441;
+			
+			// aapt resource value: 0x7f070102
+			public const int error_no_408 = 2131165442;
+			
+			// aapt resource value: 0x7f070103
+			public const int error_open_folder = 2131165443;
+			
+			// aapt resource value: 0x7f070104
+			public const int exit_dialog_message = 2131165444;
+			
+			// aapt resource value: 0x7f070105
+			public const int exit_dialog_no = 2131165445;
+			
+			// aapt resource value: 0x7f070106
+			public const int exit_dialog_title = 2131165446;
+			
+			// aapt resource value: 0x7f070107
+			public const int exit_dialog_yes = 2131165447;
+			
 			// aapt resource value: 0x7f070089
 			public const int ExpirationDate = 2131165321;
+			
+			// aapt resource value: 0x7f070108
+			public const int file_doesnt_exists = 2131165448;
+			
+			// aapt resource value: 0x7f070109
+			public const int general_errormessage = 2131165449;
 			
 			// aapt resource value: 0x7f07009b
 			public const int GoogleKey = 2131165339;
 			
+			// aapt resource value: 0x7f0700d6
+			public const int GoogleMapConnectionError = 2131165398;
+			
 			// aapt resource value: 0x7f070021
 			public const int Hello = 2131165217;
 			
+			// aapt resource value: 0x7f07010a
+			public const int information = 2131165450;
+			
+			// aapt resource value: 0x7f07010b
+			public const int invalid_email_signup_text = 2131165451;
+			
+			// aapt resource value: 0x7f07010c
+			public const int invalid_email_text = 2131165452;
+			
+			// aapt resource value: 0x7f07010d
+			public const int invalid_password_6_chars_text = 2131165453;
+			
+			// aapt resource value: 0x7f07010e
+			public const int invalid_passwords_text = 2131165454;
+			
+			// aapt resource value: 0x7f07010f
+			public const int location_decryption_failed = 2131165455;
+			
+			// aapt resource value: 0x7f070110
+			public const int location_service_disabled_information = 2131165456;
+			
 			// aapt resource value: 0x7f070081
 			public const int LockPattern3Dots = 2131165313;
+			
+			// aapt resource value: 0x7f070111
+			public const int lockpattern_decryption_failed = 2131165457;
 			
 			// aapt resource value: 0x7f070078
 			public const int LockPatternAdded = 2131165304;
@@ -1703,8 +2414,116 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070077
 			public const int LockPatternStarted = 2131165303;
 			
+			// aapt resource value: 0x7f070112
+			public const int message_can_not_decrypt = 2131165458;
+			
+			// aapt resource value: 0x7f070113
+			public const int message_corrupted = 2131165459;
+			
+			// aapt resource value: 0x7f070114
+			public const int message_empty = 2131165460;
+			
+			// aapt resource value: 0x7f070115
+			public const int message_list_id_3 = 2131165461;
+			
+			// aapt resource value: 0x7f070116
+			public const int message_password_and_location = 2131165462;
+			
+			// aapt resource value: 0x7f070117
+			public const int message_sending_progress = 2131165463;
+			
+			// aapt resource value: 0x7f070118
+			public const int message_without_password = 2131165464;
+			
+			// aapt resource value: 0x7f070119
+			public const int messages_ask_delete_messages = 2131165465;
+			
+			// aapt resource value: 0x7f07011a
+			public const int messages_ask_delete_messages_yes = 2131165466;
+			
+			// aapt resource value: 0x7f07011b
+			public const int messages_checking = 2131165467;
+			
+			// aapt resource value: 0x7f07011c
+			public const int mli_disabled_add_new_contact = 2131165468;
+			
+			// aapt resource value: 0x7f07011d
+			public const int more_than_1mb = 2131165469;
+			
+			// aapt resource value: 0x7f07011e
+			public const int new_version_message = 2131165470;
+			
+			// aapt resource value: 0x7f07011f
+			public const int new_version_title = 2131165471;
+			
+			// aapt resource value: 0x7f070121
+			public const int no_emoti_text = 2131165473;
+			
+			// aapt resource value: 0x7f070120
+			public const int noAppAvailable = 2131165472;
+			
+			// aapt resource value: 0x7f070122
+			public const int not_enter_password = 2131165474;
+			
+			// aapt resource value: 0x7f070123
+			public const int password_not_match = 2131165475;
+			
+			// aapt resource value: 0x7f0700d7
+			public const int PatternInfoConfirmed = 2131165399;
+			
+			// aapt resource value: 0x7f0700d8
+			public const int PatternInfoDraw = 2131165400;
+			
+			// aapt resource value: 0x7f0700d9
+			public const int PatternInfoDrawStart = 2131165401;
+			
+			// aapt resource value: 0x7f0700da
+			public const int PatternInfoErase = 2131165402;
+			
+			// aapt resource value: 0x7f0700db
+			public const int PatternInfoFewDot = 2131165403;
+			
+			// aapt resource value: 0x7f0700dc
+			public const int PatternInfoNoMatched = 2131165404;
+			
+			// aapt resource value: 0x7f0700dd
+			public const int PatternInfoReDraw = 2131165405;
+			
 			// aapt resource value: 0x7f07009c
 			public const int PlacesKey = 2131165340;
+			
+			// aapt resource value: 0x7f070124
+			public const int progress_decrypt_file = 2131165476;
+			
+			// aapt resource value: 0x7f070125
+			public const int progress_decryption = 2131165477;
+			
+			// aapt resource value: 0x7f070126
+			public const int progress_pull_file = 2131165478;
+			
+			// aapt resource value: 0x7f070127
+			public const int progress_pull_from_server = 2131165479;
+			
+			// aapt resource value: 0x7f070128
+			public const int progress_pull_mail = 2131165480;
+			
+			// aapt resource value: 0x7f070129
+			public const int progressbar_long_signin_text = 2131165481;
+			
+			// aapt resource value: 0x7f07012a
+			public const int progressbar_session_text = 2131165482;
+			
+			// aapt resource value: 0x7f07012b
+			public const int progressbar_signin_text = 2131165483;
+			
+			// aapt resource value: 0x7f07012c
+			public const int progressbar_signup_text = 2131165484;
+			
+			// aapt resource value: 0x7f07012d
+			public const int pulltorefreshlist_refreshing = 2131165485;
+			
+			// aapt resource value: 0x7f07012e
+			public const int pulltorefreshlist_tap = 2131165486;
 			
 			// aapt resource value: 0x7f070086
 			public const int PullToRefreshRelease = 2131165318;
@@ -2060,6 +2879,9 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070019
 			public const int rate = 2131165209;
 			
+			// aapt resource value: 0x7f07012f
+			public const int rate_app_message = 2131165487;
+			
 			// aapt resource value: 0x7f07001b
 			public const int rate_cancel = 2131165211;
 			
@@ -2071,6 +2893,24 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f070017
 			public const int rate_title = 2131165207;
+			
+			// aapt resource value: 0x7f070130
+			public const int read_contacts_disable = 2131165488;
+			
+			// aapt resource value: 0x7f070131
+			public const int read_contacts_enable = 2131165489;
+			
+			// aapt resource value: 0x7f070132
+			public const int read_contacts_message = 2131165490;
+			
+			// aapt resource value: 0x7f070133
+			public const int read_contacts_refresh = 2131165491;
+			
+			// aapt resource value: 0x7f070134
+			public const int read_contacts_title = 2131165492;
+			
+			// aapt resource value: 0x7f070135
+			public const int record_file_not_record = 2131165493;
 			
 			// aapt resource value: 0x7f070033
 			public const int rePasswordTextBox = 2131165235;
@@ -2096,8 +2936,14 @@ namespace SylaTor {
 			// aapt resource value: 0x7f0700a2
 			public const int searchTextView = 2131165346;
 			
+			// aapt resource value: 0x7f070136
+			public const int select_picture = 2131165494;
+			
 			// aapt resource value: 0x7f07004a
 			public const int selectPicturePopUp = 2131165258;
+			
+			// aapt resource value: 0x7f070137
+			public const int send_mail_connection = 2131165495;
 			
 			// aapt resource value: 0x7f0700af
 			public const int sendToSecureBag = 2131165359;
@@ -2141,8 +2987,56 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070059
 			public const int settings_feedback_like = 2131165273;
 			
+			// aapt resource value: 0x7f070138
+			public const int settings_help_us = 2131165496;
+			
+			// aapt resource value: 0x7f070139
+			public const int settings_info_darkmarket = 2131165497;
+			
+			// aapt resource value: 0x7f07013a
+			public const int settings_info_email = 2131165498;
+			
+			// aapt resource value: 0x7f07013b
+			public const int settings_info_email_intent = 2131165499;
+			
+			// aapt resource value: 0x7f07013c
+			public const int settings_info_email_subject = 2131165500;
+			
+			// aapt resource value: 0x7f07013d
+			public const int settings_info_mailto = 2131165501;
+			
+			// aapt resource value: 0x7f07013e
+			public const int settings_info_mailto_alternative = 2131165502;
+			
+			// aapt resource value: 0x7f07013f
+			public const int settings_info_market = 2131165503;
+			
+			// aapt resource value: 0x7f070140
+			public const int settings_mailto_info = 2131165504;
+			
 			// aapt resource value: 0x7f070050
 			public const int settings_notification = 2131165264;
+			
+			// aapt resource value: 0x7f070141
+			public const int settings_rate_app = 2131165505;
+			
+			// aapt resource value: 0x7f070142
+			public const int settings_read_darkmarket_info = 2131165506;
+			
+			// aapt resource value: 0x7f070143
+			public const int settings_read_faqs = 2131165507;
+			
+			// aapt resource value: 0x7f070144
+			public const int settings_read_market_info = 2131165508;
+			
+			// aapt resource value: 0x7f070145
+			public const int settings_read_update_info = 2131165509;
+			
+			// aapt resource value: 0x7f070146
+			public const int settings_send_errorlogger = 2131165510;
+			
+			// aapt resource value: 0x7f070147
+			public const int settings_send_feedback = 2131165511;
 			
 			// aapt resource value: 0x7f070057
 			public const int settings_survey = 2131165271;
@@ -2170,6 +3064,12 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f0700c6
 			public const int signup = 2131165382;
+			
+			// aapt resource value: 0x7f070148
+			public const int sound_recorder_text_record = 2131165512;
+			
+			// aapt resource value: 0x7f070149
+			public const int sound_recorder_text_recording = 2131165513;
 			
 			// aapt resource value: 0x7f07001f
 			public const int standardTextSize = 2131165215;
@@ -2213,14 +3113,29 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070072
 			public const int textHint = 2131165298;
 			
+			// aapt resource value: 0x7f07014a
+			public const int toast_exit = 2131165514;
+			
+			// aapt resource value: 0x7f07014b
+			public const int toast_isroot = 2131165515;
+			
+			// aapt resource value: 0x7f07014c
+			public const int tuteal_password = 2131165516;
+			
 			// aapt resource value: 0x7f070049
 			public const int tutorial_dot = 2131165257;
 			
 			// aapt resource value: 0x7f070047
 			public const int tutorial_expiration = 2131165255;
 			
+			// aapt resource value: 0x7f07014d
+			public const int tutorial_expiration_date = 2131165517;
+			
 			// aapt resource value: 0x7f070048
 			public const int tutorial_geo = 2131165256;
+			
+			// aapt resource value: 0x7f07014e
+			public const int tutorial_id_text = 2131165518;
 			
 			// aapt resource value: 0x7f070039
 			public const int tutorial_message_1_text = 2131165241;
@@ -2267,6 +3182,9 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070046
 			public const int tutorial_password = 2131165254;
 			
+			// aapt resource value: 0x7f07014f
+			public const int tutorial_password_text = 2131165519;
+			
 			// aapt resource value: 0x7f070031
 			public const int tutorial_signin_password = 2131165233;
 			
@@ -2276,14 +3194,32 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070032
 			public const int tutorial_signup = 2131165234;
 			
+			// aapt resource value: 0x7f070150
+			public const int tutorial_signup_email_text = 2131165520;
+			
 			// aapt resource value: 0x7f070037
 			public const int tutorial_signup_password = 2131165239;
+			
+			// aapt resource value: 0x7f070151
+			public const int tutorial_signup_password_text = 2131165521;
+			
+			// aapt resource value: 0x7f070152
+			public const int tutorial_signup_text = 2131165522;
 			
 			// aapt resource value: 0x7f070036
 			public const int tutorial_signup_username = 2131165238;
 			
+			// aapt resource value: 0x7f0700de
+			public const int TutorialGoogleMap = 2131165406;
+			
+			// aapt resource value: 0x7f0700df
+			public const int TutorialLockPattern = 2131165407;
+			
 			// aapt resource value: 0x7f0700b9
 			public const int unable = 2131165369;
+			
+			// aapt resource value: 0x7f070153
+			public const int unknown = 2131165523;
 			
 			// aapt resource value: 0x7f070075
 			public const int unregisteredErrorEncryptions = 2131165301;
@@ -2291,11 +3227,23 @@ namespace SylaTor {
 			// aapt resource value: 0x7f070074
 			public const int unregisteredErrorNoPassword = 2131165300;
 			
+			// aapt resource value: 0x7f070154
+			public const int uploading_files = 2131165524;
+			
+			// aapt resource value: 0x7f070155
+			public const int view_error_email = 2131165525;
+			
 			// aapt resource value: 0x7f070098
 			public const int voiceAdded = 2131165336;
 			
+			// aapt resource value: 0x7f0700e0
+			public const int WebViewLoading = 2131165408;
+			
 			// aapt resource value: 0x7f070022
 			public const int yes = 2131165218;
+			
+			// aapt resource value: 0x7f070156
+			public const int yes_emoti_text = 2131165526;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2316,14 +3264,29 @@ namespace SylaTor {
 			// aapt resource value: 0x7f0a000e
 			public const int DialogAppTheme = 2131361806;
 			
+			// aapt resource value: 0x7f0a0010
+			public const int DialogTheme = 2131361808;
+			
+			// aapt resource value: 0x7f0a0013
+			public const int dialogTransparent = 2131361811;
+			
 			// aapt resource value: 0x7f0a000d
 			public const int EditTextAppTheme = 2131361805;
+			
+			// aapt resource value: 0x7f0a0014
+			public const int full_screen_dialog_opaqe = 2131361812;
 			
 			// aapt resource value: 0x7f0a000a
 			public const int ImageButtonAppTheme = 2131361802;
 			
 			// aapt resource value: 0x7f0a000c
 			public const int ListView = 2131361804;
+			
+			// aapt resource value: 0x7f0a0015
+			public const int mlScrollBar = 2131361813;
+			
+			// aapt resource value: 0x7f0a0011
+			public const int SearchViewStyle = 2131361809;
 			
 			// aapt resource value: 0x7f0a0007
 			public const int TextAppearance_TabPageIndicator = 2131361799;
@@ -2336,6 +3299,9 @@ namespace SylaTor {
 			
 			// aapt resource value: 0x7f0a0001
 			public const int Theme_Splash = 2131361793;
+			
+			// aapt resource value: 0x7f0a0012
+			public const int TutorialDialogTheme = 2131361810;
 			
 			// aapt resource value: 0x7f0a0004
 			public const int Widget = 2131361796;

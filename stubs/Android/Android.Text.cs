@@ -1,4 +1,5 @@
 // Stand-in for Android.Text and Android.Text.Style of Mono.Android: spans are kept, not drawn.
+using System;
 using System.Collections.Generic;
 using Android.Graphics;
 
@@ -7,6 +8,25 @@ namespace Android.Text
     public enum SpanTypes
     {
         InclusiveInclusive = 18
+    }
+
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = beforeCount;
+            AfterCount = afterCount;
+        }
+
+        public IEnumerable<char> Text { get; private set; }
+
+        public int Start { get; private set; }
+
+        public int BeforeCount { get; private set; }
+
+        public int AfterCount { get; private set; }
     }
 
     public class SpannableString : Java.Lang.Object, Java.Lang.ICharSequence

@@ -1,5 +1,8 @@
-// Stand-in for Android.Util of Mono.Android: the log keeps its lines for the device to print.
+// Stand-in for Android.Util of Mono.Android: the log keeps its lines for the device to print; an attribute set is
+// the attributes of one element of a layout file.
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Android.Util
 {
@@ -21,5 +24,36 @@ namespace Android.Util
                 Lines.Add(level + "/" + tag + ": " + msg);
             return 0;
         }
+    }
+
+    public interface IAttributeSet
+    {
+    }
+
+    /// <summary>
+    /// Attributes by local name, whatever their namespace (android:, app: ...).
+    /// </summary>
+    internal sealed class AttributeSet : IAttributeSet
+    {
+        private readonly Dictionary<string, string> _values;
+
+        internal AttributeSet(XElement element)
+        {
+            _values = element.Attributes().GroupBy(a => a.Name.LocalName).ToDictionary(g => g.Key, g => g.First().Value);
+        }
+
+        internal string this[string name]
+        {
+            get
+            {
+                string value;
+                return name != null && _values.TryGetValue(name, out value) ? value : null;
+            }
+        }
+    }
+
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public float Density { get; } = 1f;
     }
 }

@@ -391,7 +391,7 @@ namespace RentaTec.DataAccessLayer
             }
         }
 
-        public Android.Runtime.JavaList<string> GetNames(Utility.FilterType filterType)
+        public Android.Runtime.JavaList<string> GetNames(Utility.FilterType filterType = Utility.FilterType.All)
         {
             if(filterType == Utility.FilterType.Contacts)
             {

@@ -4,6 +4,8 @@ namespace RentaTec.DataLayer
     {
         string Box { get; }
         string Address { get; }
+        string Subject { get; }
+        string Text { get; }
         string FileName { get; }
         long Time { get; }
     }

@@ -29,6 +29,7 @@ using SylaTor.Views.Tabs;
 using Exception = System.Exception;
 using File = System.IO.File;
 using Uri = Android.Net.Uri;
+using EncryptedMessage = RentaTec.DataAccessLayer.EncryptedMessage;
 
 
 
@@ -243,7 +244,7 @@ namespace SylaTor.Activities
             {
                     #region ExpiredCommand
 
-                case Invoker.CommandTypes.LoginCommand:
+                case Invoker.CommandTypes.CheckIfSignedIn:
                     if (!Convert.ToBoolean(args.Result))
                     {
                         _preferences["resume"] = "true";
@@ -261,10 +262,10 @@ namespace SylaTor.Activities
                     _model.SesId = start.SesId;
                     Reload();
                     break;
-                case Invoker.CommandTypes.CheckSesId:
+                case Invoker.CommandTypes.Reload:
                     _invoker.Put(new DecryptionCommand(args.Result));
                     break;
-                case Invoker.CommandTypes.ReloadCommand:
+                case Invoker.CommandTypes.Decryption:
                     if (args.Result.Contains("error"))
                     {
                         _invoker.Put(new StartCommand());
@@ -283,7 +284,7 @@ namespace SylaTor.Activities
                         }
                     }
                     break;
-                case Invoker.CommandTypes.PostAllFiles:
+                case Invoker.CommandTypes.Expire:
                     RefreshAdapter();
                     break;
 
@@ -1044,7 +1045,7 @@ namespace SylaTor.Activities
             {
                 switch (args.CommandType)
                 {
-                    case Invoker.CommandTypes.FilesForAddressRetrieved:
+                    case Invoker.CommandTypes.Auto:
                         HideProgressBar();
                         Activity.StartActivity(typeof(MessagesActivity));
                         break;

@@ -11,7 +11,6 @@ using Android.OS;
 using Android.Provider;
 using Android.Runtime;
 using Android.Support.V4.App;
-using Android.Support.V4.Widget;
 using Android.Text;
 using Android.Util;
 using Android.Views;
@@ -21,7 +20,6 @@ using RentaTec.Command;
 using RentaTec.Utils;
 using RentaTec.Utils.Xml;
 using SylaTor.Adapters;
-using SylaTor.CustomPrivateProperty.Activities;
 using SylaTor.Models;
 using SylaTor.Session;
 using SylaTor.Views;
@@ -144,7 +142,7 @@ namespace SylaTor.Activities
 
 		private void InvokerOnCommandFinished (object sender, Invoker.InvokerEventArgs args)
 		{
-			if (args.CommandType == Invoker.CommandTypes.MapGoogleGetAddress) {
+			if (args.CommandType == Invoker.CommandTypes.MapAutoComplete) {
 				if (!string.IsNullOrEmpty (args.Result)) {
 
 					var places = Xml.ToXDocument (args.Result).GetPlaces ();

@@ -8,7 +8,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using SylaTor.Models;
-using SylaTor.SecurityActivity.LockPattern;
 using SylaTor.Session;
 using SylaTor.Views;
 

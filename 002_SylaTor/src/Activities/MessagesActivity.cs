@@ -10,7 +10,6 @@ using Android.Widget;
 using Java.Lang;
 using RentaTec.DataAccessLayer;
 using RentaTec.DataLayer;
-using RentaTec.Session;
 using RentaTec.Utils;
 using RentaTec.Utils.Security;
 using SylaTor.Adapters;
@@ -38,9 +37,7 @@ namespace SylaTor.Activities
   using RentaTec.Command;
   using RentaTec.Utils.Xml;
 
-  using SylaTor.Exceptions;
   using SylaTor.Session;
-  using SylaTor.Utils;
 
   using Xml = RentaTec.Utils.Xml.Xml;
 
@@ -765,7 +762,7 @@ namespace SylaTor.Activities
     {
       switch (args.CommandType)
       {
-        case Invoker.CommandTypes.Auth:
+        case Invoker.CommandTypes.Start:
           if (string.IsNullOrEmpty(args.Result))
           {
             return;
@@ -775,7 +772,7 @@ namespace SylaTor.Activities
           _preferences["sesid"] = start.SesId;
           _model.SesId = start.SesId;
           break;
-        case Invoker.CommandTypes.Download:
+        case Invoker.CommandTypes.Decryption:
           // If respond is reference to a file (info.xml)
           if (args.Result.Contains("url_info"))
           {
@@ -819,7 +816,7 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.Decryption:
+        case Invoker.CommandTypes.Mail:
           SetProgressBarMessage(Resources.GetString(Resource.String.decoding));
           break;
         case Invoker.CommandTypes.DecryptText:
@@ -880,13 +877,13 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.File:
+        case Invoker.CommandTypes.Download:
           _invoker.Put(new DecryptionCommand(args.Result));
           break;
-        case Invoker.CommandTypes.Mail:
+        case Invoker.CommandTypes.Reload:
           _invoker.Put(new DecryptionCommand(args.Result));
           break;
-        case Invoker.CommandTypes.Info:
+        case Invoker.CommandTypes.DownloadInfo:
           _infoFile = new FileManager("encrypt.plist", FileManager.BelnevikFolder.XmlData);
           if (_infoFile.Exists)
           {
@@ -919,7 +916,7 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.FileDecrypt:
+        case Invoker.CommandTypes.DownloadFile:
           var fileDecrypt = new FileManager(args.Result);
           if (fileDecrypt.Exists)
           {
@@ -928,7 +925,7 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.DownloadFile:
+        case Invoker.CommandTypes.Error:
           // Refresh empty list
           RunOnUiThread(() => (ListView as PullToRefreshListView).OnRefreshComplete());
           CancelDecryption();
@@ -946,7 +943,7 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.Start:
+        case Invoker.CommandTypes.CheckIfSignedIn:
           if (!Convert.ToBoolean(args.Result))
           {
             _preferences["resume"] = "true";
@@ -958,7 +955,7 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.Reload:
+        case Invoker.CommandTypes.Refresh:
           if (_preferences.Auto)
           {
             _invoker.Put(new AutoCommand(_model.Address, _model.SesId));
@@ -969,10 +966,10 @@ namespace SylaTor.Activities
           }
 
           break;
-        case Invoker.CommandTypes.Expired:
+        case Invoker.CommandTypes.Expire:
           _model.Messages = GetMessages;
           break;
-        case Invoker.CommandTypes.Refresh:
+        case Invoker.CommandTypes.DecryptFile:
           CancelDecryption();
           RunOnUiThread(() => _adapter.NotifyDataSetChanged());
           break;
@@ -1058,6 +1055,16 @@ namespace SylaTor.Activities
       }
 
       base.OnActivityResult(requestCode, resultCode, data);
+    }
+
+    public override bool OnCreateOptionsMenu(IMenu menu)
+    {
+      menu.Add(0, 1, 1, Resources.GetString(Resource.String.menuPassword));
+      menu.Add(0, 2, 2, Resources.GetString(Resource.String.menuLocation));
+      menu.Add(0, 3, 3, Resources.GetString(Resource.String.menuExpire));
+      menu.Add(0, 4, 4, Resources.GetString(Resource.String.menuDotLock));
+      menu.Add(0, 5, 5, Resources.GetString(Resource.String.menuFile));
+      return true;
     }
 
     public override bool OnOptionsItemSelected(IMenuItem item)

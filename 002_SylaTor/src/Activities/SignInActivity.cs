@@ -16,6 +16,8 @@ using SylaTor.Session;
 using SylaTor.Views;
 using SylaTor.Utils;
 using Information = RentaTec.DataLayer.Information;
+using EncryptedMessage = RentaTec.DataAccessLayer.EncryptedMessage;
+using DecryptedMessage = RentaTec.DataAccessLayer.DecryptedMessage;
 
 namespace SylaTor.Activities
 {
@@ -237,11 +239,11 @@ namespace SylaTor.Activities
                         }
                     }
                     break;
-                case Invoker.CommandTypes.Check:
+                case Invoker.CommandTypes.Reload:
 
                     _invoker.Put(new DecryptionCommand(args.Result));
                     break;
-                case Invoker.CommandTypes.Decrypt:
+                case Invoker.CommandTypes.Decryption:
                     if (string.IsNullOrEmpty(_preferences["tutorial_sign"]))
                     {
                         Utils.Utils.InsertTutorialMessages(this, _invoker);
@@ -256,14 +258,14 @@ namespace SylaTor.Activities
                     _invoker.Put(new UpdateCommand(_model));
 
                     break;
-                case Invoker.CommandTypes.Expired:
+                case Invoker.CommandTypes.MultiplyInsert:
                     ClearFields();
                     _emailText.RequestFocus();
                     _invoker.Put(new ExpiredCommand());
                     StartActivity(typeof(ContactTab));
                     HideProgressBar();
                     break;
-                case Invoker.CommandTypes.Failed:
+                case Invoker.CommandTypes.Error:
                     HideProgressBar();
                     var str1 = args.Result.Contains("errorno") ? MessageFromServer(args.Result) : args.Result;
                     if (!string.IsNullOrEmpty(str1) || !string.IsNullOrEmpty(args.Result))

@@ -132,7 +132,7 @@ namespace SylaTor.Activities
                         _invoker.Put(new DecryptionCommand(args.Result));
                     }
                     break;
-                case Invoker.CommandTypes.Decrypt:
+                case Invoker.CommandTypes.Decryption:
                     if (args.Result.Contains("success"))
                     {
 
@@ -169,7 +169,7 @@ namespace SylaTor.Activities
                     _invoker.Put(new InsertCommand(_model));
                     ClearFields();
                     break;
-                case Invoker.CommandTypes.Failed:
+                case Invoker.CommandTypes.Error:
                     HideProgressBar();
                     var message = args.Result.Contains("errorno") ? MessageFromServer(args.Result) : args.Result;
                     if (!string.IsNullOrEmpty(message))

@@ -21,12 +21,13 @@ using RentaTec.Utils.Xml;
 using SylaTor.Activities;
 using SylaTor.Adapters;
 using SylaTor.Models;
-using SylaTor.Resources;
 using SylaTor.Session;
 using SylaTor.Utils;
 using Path = System.IO.Path;
 using Uri = Android.Net.Uri;
 using Utility = RentaTec.Utils.Utility;
+using Information = RentaTec.DataAccessLayer.Information;
+using EncryptedMessage = RentaTec.DataLayer.EncryptedMessage;
 
 namespace SylaTor.Views
 {
@@ -771,7 +772,7 @@ namespace SylaTor.Views
                     _preferences["sesid"] = start.SesId;
                     _model.SesId = start.SesId;
                     break;
-                case Invoker.CommandTypes.Send:
+                case Invoker.CommandTypes.Decryption:
                     if (args.Result.Contains("url"))
                     {
                         var send = Xml.GetSend(Xml.ToXDocument(args.Result));
@@ -854,10 +855,10 @@ namespace SylaTor.Views
                         _model.Address = _header.Address;
                     }
                     break;
-                case Invoker.CommandTypes.Decrypt:
+                case Invoker.CommandTypes.Mail:
                     _invoker.Put(new DecryptionCommand(args.Result));
                     break;
-                case Invoker.CommandTypes.SendBoundary:
+                case Invoker.CommandTypes.EncryptText:
                     _progressBar.SetProgressBarHeader(_activity.Resources.GetString(Resource.String.message_sending_progress));
                     var encryptedMessage = new EncryptedMessage
                     {
@@ -887,10 +888,10 @@ namespace SylaTor.Views
                     }
                     _invoker.Put(new SendCommand(_model.SesId, encryptedMessage, args.Result));
                     break;
-                case Invoker.CommandTypes.SendFileDecrypt:
+                case Invoker.CommandTypes.Send:
                     _invoker.Put(new DecryptionCommand(args.Result));
                     break;
-                case Invoker.CommandTypes.Send_New:
+                case Invoker.CommandTypes.Upload:
                     ClearPreferences();
                     _textField.Text = string.Empty;
                     _subjectField.Text = string.Empty;
@@ -909,7 +910,7 @@ namespace SylaTor.Views
                     _newMessageModel.FilesLength = 0;
                     OnSendingFinished();
                     break;
-                case Invoker.CommandTypes.SendFileQuit:
+                case Invoker.CommandTypes.Error:
                     ClearPreferences();
                     ProgressBarVisibility(false);
                     string faultResult = _activity.MessageFromServer(args.Result);
