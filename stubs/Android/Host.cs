@@ -237,15 +237,7 @@ namespace Android
             var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
             foreach (var extra in extras)
                 intent.PutExtra(extra.Key, extra.Value);
-            var type = Package.App.GetTypes().First(t => typeof(PushHandlerServiceBase).IsAssignableFrom(t) && !t.IsAbstract);
-            var service = (PushHandlerServiceBase)Activator.CreateInstance(type);
-            Looper.MainLooper.Busy(1);
-            new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new Looper.Context(Looper.MainLooper, false));
-                Looper.Run(() => service.Deliver(intent), "push");
-                Looper.MainLooper.Busy(-1);
-            }).Start();
+            PushHandlerServiceBase.Run(service => service.Deliver(intent));
         }
 
         /// <summary>

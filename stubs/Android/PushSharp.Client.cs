@@ -1,7 +1,12 @@
-// Stand-in for PushSharp.Client: registering keeps one registration id in the preferences; the device hands a push
-// message to the app's push service, which handles it on a worker thread as the service would.
+// Stand-in for PushSharp.Client: registering keeps one registration id in the preferences and tells the app's push
+// service of a new one, or of its end; the device hands a push message to that service. The service handles each on
+// a worker thread as it would.
 using System;
+using System.Linq;
+using System.Threading;
 using Android.Content;
+using Android.Content.Res;
+using Android.OS;
 
 namespace PushSharp.Client
 {
@@ -23,13 +28,18 @@ namespace PushSharp.Client
             {
                 id = Guid.NewGuid().ToString("N");
                 preferences.Edit().PutString("registration_id", id).Commit();
+                PushHandlerServiceBase.Run(service => service.Registration(context, id, true));
             }
             return id;
         }
 
         public static void UnRegister(Context context)
         {
-            context.GetSharedPreferences("push_client", FileCreationMode.Private).Edit().Remove("registration_id").Commit();
+            var preferences = context.GetSharedPreferences("push_client", FileCreationMode.Private);
+            var id = preferences.GetString("registration_id", null);
+            preferences.Edit().Remove("registration_id").Commit();
+            if (id != null)
+                PushHandlerServiceBase.Run(service => service.Registration(context, id, false));
         }
     }
 
@@ -59,6 +69,30 @@ namespace PushSharp.Client
         internal void Deliver(Intent intent)
         {
             OnMessage(Android.App.Application.Context, intent);
+        }
+
+        internal void Registration(Context context, string registrationId, bool registered)
+        {
+            if (registered)
+                OnRegistered(context, registrationId);
+            else
+                OnUnRegistered(context, registrationId);
+        }
+
+        /// <summary>
+        /// Runs the action on a new instance of the app's push service, on a worker thread the host waits for.
+        /// </summary>
+        internal static void Run(Action<PushHandlerServiceBase> action)
+        {
+            var type = Package.App.GetTypes().First(t => typeof(PushHandlerServiceBase).IsAssignableFrom(t) && !t.IsAbstract);
+            var service = (PushHandlerServiceBase)Activator.CreateInstance(type);
+            Looper.MainLooper.Busy(1);
+            new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new Looper.Context(Looper.MainLooper, false));
+                Looper.Run(() => action(service), "push");
+                Looper.MainLooper.Busy(-1);
+            }).Start();
         }
     }
 }

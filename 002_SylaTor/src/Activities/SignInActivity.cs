@@ -289,7 +289,8 @@ namespace SylaTor.Activities
             if (CheckForSavedPassword()) return;
             if (_emailText.Text != string.Empty && _passwordText.Text != string.Empty)
             {
-                _isInsert = _model.Email != _emailText.Text;
+                var last = new RentaTec.DataAccessLayer.Information(_database).GetLastLoggedInUser();
+                _isInsert = last == null || last.Email != _emailText.Text;
 
                 _model.Email = _emailText.Text;
                 _model.Option |= _keepMeCheckBox.Checked

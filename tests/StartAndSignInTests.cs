@@ -1,0 +1,140 @@
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Android;
+using Android.App;
+using PushSharp.Client;
+using RentaTec.Command;
+using RentaTec.Utils.Xml;
+using SylaTorDevice;
+using Xunit;
+using Preferences = SylaTor.Session.SharedPreferences;
+using Strings = SylaTor.Resource.String;
+
+/// <summary>
+/// The app's first jobs on the device, as a new user does them. Each test begins with no screen open and the app's
+/// preferences forgotten but for the tutorials already seen, and leaves no screen open for the core's tests.
+/// </summary>
+public class StartAndSignInTests : IClassFixture<ServerFixture>, IDisposable
+{
+    private readonly Preferences _preferences = new Preferences(Application.Context);
+
+    public StartAndSignInTests()
+    {
+        Close();
+        var file = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "shared_prefs", "SylaTor.xml");
+        if (File.Exists(file))
+            foreach (var key in XDocument.Load(file).Root.Elements())
+                _preferences.Remove((string)key.Attribute("name"));
+        _preferences["tutorial_sign"] = "true";
+    }
+
+    public void Dispose()
+    {
+        Close();
+    }
+
+    private static void Close()
+    {
+        Host.Run(() => Host.Activities.ToList().ForEach(activity => activity.Finish()));
+        Host.WaitIdle();
+    }
+
+    private static string Restart()
+    {
+        Close();
+        return Device.Launch();
+    }
+
+    private static string Text(int id)
+    {
+        return Application.Context.Resources.GetString(id);
+    }
+
+    private static string Type(string address, string password, string repeated = null)
+    {
+        Device.Execute("type emailText " + address);
+        Device.Execute("type passwordText " + password);
+        return repeated == null ? "" : Device.Execute("type repasswordText " + repeated);
+    }
+
+    [Fact]
+    public void StartRegistersForPushWhenItIsOnThenOpensSignIn()
+    {
+        PushClient.UnRegister(Application.Context);
+        _preferences["push"] = "false";
+        Assert.DoesNotContain("GCM Registered", Restart());
+        _preferences["push"] = "true";
+        var screen = Restart();
+        Assert.StartsWith("== SignInActivity", screen);
+        Assert.Contains("GCM Registered", screen);
+    }
+
+    [Fact]
+    public void SignUpChecksTheFieldsThenOpensTheNewBox()
+    {
+        Restart();
+        Device.Execute("click signUpButton");
+        Assert.Contains(Text(Strings.empty_sign_in_text), Device.Execute("click signUpButton"));
+        Device.Execute("click OK");
+        Type(Guid.NewGuid().ToString("N") + "@example.org", "secret", "secrets");
+        Assert.Contains(Text(Strings.invalid_passwords_text), Device.Execute("click signUpButton"));
+        Device.Execute("click OK");
+        Type(Guid.NewGuid().ToString("N") + "@example.org", "secret", "secret");
+        Assert.StartsWith("== ContactTab", Device.Execute("click signUpButton"));
+    }
+
+    [Fact]
+    public void SignInKeepsTheUserSignedInAndRemembersTheAddress()
+    {
+        var address = Guid.NewGuid().ToString("N") + "@example.org";
+        NetworkJobsTests.Run(new SignUpCommand(Xml.GetStart(Xml.ToXDocument(NetworkJobsTests.Run(new StartCommand()).Result)).SesId, address, "secret"));
+        // The last user is the one with the latest sign-in, to the second: no earlier test's user may share it.
+        Thread.Sleep(1000);
+        Restart();
+        Assert.Contains(Text(Strings.empty_sign_in_text), Device.Execute("click signInButton"));
+        Device.Execute("click OK");
+        Type(address, "wrong!");
+        Assert.Contains(Text(Strings.error_405), Device.Execute("click signInButton"));
+        Device.Execute("click OK");
+        Type(address, "secret");
+        Device.Execute("check checkBox2");
+        Assert.StartsWith("== ContactTab", Device.Execute("click signInButton"));
+        Assert.StartsWith("== ContactTab", Restart());
+        Device.Execute("click " + Text(Strings.no_emoti_text));
+        Device.Execute("back");
+        Device.Execute("click " + Text(Strings.yes_emoti_text));
+        Assert.Contains("emailText EditText \"" + address + "\"", Restart());
+    }
+
+    [Fact]
+    public void TutorialsShowUntilTheFirstSignUp()
+    {
+        _preferences.Remove("tutorial_sign");
+        Restart();
+        Assert.Contains(Text(Strings.tutorial_id_text), Device.Execute("type emailText x"));
+        Device.Execute("back");
+        Assert.Contains(Text(Strings.tutorial_signup_text), Device.Execute("click signUpButton"));
+        Assert.StartsWith("== SignUpActivity", Device.Execute("back"));
+        Assert.Contains(Text(Strings.tutorial_signup_password_text), Type(Guid.NewGuid().ToString("N") + "@example.org", "secret", "secret"));
+        Assert.Contains(": tutorial |", Device.Execute("click signUpButton"));
+        Restart();
+        Assert.DoesNotContain("dialog", Device.Execute("type emailText x"));
+    }
+
+    [Fact]
+    public void InfoPolicyAndTermsPagesOpen()
+    {
+        Restart();
+        Assert.Contains("info_web_view WebView https://www.infopages.example/info", Device.Execute("click infoButton"));
+        Device.Execute("back");
+        Device.Execute("click signUpButton");
+        foreach (var link in new[] { "textView3 ServiceActivity", "textView4 PolicyActivity" }.Select(l => l.Split(' ')))
+        {
+            var screen = Device.Execute("click " + link[0]);
+            Assert.StartsWith("== " + link[1], screen);
+            var page = Regex.Match(screen, "file:///android_asset/(\\S+)").Groups[1].Value;
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(Strings).Assembly.Location), "Assets", page)));
+            Device.Execute("back");
+        }
+    }
+}
