@@ -76,7 +76,7 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return Xml.GetStart(Xml.ToXDocument(Run(new StartCommand()).Result)).SesId;
     }
 
-    private static string SignUp()
+    internal static string SignUp()
     {
         var address = Guid.NewGuid().ToString("N") + "@example.org";
         Assert.Contains("success", Decrypt(Run(new SignUpCommand(Start(), address, Password))));
@@ -105,7 +105,7 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return Xml.GetSend(Xml.ToXDocument(Decrypt(Run(new SendCommand(session, message, Run(new EncryptTextCommand(text)).Result))))).Path;
     }
 
-    private static void SendTexts(string from, string to, params string[] texts)
+    internal static void SendTexts(string from, string to, params string[] texts)
     {
         var session = SignIn(from);
         foreach (var text in texts)

@@ -20,12 +20,17 @@ public class StartAndSignInTests : IClassFixture<ServerFixture>, IDisposable
 
     public StartAndSignInTests()
     {
+        Fresh(_preferences);
+    }
+
+    internal static void Fresh(Preferences preferences)
+    {
         Close();
         var file = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "shared_prefs", "SylaTor.xml");
         if (File.Exists(file))
             foreach (var key in XDocument.Load(file).Root.Elements())
-                _preferences.Remove((string)key.Attribute("name"));
-        _preferences["tutorial_sign"] = "true";
+                preferences.Remove((string)key.Attribute("name"));
+        preferences["tutorial_sign"] = "true";
     }
 
     public void Dispose()
@@ -33,24 +38,24 @@ public class StartAndSignInTests : IClassFixture<ServerFixture>, IDisposable
         Close();
     }
 
-    private static void Close()
+    internal static void Close()
     {
         Host.Run(() => Host.Activities.ToList().ForEach(activity => activity.Finish()));
         Host.WaitIdle();
     }
 
-    private static string Restart()
+    internal static string Restart()
     {
         Close();
         return Device.Launch();
     }
 
-    private static string Text(int id)
+    internal static string Text(int id)
     {
         return Application.Context.Resources.GetString(id);
     }
 
-    private static string Type(string address, string password, string repeated = null)
+    internal static string Type(string address, string password, string repeated = null)
     {
         Device.Execute("type emailText " + address);
         Device.Execute("type passwordText " + password);

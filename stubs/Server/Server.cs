@@ -71,8 +71,9 @@ namespace RentaTecServer
             var value = form["value"] ?? "";
             if (path[0] == "start")
             {
-                var start = new Cryptography { PublicKeyServer = (string)XElement.Parse(value).Element("public_key") };
-                return Text(new XElement("start", new XElement("sesid", Store.Open(Transform.Secret(start.Secret))), new XElement("public_key", start.PublicKey)));
+                var client = (string)XElement.Parse(value).Element("public_key");
+                var start = new Cryptography { PublicKeyServer = client };
+                return Text(new XElement("start", new XElement("sesid", Store.Open(Transform.Secret(start.Secret), client)), new XElement("public_key", start.PublicKey)));
             }
 
             if (path[0] == "log")

@@ -10,6 +10,7 @@ namespace RentaTecServer
         private readonly Dictionary<string, User> _users = new Dictionary<string, User>();
         private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
         private readonly List<Message> _messages = new List<Message>();
+        private readonly Dictionary<string, string> _renewals = new Dictionary<string, string>();
         private readonly TimeSpan _idle;
         private int _lastId;
 
@@ -25,10 +26,15 @@ namespace RentaTecServer
             return new XElement("error", new XElement("errorno", number), new XElement("message", message));
         }
 
-        public string Open(byte[] key)
+        /// <summary>
+        /// A client whose session was found expired goes on as the same user in the next session it starts.
+        /// </summary>
+        public string Open(byte[] key, string client)
         {
             var id = Guid.NewGuid().ToString("N");
-            _sessions[id] = new Session { Key = key, Seen = DateTime.UtcNow };
+            string user;
+            _renewals.Remove(client, out user);
+            _sessions[id] = new Session { Key = key, Client = client, User = user, Seen = DateTime.UtcNow };
             return id;
         }
 
@@ -38,8 +44,14 @@ namespace RentaTecServer
         public Session Session(string id)
         {
             Session session;
-            if (id == null || !_sessions.TryGetValue(id, out session) || DateTime.UtcNow - session.Seen > _idle)
+            if (id == null || !_sessions.TryGetValue(id, out session))
                 return null;
+
+            if (DateTime.UtcNow - session.Seen > _idle)
+            {
+                _renewals[session.Client] = session.User;
+                return null;
+            }
 
             session.Seen = DateTime.UtcNow;
             return session;
@@ -180,6 +192,7 @@ namespace RentaTecServer
     public class Session
     {
         public byte[] Key;
+        public string Client;
         public string User;
         public DateTime Seen;
     }

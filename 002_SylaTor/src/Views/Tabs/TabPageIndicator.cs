@@ -1,15 +1,16 @@
 /*
  * The tabs over a ViewPager: the selected tab follows the pager's page and choosing a tab turns the pager to it.
- * Drawing the tab titles is left out.
+ * It shows the title of the selected tab; drawing the other tabs is left out.
  */
 using Android.Content;
 using Android.Support.V4.View;
 using Android.Util;
 using Android.Views;
+using Android.Widget;
 
 namespace SylaTor.Views.Tabs
 {
-    public class TabPageIndicator : View, PageIndicator
+    public class TabPageIndicator : TextView, PageIndicator
     {
         private ViewPager _viewPager;
         private ViewPager.IOnPageChangeListener _listener;
@@ -34,6 +35,7 @@ namespace SylaTor.Views.Tabs
         public void SetCurrentItem(int item)
         {
             _viewPager.CurrentItem = item;
+            Text = ((TitleProvider)_viewPager.Adapter).GetTitle(item);
         }
 
         public void SetOnPageChangeListener(ViewPager.IOnPageChangeListener listener)
