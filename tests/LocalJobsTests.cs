@@ -29,7 +29,7 @@ public class LocalJobsTests
     /// <summary>
     /// The commands' session cryptography, which lives as long as the process.
     /// </summary>
-    private static Cryptography Session
+    internal static Cryptography Session
     {
         get { return (Cryptography)typeof(Command).GetProperty("Cryptography", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         set { typeof(Command).GetProperty("Cryptography", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value); }

@@ -105,6 +105,23 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return Xml.GetSend(Xml.ToXDocument(Decrypt(Run(new SendCommand(session, message, Run(new EncryptTextCommand(text)).Result))))).Path;
     }
 
+    /// <summary>
+    /// Another phone: the commands run with a session of their own, and the app's session is as it was after.
+    /// </summary>
+    internal static void Aside(Action action)
+    {
+        var app = LocalJobsTests.Session;
+        LocalJobsTests.Session = new Cryptography();
+        try
+        {
+            action();
+        }
+        finally
+        {
+            LocalJobsTests.Session = app;
+        }
+    }
+
     internal static void SendTexts(string from, string to, params string[] texts)
     {
         var session = SignIn(from);
