@@ -36,7 +36,7 @@ public class ContactTabTests : IClassFixture<ServerFixture>, IDisposable
     /// <summary>
     /// Signs the user in on the device and answers the address book question, unless the answer is 0.
     /// </summary>
-    private static string SignIn(string address, int answer = Strings.no_emoti_text)
+    internal static string SignIn(string address, int answer = Strings.no_emoti_text)
     {
         Restart();
         Type(address, "secret");
@@ -47,7 +47,7 @@ public class ContactTabTests : IClassFixture<ServerFixture>, IDisposable
     /// <summary>
     /// A new user with messages waiting from another, whose address is the sender.
     /// </summary>
-    private static string Correspondent(int count, out string sender)
+    internal static string Correspondent(int count, out string sender)
     {
         string user = SignUp();
         SendTexts(sender = SignUp(), user, Enumerable.Range(1, count).Select(i => "text " + i).ToArray());

@@ -76,9 +76,12 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return Xml.GetStart(Xml.ToXDocument(Run(new StartCommand()).Result)).SesId;
     }
 
+    /// <summary>
+    /// A new user whose address begins with a letter, as the app's address check wants.
+    /// </summary>
     internal static string SignUp()
     {
-        var address = Guid.NewGuid().ToString("N") + "@example.org";
+        var address = "u" + Guid.NewGuid().ToString("N") + "@example.org";
         Assert.Contains("success", Decrypt(Run(new SignUpCommand(Start(), address, Password))));
         return address;
     }
@@ -98,10 +101,10 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return Xml.GetFiles(Xml.ToXDocument(Decrypt(Run(new ReloadCommand(session))))).List.ToList();
     }
 
-    private static string Send(string session, string address, string text, string messagePassword, CryptoMode mode)
+    internal static string Send(string session, string address, string text, string messagePassword, CryptoMode mode, int seconds = 86400)
     {
         Run(new MailCommand(session, address, messagePassword));
-        var message = new EncryptedMessage { Address = address, Subject = "subject", Mode = mode, Expire = Utility.ToLong(DateTime.Now.AddDays(1)) };
+        var message = new EncryptedMessage { Address = address, Subject = "subject", Mode = mode, Expire = Utility.ToLong(DateTime.Now.AddSeconds(seconds)) };
         return Xml.GetSend(Xml.ToXDocument(Decrypt(Run(new SendCommand(session, message, Run(new EncryptTextCommand(text)).Result))))).Path;
     }
 
@@ -122,11 +125,12 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         }
     }
 
-    internal static void SendTexts(string from, string to, params string[] texts)
+    internal static string SendTexts(string from, string to, params string[] texts)
     {
         var session = SignIn(from);
         foreach (var text in texts)
             Run(new UploadFileCommand(session, Send(session, to, text, "", CryptoMode.None)));
+        return session;
     }
 
     private static List<EncryptedMessage> Receive(string address, out string session)

@@ -1,4 +1,4 @@
-// The replacement of the app's server: its state, in memory: users, sessions, messages with their uploaded files, and logs.
+// The replacement of the app's server: its state, in memory: users, sessions, messages with their uploaded files, logs, and the push registration id each user signed in with.
 using System.Collections.Specialized;
 using System.Xml.Linq;
 using RentaTec.Utils.Security;
@@ -20,6 +20,8 @@ namespace RentaTecServer
         }
 
         public List<string> Logs { get; } = new List<string>();
+
+        public Dictionary<string, string> Tokens { get; } = new Dictionary<string, string>();
 
         public static XElement Error(int number, string message)
         {
@@ -64,6 +66,16 @@ namespace RentaTecServer
                     session.Seen = DateTime.MinValue;
         }
 
+        /// <summary>
+        /// As if the messages kept so far had been sent this much earlier.
+        /// </summary>
+        public void Backdate(TimeSpan span)
+        {
+            lock (this)
+                foreach (var message in _messages)
+                    message.Xml.SetElementValue("time", (long)message.Xml.Element("time") - (long)span.TotalSeconds);
+        }
+
         public XElement Answer(Session session, string[] path, NameValueCollection form, XElement request)
         {
             User user;
@@ -81,6 +93,7 @@ namespace RentaTecServer
                         return Error(405, "Wrong address or password.");
 
                     session.User = email;
+                    Tokens[email] = (string)request.Element("token");
                     return Files(email, request);
             }
 

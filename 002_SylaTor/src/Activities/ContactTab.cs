@@ -152,12 +152,14 @@ namespace SylaTor.Activities
                 ShowNewVersion();
             }
 
-            Utils.Utils.NewVersionPushNotificationReceived += () =>
-                                                              {
-                                                                  _preferences.Remove("new_version");
-                                                                  RunOnUiThread(ShowNewVersion);
-                                                              };
+            Utils.Utils.NewVersionPushNotificationReceived += NewVersionPushNotificationReceived;
             _invoker.Put(new CheckIfSignedInCommand());
+        }
+
+        private void NewVersionPushNotificationReceived()
+        {
+            _preferences.Remove("new_version");
+            RunOnUiThread(ShowNewVersion);
         }
 
         private void ShowNewVersion()
@@ -178,6 +180,18 @@ namespace SylaTor.Activities
 
             Utils.Utils.PushNotificationReceived += Reload;
             _preferences.Remove("address");
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            Utils.Utils.PushNotificationReceived -= Reload;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Utils.Utils.NewVersionPushNotificationReceived -= NewVersionPushNotificationReceived;
         }
 
         private void Reload()

@@ -178,6 +178,7 @@ namespace SylaTor.Activities
     {
       base.OnPause();
       _preferences.Remove("address");
+      Utils.Utils.PushNotificationReceived -= Reload;
     }
 
     protected override void OnNewIntent(Intent intent)
@@ -967,6 +968,7 @@ namespace SylaTor.Activities
 
           break;
         case Invoker.CommandTypes.Expire:
+        case Invoker.CommandTypes.Auto:
           _model.Messages = GetMessages;
           break;
         case Invoker.CommandTypes.DecryptFile:

@@ -756,6 +756,7 @@ namespace SylaTor.Adapters
             holder.AddToSecureBagButton.Visibility = message.Box == "secure" ? ViewStates.Gone : ViewStates.Visible;
             
             holder.ActionButtonLayout.Visibility = ViewStates.Gone;
+            holder.SmallTrashButton.Visibility = ViewStates.Invisible;
 
             var iconLayout = view.FindViewById<LinearLayout>(Resource.Id.smallIconLayout);
             

@@ -1,0 +1,183 @@
+using System.Text.RegularExpressions;
+using Android.App;
+using RentaTec.Command;
+using RentaTec.DataAccessLayer;
+using RentaTec.DataLayer;
+using RentaTec.Utils;
+using RentaTecServer;
+using SylaTorDevice;
+using Xunit;
+using Cryptography = RentaTec.Utils.Security.Cryptography;
+using DecryptedMessages = RentaTec.DataAccessLayer.DecryptedMessage;
+using EncryptedMessages = RentaTec.DataAccessLayer.EncryptedMessage;
+using Preferences = SylaTor.Session.SharedPreferences;
+using Strings = SylaTor.Resource.String;
+using static ContactTabTests;
+using static NetworkJobsTests;
+using static StartAndSignInTests;
+
+/// <summary>
+/// The conversation with one address, each of its jobs as a new user does them; the other user's messages come
+/// through the core's commands.
+/// </summary>
+public class MessagesTests : IClassFixture<ServerFixture>, IDisposable
+{
+    private readonly Preferences _preferences = new Preferences(Application.Context);
+    private readonly Server _server;
+
+    public MessagesTests(ServerFixture fixture)
+    {
+        _server = fixture.Server;
+        Fresh(_preferences);
+    }
+
+    public void Dispose()
+    {
+        Close();
+        Run(new ClearTableCommand());
+    }
+
+    /// <summary>
+    /// Signs the user in and opens the conversation on the first row of the contacts screen.
+    /// </summary>
+    private static string Open(string user)
+    {
+        SignIn(user);
+        return Device.Execute("item list 2");
+    }
+
+    /// <summary>
+    /// A text that expires after the given seconds, or one locked with a message password its mode doesn't tell.
+    /// </summary>
+    private static void Send(string from, string to, string text, string password, int seconds = 86400)
+    {
+        var session = SendTexts(from, to);
+        Run(new UploadFileCommand(session, NetworkJobsTests.Send(session, to, text, password, CryptoMode.None, seconds)));
+    }
+
+    private static IList<RentaTec.DataLayer.EncryptedMessage> Encrypted(string address, Utility.FilterType filter = Utility.FilterType.Inbox)
+    {
+        return new EncryptedMessages(Database.Singleton).GetMessagesForAddress(address, filter);
+    }
+
+    private bool OnServer(int id)
+    {
+        return Run(new DownloadCommand(_preferences["sesid"], id)).CommandType != Invoker.CommandTypes.Error;
+    }
+
+    private static string Day(int days)
+    {
+        return Regex.Escape(DateTime.Now.AddDays(days).ToShortDateString());
+    }
+
+    [Fact]
+    public void TheListShowsEachDayWithInAndOutRowsUnderTheAddressOrKnownNamesWhenComposing()
+    {
+        string anna, ben = Correspondent(1, out anna);
+        _server.Store.Backdate(TimeSpan.FromDays(1));
+        SendTexts(ben, anna, "reply");
+        SignIn(ben);
+        Device.Execute("click composeButton");
+        Assert.Contains("1: " + anna, Device.Execute("item mail_to_input 0"));
+        Device.Execute("back");
+        var rows = @"1: " + anna + @"\s+2: " + Day(0) + @"\s+3: subject \| [\d:]+ \| \+23 hour\s+4: " + Day(-1) + @"\s+5: subject \| text 1 \|";
+        Assert.Matches(rows, Device.Execute("item list 2"));
+    }
+
+    [Fact]
+    public void PullToRefreshBringsNewMessagesInAndTakesExpiredOnesOut()
+    {
+        string anna, ben = Correspondent(1, out anna);
+        Open(ben);
+        Aside(() =>
+        {
+            Send(anna, ben, "brief", "", 2);
+            SendTexts(anna, ben, "new");
+        });
+        var screen = Device.Execute("click pulltorefreshlistview_imagebutton");
+        Assert.Contains("| brief |", screen);
+        Assert.Contains("| new |", screen);
+        Thread.Sleep(3000);
+        Assert.DoesNotContain("| brief |", Device.Execute("click pulltorefreshlistview_imagebutton"));
+    }
+
+    [Fact]
+    public void DecryptShowsTheTextAndKeepsItDecryptedHereOnly()
+    {
+        string anna, ben = Correspondent(1, out anna);
+        _preferences["auto"] = "false";
+        Assert.DoesNotContain("text 1", Open(ben));
+        var id = Encrypted(anna).Single().Id;
+        Assert.Contains("| text 1 |", Device.Execute("click decryptImageButton"));
+        Assert.Empty(Encrypted(anna));
+        Assert.Equal("text 1", new DecryptedMessages(Database.Singleton).GetMessage(id).Text);
+        Assert.False(OnServer(id));
+    }
+
+    [Fact]
+    public void ATextThatDoesNotDecryptShowsItIsDamaged()
+    {
+        string ben = SignUp(), anna = SignUp();
+        Send(anna, ben, "text", "pw");
+        Open(ben);
+        Assert.Contains(Text(Strings.message_corrupted), Device.Execute("click decryptImageButton"));
+        Assert.Single(Encrypted(anna));
+    }
+
+    [Fact]
+    public void TrashButtonsDeleteOneMessageAndSeveralHereAndOnTheServer()
+    {
+        string anna, ben = Correspondent(2, out anna);
+        SendTexts(ben, anna, "reply");
+        Open(ben);
+        var reply = Encrypted(anna).Single().Id;
+        Device.Execute("item list 3");
+        Device.Execute("click trashImageButton");
+        Assert.Equal(2, Regex.Matches(Device.Execute("click trashImageButton"), @"\d: subject \|").Count);
+        Assert.False(OnServer(reply));
+        string screen = null;
+        for (var i = 0; i < 2; i++)
+        {
+            Device.Execute("item list 3");
+            Device.Execute("click SmallTrashButton");
+            screen = Device.Execute("click SmallTrashButton");
+        }
+        Assert.DoesNotMatch(@"\d: subject \|", screen);
+        Assert.Empty(Encrypted(anna));
+        Assert.Empty(new DecryptedMessages(Database.Singleton).GetMessagesForAddress(anna));
+    }
+
+    [Fact]
+    public void AMessageIsForwardedAndMovedIntoTheSecureBagWhereReadingKeepsItEncrypted()
+    {
+        string anna, ben = Correspondent(1, out anna);
+        Open(ben);
+        Device.Execute("item list 3");
+        Assert.Contains("messages_reader EditText \"text 1\"", Device.Execute("click forwardMailButton"));
+        Device.Execute("item mail_to_input 0");
+        Assert.Contains("3: FWD: subject |", Device.Execute("click messages_send_button"));
+        Device.Execute("item list 4");
+        Assert.Contains(Text(Strings.message_list_id_3), Device.Execute("click addToSecureBagButton"));
+        Device.Execute("click messages_send_button");
+        Device.Execute("back");
+        Device.Execute("item pager 1");
+        Assert.DoesNotContain("text 1", Device.Execute("item list 1"));
+        var id = Encrypted(anna, Utility.FilterType.SecureBag).Single().Id;
+        Assert.Contains("| text 1 |", Device.Execute("click decryptImageButton"));
+        Assert.Single(Encrypted(anna, Utility.FilterType.SecureBag));
+        Assert.True(OnServer(id));
+    }
+
+    [Fact]
+    public void OpenedAgainAfterTheAppRestartedItGoesBackToSignIn()
+    {
+        string anna, ben = Correspondent(1, out anna);
+        SignIn(ben);
+        Close();
+        LocalJobsTests.Session = new Cryptography();
+        var screen = Device.Execute("push sender=" + anna);
+        screen = Device.Execute("notification " + Regex.Match(screen, @"notification (\d+):").Groups[1].Value);
+        Assert.StartsWith("== SignInActivity", screen);
+        Assert.Equal("true", _preferences["resume"]);
+    }
+}

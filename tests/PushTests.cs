@@ -1,0 +1,93 @@
+using System.Text.RegularExpressions;
+using Android;
+using Android.App;
+using PushSharp.Client;
+using RentaTec.Command;
+using RentaTecServer;
+using SylaTorDevice;
+using Xunit;
+using Preferences = SylaTor.Session.SharedPreferences;
+using Strings = SylaTor.Resource.String;
+using static ContactTabTests;
+using static NetworkJobsTests;
+using static StartAndSignInTests;
+
+/// <summary>
+/// The push service's four kinds of message, each handed to the app by the device as the push system would.
+/// </summary>
+public class PushTests : IClassFixture<ServerFixture>, IDisposable
+{
+    private readonly Preferences _preferences = new Preferences(Application.Context);
+    private readonly Server _server;
+
+    public PushTests(ServerFixture fixture)
+    {
+        _server = fixture.Server;
+        Fresh(_preferences);
+    }
+
+    public void Dispose()
+    {
+        Close();
+        Run(new ClearTableCommand());
+    }
+
+    /// <summary>
+    /// Taps the notification the screen shows as new with this text.
+    /// </summary>
+    private static string Tap(string screen, string text)
+    {
+        return Device.Execute("notification " + Regex.Match(screen, @"notification (\d+): " + Regex.Escape(text)).Groups[1].Value);
+    }
+
+    [Fact]
+    public void AMessageFromTheOpenConversationReloadsIt()
+    {
+        string anna, ben = Correspondent(1, out anna);
+        SignIn(ben);
+        Device.Execute("item list 2");
+        Aside(() => SendTexts(anna, ben, "two"));
+        var screen = Device.Execute("push sender=" + anna);
+        Assert.Equal(2, Regex.Matches(screen, @"\d: subject \|").Count);
+        Assert.DoesNotContain("notification", screen);
+    }
+
+    [Fact]
+    public void AnAnnouncementIsPostedWithTheNextIdAndOpensSignIn()
+    {
+        SignIn(SignUp());
+        var id = int.Parse(_preferences["notifid"]);
+        var screen = Device.Execute("push title=News text=For all");
+        Assert.Equal((id + 1).ToString(), _preferences["notifid"]);
+        Assert.StartsWith("== SignInActivity", Tap(screen, "News: For all"));
+    }
+
+    [Fact]
+    public void AnUpdateNoticeSetsThePreferenceAndTheOpenContactsScreenShowsItsDialog()
+    {
+        Restart();
+        Device.Execute("push update=1");
+        Assert.Equal("true", _preferences["new_version"]);
+        _preferences.Remove("new_version");
+        SignIn(SignUp());
+        Assert.Contains(Text(Strings.new_version_message), Device.Execute("push update=1"));
+    }
+
+    [Fact]
+    public void AMessageFromAnotherAddressIsNotifiedAndItsTapOpensThatConversation()
+    {
+        string anna, ben = Correspondent(1, out anna), carl = SignUp();
+        SignIn(ben);
+        Assert.Equal(PushClient.TryToRegister(Application.Context), _server.Store.Tokens[ben]);
+        Aside(() => SendTexts(anna, ben, "two"));
+        var screen = Device.Execute("push sender=" + anna + " subject=hi");
+        Assert.Matches(@"\| 2\r?\n", screen);
+        screen = Tap(screen, anna + " sent you a secure message!: Subject: hi Tap to View!");
+        Assert.Contains("1: " + anna, screen);
+        Aside(() => SendTexts(carl, ben, "from carl"));
+        screen = Tap(Device.Execute("push sender=" + carl), carl + " sent you a secure message!: Tap to View!");
+        Assert.Contains("1: " + carl, screen);
+        Assert.Single(Regex.Matches(screen, @"\d: subject \|"));
+        Assert.Single(Host.Activities.OfType<SylaTor.Activities.MessagesActivity>());
+    }
+}
