@@ -17,7 +17,7 @@ namespace SylaTorDevice
 {
     public static class Device
     {
-        private const string Commands = "commands: screen, type ID TEXT, click ID, check ID, item ID N, longitem ID N, back, menu TITLE, location LAT LON, push KEY=VALUE ..., notification N, quit";
+        private const string Commands = "commands: screen, type ID TEXT, click ID, check ID, item ID N, longitem ID N, back, menu TITLE, location LAT LON, push KEY=VALUE ..., notification N, draw ID DOT ..., map LAT LON, quit";
         private static readonly HashSet<Notification> Seen = new HashSet<Notification>();
         private static int _toasts;
         private static int _log;
@@ -86,6 +86,19 @@ namespace SylaTorDevice
                         break;
                     case "notification":
                         Host.Notification(int.Parse(rest));
+                        break;
+                    case "draw":
+                        var dots = words.Skip(2).Select(int.Parse).ToList();
+                        var pattern = Find(words[1]);
+                        Host.Run(() =>
+                        {
+                            for (var i = 0; i < dots.Count; i++)
+                                pattern.OnTouchEvent(MotionEvent.Obtain(0, 0, i == 0 ? MotionEventActions.Down : i == dots.Count - 1
+                                    ? MotionEventActions.Up : MotionEventActions.Move, dots[i] % 3, dots[i] / 3, 0));
+                        });
+                        break;
+                    case "map":
+                        Host.MapTap(double.Parse(words[1], CultureInfo.InvariantCulture), double.Parse(words[2], CultureInfo.InvariantCulture));
                         break;
                     default:
                         return Commands + Environment.NewLine;

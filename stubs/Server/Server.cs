@@ -50,7 +50,7 @@ namespace RentaTecServer
                 }
                 catch (Exception e)
                 {
-                    answer = Text(Store.Error(501, e.Message));
+                    answer = Text(Store.Error(501, e.GetType().Name));
                 }
 
                 if (answer == null)
