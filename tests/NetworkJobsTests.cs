@@ -26,15 +26,24 @@ public class ServerFixture
         Environment.SetEnvironmentVariable("SYLATOR_DATA", Directory.CreateTempSubdirectory("sylator").FullName);
     }
 
-    public ServerFixture()
+    /// <summary>
+    /// One server for the whole run, so that message ids, and the files kept under them, are never given twice.
+    /// </summary>
+    private static readonly Lazy<Server> Shared = new Lazy<Server>(() =>
     {
         var free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         var port = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
-        Server = new Server(port);
-        Server.Start();
+        var server = new Server(port);
+        server.Start();
         Environment.SetEnvironmentVariable("RENTATEC_SERVER", "http://127.0.0.1:" + port + "/");
+        return server;
+    });
+
+    public ServerFixture()
+    {
+        Server = Shared.Value;
     }
 
     public Server Server { get; }
@@ -60,7 +69,7 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return finished.Task.Result;
     }
 
-    private static string Decrypt(Invoker.InvokerEventArgs args)
+    internal static string Decrypt(Invoker.InvokerEventArgs args)
     {
         return Run(new DecryptionCommand(args.Result)).Result;
     }
@@ -96,7 +105,7 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return session;
     }
 
-    private static List<EncryptedMessage> Reload(string session)
+    internal static List<EncryptedMessage> Reload(string session)
     {
         return Xml.GetFiles(Xml.ToXDocument(Decrypt(Run(new ReloadCommand(session))))).List.ToList();
     }

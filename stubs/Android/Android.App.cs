@@ -512,7 +512,8 @@ namespace Android.App
     }
 
     /// <summary>
-    /// Shows its date as the message; Set calls back with it.
+    /// Shows its date as the message; a day typed as yyyy-MM-dd into its picker (id datePicker) is turned to as with
+    /// UpdateDate; Set calls back with the date.
     /// </summary>
     public class DatePickerDialog : AlertDialog
     {
@@ -524,6 +525,14 @@ namespace Android.App
             Date = new DateTime(year, monthOfYear + 1, dayOfMonth);
             AddButton("Set", -1, (sender, e) => callBack(this, new DateSetEventArgs(Date)));
             AddButton("Cancel", -2, null);
+            var picker = new EditText(context, new Util.AttributeSet(new System.Xml.Linq.XElement("DatePicker", new System.Xml.Linq.XAttribute("id", "@android:id/datePicker"))));
+            picker.TextChanged += (sender, e) =>
+            {
+                DateTime day;
+                if (DateTime.TryParseExact(picker.Text, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out day))
+                    UpdateDate(day.Year, day.Month - 1, day.Day);
+            };
+            SetContentView(picker);
         }
 
         private DateTime Date

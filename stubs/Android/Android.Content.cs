@@ -393,11 +393,11 @@ namespace Android.Content.PM
         }
 
         /// <summary>
-        /// No other app is installed.
+        /// A viewer takes content of a known type; no other app is installed.
         /// </summary>
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
         {
-            return new List<ResolveInfo>();
+            return intent.Type == null ? new List<ResolveInfo>() : new List<ResolveInfo> { new ResolveInfo() };
         }
     }
 }

@@ -155,6 +155,14 @@ namespace Android
         }
 
         /// <summary>
+        /// The name of the drawable the image view shows, or null.
+        /// </summary>
+        public static string Icon(ImageView view)
+        {
+            return view.Drawable == null ? null : Package.Name("Drawable", view.Drawable.Id);
+        }
+
+        /// <summary>
         /// The first view with this id name in the top dialog, else in the top activity.
         /// </summary>
         public static View Find(string id)
@@ -169,6 +177,18 @@ namespace Android
                 return view;
             var group = view as ViewGroup;
             return group == null ? null : group.Children.Select(c => Find(c, id)).FirstOrDefault(v => v != null);
+        }
+
+        /// <summary>
+        /// A touch the view doesn't take goes on to its parents, as Android dispatches it.
+        /// </summary>
+        public static void Touch(View view, MotionEvent e)
+        {
+            Run(() =>
+            {
+                while (view != null && !view.OnTouchEvent(e))
+                    view = view.Parent;
+            });
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace SylaTorDevice
 {
     public static class Device
     {
-        private const string Commands = "commands: screen, type ID TEXT, click ID, check ID, item ID N, longitem ID N, back, menu TITLE, location LAT LON, push KEY=VALUE ..., notification N, draw ID DOT ..., map LAT LON, quit";
+        private const string Commands = "commands: screen, type ID TEXT, click ID, check ID, item ID N, longitem ID N, back, menu TITLE, location LAT LON, push KEY=VALUE ..., notification N, draw ID DOT ..., map LAT LON, pick FILE, quit";
         private static readonly HashSet<Notification> Seen = new HashSet<Notification>();
         private static int _toasts;
         private static int _log;
@@ -64,7 +64,7 @@ namespace SylaTorDevice
                     case "check":
                         var view = Host.Find(rest);
                         if (view != null)
-                            Host.Run(() => view.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0)));
+                            Host.Touch(view, MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
                         else if (!Host.Press(rest))
                             throw new ArgumentException("no view or dialog button " + rest);
                         break;
@@ -99,6 +99,9 @@ namespace SylaTorDevice
                         break;
                     case "map":
                         Host.MapTap(double.Parse(words[1], CultureInfo.InvariantCulture), double.Parse(words[2], CultureInfo.InvariantCulture));
+                        break;
+                    case "pick":
+                        Host.Answer(Host.StartedIntents.Last(), Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.FromFile(new Java.IO.File(rest)) });
                         break;
                     default:
                         return Commands + Environment.NewLine;
@@ -152,7 +155,8 @@ namespace SylaTorDevice
         }
 
         /// <summary>
-        /// Each view with an id on a line; a list's rows follow it, each with the texts in it.
+        /// Each view with an id on a line; a list's rows follow it, each with the texts in it, and the drop-down of an
+        /// auto-complete field with text in it.
         /// </summary>
         private static void Describe(View view, StringBuilder screen)
         {
@@ -161,6 +165,9 @@ namespace SylaTorDevice
             var name = Host.IdName(view);
             if (name != null)
                 screen.AppendLine("  " + name + " " + view.GetType().Name + State(view) + " " + view.Visibility.ToString().ToLowerInvariant());
+            var complete = view as AutoCompleteTextView;
+            for (var i = 0; complete != null && complete.Text != "" && complete.Adapter != null && i < complete.Adapter.Count; i++)
+                screen.AppendLine("    " + i + ": " + complete.Adapter.GetItem(i));
             var group = view as ViewGroup;
             for (var i = 0; group != null && i < group.ChildCount; i++)
             {
@@ -177,6 +184,8 @@ namespace SylaTorDevice
                 return ((CompoundButton)view).Checked ? " [x]" : " [ ]";
             if (view is TextView)
                 return Quote(((TextView)view).Text);
+            if (view is ImageView && Host.Icon((ImageView)view) != null)
+                return " @" + Host.Icon((ImageView)view);
             return view is WebView ? " " + ((WebView)view).Url : "";
         }
 

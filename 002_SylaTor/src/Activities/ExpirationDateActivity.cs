@@ -106,7 +106,7 @@ namespace SylaTor.Activities
             {
                 if (Utility.TimeValidation(_timeTextView.Text))
                 {
-                    DateTime date = _selectedDate;
+                    DateTime date = _selectedDate.Date;
                     // With a limit of 2, "14:30" splits into "14" and "30", which adds 14 hours
                     // and 30 minutes. A day picked as 5 March at midnight becomes 5 March 14:30.
                     var hourMinutes = _timeTextView.Text.Split(new[] { ':' }, 2);

@@ -200,7 +200,7 @@ namespace SylaTor.Activities
 
 			string modelString = _preferences ["location"];
 			LocationModel model = null;
-			if (modelString != null) {
+			if (!string.IsNullOrEmpty (modelString)) {
 				model = modelString.DeSerialize<LocationModel> ();
 			}
 

@@ -919,7 +919,7 @@ namespace SylaTor.Activities
           break;
         case Invoker.CommandTypes.DownloadFile:
           var fileDecrypt = new FileManager(args.Result);
-          if (fileDecrypt.Exists)
+          if (fileDecrypt.Exists && _model.Message != null)
           {
             SetProgressBarMessage(Resources.GetString(Resource.String.progress_decrypt_file));
             _invoker.Put(new DecryptFileCommand(fileDecrypt.FullPath, _model.Message.Id));
@@ -1103,10 +1103,10 @@ namespace SylaTor.Activities
       {
         if (_model.LocationDecrypt == null)
         {
-          _model.InfoXml.Location[0] = new string(_model.InfoXml.Location[0].Where(ch => char.IsDigit(ch) || ch == ',' || ch == '.').ToArray());
+          _model.InfoXml.Location[0] = new string(_model.InfoXml.Location[0].Where(ch => char.IsDigit(ch) || ch == ',' || ch == '.' || ch == '-').ToArray());
           _model.InfoXml.Location[0] = _model.InfoXml.Location[0].Replace(',', '.');
           var latFile = Double.Parse(_model.InfoXml.Location[0], CultureInfo.InvariantCulture);
-          _model.InfoXml.Location[1] = new string(_model.InfoXml.Location[1].Where(ch => char.IsDigit(ch) || ch == ',' || ch == '.').ToArray());
+          _model.InfoXml.Location[1] = new string(_model.InfoXml.Location[1].Where(ch => char.IsDigit(ch) || ch == ',' || ch == '.' || ch == '-').ToArray());
           _model.InfoXml.Location[1] = _model.InfoXml.Location[1].Replace(',', '.');
           var lonFile = Double.Parse(_model.InfoXml.Location[1], CultureInfo.InvariantCulture);
           var location2 = new Location("userloc")

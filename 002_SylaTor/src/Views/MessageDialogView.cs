@@ -213,6 +213,10 @@ namespace SylaTor.Views
             _delete_file.Click += delegate
             {
                 _afterRecordLayout.Visibility = ViewStates.Gone;
+                if (_newMessageModel.Files.Remove(Path.GetFileName(_recordAudio.RecordedFile.FullPath)))
+                {
+                    _newMessageModel.FilesLength -= new FileInfo(_recordAudio.RecordedFile.FullPath).Length;
+                }
                 _recordButton.PerformClick();
             };
 
@@ -566,7 +570,7 @@ namespace SylaTor.Views
 
                 foreach (var key in _newMessageModel.Files.Keys.ToList())
                 {
-                    AddFile(key);
+                    AddFile(_newMessageModel.Files[key].FullPath);
                 }
             };
 
@@ -815,7 +819,7 @@ namespace SylaTor.Views
                         {
                             _progressBar.SetProgressBarHeader(_activity.Resources.GetString(Resource.String.uploading_files));
 
-                            _invoker.Put(new UploadFileCommand(_model.SesId, send.Path, _infoFile,
+                            _invoker.Put(new UploadFileCommand(_model.SesId, send.Path, null,
                                                                _newMessageModel.Files.Values.ToList()));
                         }
                         else
@@ -850,9 +854,9 @@ namespace SylaTor.Views
                         _invoker.Put(new EncryptTextCommand(_newMessageModel.Text));
                     }
 
-                    if (_model.Address == null)
+                    if (string.IsNullOrEmpty(_model.Address))
                     {
-                        _model.Address = _header.Address;
+                        _model.Address = _newMessageModel.Address;
                     }
                     break;
                 case Invoker.CommandTypes.Mail:

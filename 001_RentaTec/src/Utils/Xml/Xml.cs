@@ -417,10 +417,13 @@ namespace RentaTec.Utils.Xml
 			return child == null ? null : child.Value;
 		}
 
+		/// <summary>
+		/// Null when the element is missing or empty, as the compose form writes a message's lock pattern when it has none.
+		/// </summary>
 		static string[] Values (XElement element, string name)
 		{
 			var child = element.Element (name);
-			return child == null ? null : child.Elements ().Select (value => value.Value).ToArray ();
+			return child == null || !child.HasElements ? null : child.Elements ().Select (value => value.Value).ToArray ();
 		}
 
 		static int Number (XElement element, string name)

@@ -1,0 +1,145 @@
+using System.Security.Cryptography;
+using System.Text.RegularExpressions;
+using Android.App;
+using RentaTec.Command;
+using RentaTec.DataLayer;
+using RentaTec.Utils;
+using RentaTec.Utils.Xml;
+using SylaTorDevice;
+using Xunit;
+using Cryptography = RentaTec.Utils.Security.Cryptography;
+using Preferences = SylaTor.Session.SharedPreferences;
+using Strings = SylaTor.Resource.String;
+using static ContactTabTests;
+using static NetworkJobsTests;
+using static StartAndSignInTests;
+
+/// <summary>
+/// Messages with extra locks or files, sent by a second user as the compose form sends them and opened on the device.
+/// </summary>
+public class LockedMessagesTests : IClassFixture<ServerFixture>, IDisposable
+{
+    private static readonly string[] NewYork = { "40.7128", "-74.006", "1000" };
+    private static readonly int[] Pattern = { 0, 4, 8 };
+    private readonly Preferences _preferences = new Preferences(Application.Context);
+
+    public LockedMessagesTests()
+    {
+        Fresh(_preferences);
+        _preferences["auto"] = "false";
+    }
+
+    public void Dispose()
+    {
+        Close();
+        Run(new ClearTableCommand());
+    }
+
+    /// <summary>
+    /// A new user sends a new one a message with these locks, its mode and encrypt.plist made as the compose form makes
+    /// them, and these files; the addressee signs in, opens the conversation and taps decrypt.
+    /// </summary>
+    private static string Open(string password = "", string[] location = null, int[] dots = null, CryptoMode mode = CryptoMode.None, params string[] files)
+    {
+        string anna = SignUp(), ben = SignUp(), session = SendTexts(anna, ben);
+        var crypto = new Cryptography();
+        dots = dots ?? new int[0];
+        mode |= (dots.Length > 2 ? CryptoMode.Dot : 0) | (location != null ? CryptoMode.Location : 0) | (password != "" ? CryptoMode.Password : 0);
+        var info = password == "" && location == null && dots.Length == 0 ? null : new FileManager("encrypt.plist", FileManager.BelnevikFolder.Temp, 0)
+        {
+            ReadWrite = Xml.ToUTF8(Xml.Info(password == "" ? null : crypto.EncryptInfo("1"), location == null ? null : location.Select(crypto.EncryptInfo).ToArray(),
+                dots.Select(dot => crypto.EncryptInfo(dot.ToString())).ToArray()))
+        };
+        Run(new UploadFileCommand(session, Send(session, ben, "locked", password, mode), info, files.Length == 0 ? null : files.Select(file => new FileManager(file)).ToList()));
+        SignIn(ben);
+        Device.Execute("item list 2");
+        return Device.Execute("click decryptImageButton");
+    }
+
+    private static string File(string name, int length)
+    {
+        var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
+        System.IO.File.WriteAllBytes(path, RandomNumberGenerator.GetBytes(length));
+        return path;
+    }
+
+    [Fact]
+    public void AMessagePasswordIsAskedForAndOnlyTheRightOneDecryptsTextAndFile()
+    {
+        Assert.StartsWith("== PasswordDecryptionActivity", Open("pw", files: File("a.txt", 1000)));
+        Device.Execute("type PasswordText wrong");
+        var screen = Device.Execute("click SaveBtn");
+        Assert.Contains(Text(Strings.message_corrupted), screen);
+        Assert.DoesNotContain("| locked |", screen);
+        Assert.DoesNotContain("FATAL", screen);
+        Device.Execute("click Ok");
+        Device.Execute("click decryptImageButton");
+        Device.Execute("type PasswordText pw");
+        Assert.Matches(@"\| locked \|.*\| a\.txt", Device.Execute("click SaveBtn"));
+    }
+
+    [Fact]
+    public void ALockPatternOpensOnlyWhenDrawnTheSameWay()
+    {
+        Assert.StartsWith("== LockPatternDecryptionActivity", Open(dots: Pattern));
+        Device.Execute("draw lpv_lock_pattern_view 8 4 0");
+        Assert.Contains(Text(Strings.lockpattern_decryption_failed), Device.Execute("click b_save_button"));
+        Device.Execute("click Ok");
+        Device.Execute("click decryptImageButton");
+        Device.Execute("draw lpv_lock_pattern_view 0 4 8");
+        Assert.Contains("| locked |", Device.Execute("click b_save_button"));
+    }
+
+    [Fact]
+    public void APlaceOpensOnlyWithinItsRadius()
+    {
+        Device.Execute("location 40.7128 74.006");
+        var screen = Open(location: NewYork);
+        Assert.Contains(Text(Strings.location_decryption_failed), screen);
+        Device.Execute("click Ok");
+        Device.Execute("location 40.713 -74.006");
+        Assert.Contains("| locked |", Device.Execute("click decryptImageButton"));
+    }
+
+    [Fact]
+    public void SeveralLocksAreTakenInTurn()
+    {
+        Device.Execute("location 40.713 -74.006");
+        Open("pw", NewYork, Pattern);
+        Device.Execute("type PasswordText pw");
+        Assert.StartsWith("== LockPatternDecryptionActivity", Device.Execute("click SaveBtn"));
+        Device.Execute("draw lpv_lock_pattern_view 0 4 8");
+        Assert.Contains("| locked |", Device.Execute("click b_save_button"));
+    }
+
+    [Fact]
+    public void FilesAreDownloadedDecryptedUnzippedListedAndOpened()
+    {
+        var screen = Open(files: new[] { File("a.txt", 1000), File("b.txt", 2000) });
+        Assert.Matches(@"\| locked \|.*\| (a\.txt \| b|b\.txt \| a)\.txt", screen);
+        var file = Regex.Match(Device.Execute("click imageText"), @"intent: Intent { act=android.intent.action.VIEW dat=file://(\S+) typ=text/plain").Groups[1].Value;
+        Assert.Equal(file.EndsWith("a.txt") ? 1000 : 2000, new FileInfo(file).Length);
+    }
+
+    [Fact]
+    public void AVoiceMessagePlaysPausesAndStopsAtItsEnd()
+    {
+        Assert.Contains("| 00:00 | 00:02", Open(files: File("voice.3gp", 6 + 13 * 125)));
+        Device.Execute("click PlayPauseButton");
+        Thread.Sleep(1500);
+        Assert.Contains("| 00:01 | 00:02", Device.Execute("screen"));
+        Assert.Contains("| 00:00 | 00:02", Device.Execute("click PlayPauseButton"));
+        Device.Execute("click PlayPauseButton");
+        Thread.Sleep(1500);
+        Assert.Contains("| 00:01 | 00:02", Device.Execute("screen"));
+        Thread.Sleep(2000);
+        Assert.Contains("| 00:00 | 00:02", Device.Execute("screen"));
+    }
+
+    [Fact]
+    public void AMessageThatCanNotBeOpenedHereShowsItsError()
+    {
+        var screen = Open(mode: CryptoMode.Decrypted);
+        Assert.Contains(Text(Strings.message_can_not_decrypt), screen);
+    }
+}
