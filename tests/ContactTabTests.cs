@@ -25,7 +25,7 @@ public class ContactTabTests : IClassFixture<ServerFixture>, IDisposable
     }
 
     /// <summary>
-    /// The stored messages go with this class's server: other classes' servers count their ids from 1 again.
+    /// The stored messages go, so that the next test's screens show only its own.
     /// </summary>
     public void Dispose()
     {
