@@ -19,20 +19,13 @@ using static StartAndSignInTests;
 /// The compose form of the messages screen and the screens it opens, each job as a new user does it; the addressee, a
 /// second user on the same server, takes what arrived with the core's commands.
 /// </summary>
-public class ComposeTests : IClassFixture<ServerFixture>, IDisposable
+public class ComposeTests : AppTests
 {
     private static readonly string SdCard = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
-    private readonly Preferences _preferences = new Preferences(Application.Context);
 
-    public ComposeTests()
+    public ComposeTests(ServerFixture fixture)
+        : base(fixture)
     {
-        Fresh(_preferences);
-    }
-
-    public void Dispose()
-    {
-        Close();
-        Run(new ClearTableCommand());
     }
 
     /// <summary>
@@ -78,11 +71,8 @@ public class ComposeTests : IClassFixture<ServerFixture>, IDisposable
             var files = new Dictionary<string, byte[]>();
             if (!string.IsNullOrEmpty(message.FileName))
             {
-                var folder = new FileManager(FileManager.BelnevikFolder.Download, message.Id).Folder;
-                Directory.Delete(folder, true);
                 Run(new DecryptFileCommand(Run(new DownloadFile(session, message.Id, download, message.FileName)).Result, message.Id));
-                files = Directory.GetFiles(folder).ToDictionary(Path.GetFileName, File.ReadAllBytes);
-                Directory.Delete(folder, true);
+                files = Directory.GetFiles(new FileManager(FileManager.BelnevikFolder.Download, message.Id).Folder).ToDictionary(Path.GetFileName, File.ReadAllBytes);
             }
             received = new Received(message, text, info, files);
         });

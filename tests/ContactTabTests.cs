@@ -13,24 +13,11 @@ using static StartAndSignInTests;
 /// through the core's commands, which share the app's session key: it sends before the app signs in, or before the
 /// app's session expires and is renewed.
 /// </summary>
-public class ContactTabTests : IClassFixture<ServerFixture>, IDisposable
+public class ContactTabTests : AppTests
 {
-    private readonly Preferences _preferences = new Preferences(Application.Context);
-    private readonly Server _server;
-
     public ContactTabTests(ServerFixture fixture)
+        : base(fixture)
     {
-        _server = fixture.Server;
-        Fresh(_preferences);
-    }
-
-    /// <summary>
-    /// The stored messages go, so that the next test's screens show only its own.
-    /// </summary>
-    public void Dispose()
-    {
-        Close();
-        Run(new ClearTableCommand());
     }
 
     /// <summary>

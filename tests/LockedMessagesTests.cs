@@ -17,22 +17,15 @@ using static StartAndSignInTests;
 /// <summary>
 /// Messages with extra locks or files, sent by a second user as the compose form sends them and opened on the device.
 /// </summary>
-public class LockedMessagesTests : IClassFixture<ServerFixture>, IDisposable
+public class LockedMessagesTests : AppTests
 {
     private static readonly string[] NewYork = { "40.7128", "-74.006", "1000" };
     private static readonly int[] Pattern = { 0, 4, 8 };
-    private readonly Preferences _preferences = new Preferences(Application.Context);
 
-    public LockedMessagesTests()
+    public LockedMessagesTests(ServerFixture fixture)
+        : base(fixture)
     {
-        Fresh(_preferences);
         _preferences["auto"] = "false";
-    }
-
-    public void Dispose()
-    {
-        Close();
-        Run(new ClearTableCommand());
     }
 
     /// <summary>

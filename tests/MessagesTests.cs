@@ -20,21 +20,11 @@ using static StartAndSignInTests;
 /// The conversation with one address, each of its jobs as a new user does them; the other user's messages come
 /// through the core's commands.
 /// </summary>
-public class MessagesTests : IClassFixture<ServerFixture>, IDisposable
+public class MessagesTests : AppTests
 {
-    private readonly Preferences _preferences = new Preferences(Application.Context);
-    private readonly Server _server;
-
     public MessagesTests(ServerFixture fixture)
+        : base(fixture)
     {
-        _server = fixture.Server;
-        Fresh(_preferences);
-    }
-
-    public void Dispose()
-    {
-        Close();
-        Run(new ClearTableCommand());
     }
 
     /// <summary>

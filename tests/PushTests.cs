@@ -15,21 +15,11 @@ using static StartAndSignInTests;
 /// <summary>
 /// The push service's four kinds of message, each handed to the app by the device as the push system would.
 /// </summary>
-public class PushTests : IClassFixture<ServerFixture>, IDisposable
+public class PushTests : AppTests
 {
-    private readonly Preferences _preferences = new Preferences(Application.Context);
-    private readonly Server _server;
-
     public PushTests(ServerFixture fixture)
+        : base(fixture)
     {
-        _server = fixture.Server;
-        Fresh(_preferences);
-    }
-
-    public void Dispose()
-    {
-        Close();
-        Run(new ClearTableCommand());
     }
 
     /// <summary>
