@@ -32,7 +32,7 @@ public class ComposeTests : AppTests
     /// What reached the addressee: the message, its text as decrypted, its encrypt.plist with each lock decrypted (null
     /// when it has none) and its files by name.
     /// </summary>
-    private record Received(EncryptedMessage Message, string Text, Info Info, Dictionary<string, byte[]> Files);
+    internal record Received(EncryptedMessage Message, string Text, Info Info, Dictionary<string, byte[]> Files);
 
     /// <summary>
     /// The user signs in on the device, opens a new message and types the address and the text.
@@ -48,7 +48,7 @@ public class ComposeTests : AppTests
     /// <summary>
     /// The addressee signs in on a second phone and takes the message from the sender, opened with this message password.
     /// </summary>
-    private static Received Receive(string addressee, string sender, string password = "")
+    internal static Received Receive(string addressee, string sender, string password = "")
     {
         Received received = null;
         Aside(() =>

@@ -49,7 +49,7 @@ public class LockedMessagesTests : AppTests
         return Device.Execute("click decryptImageButton");
     }
 
-    private static string File(string name, int length)
+    internal static string File(string name, int length)
     {
         var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
         System.IO.File.WriteAllBytes(path, RandomNumberGenerator.GetBytes(length));

@@ -12,6 +12,7 @@ using DecryptedMessages = RentaTec.DataAccessLayer.DecryptedMessage;
 using EncryptedMessages = RentaTec.DataAccessLayer.EncryptedMessage;
 using Preferences = SylaTor.Session.SharedPreferences;
 using Strings = SylaTor.Resource.String;
+using static ComposeTests;
 using static ContactTabTests;
 using static NetworkJobsTests;
 using static StartAndSignInTests;
@@ -140,20 +141,32 @@ public class MessagesTests : AppTests
     [Fact]
     public void AMessageIsForwardedAndMovedIntoTheSecureBagWhereReadingKeepsItEncrypted()
     {
-        string anna, ben = Correspondent(1, out anna);
+        string anna = SignUp(), ben = SignUp(), carl = SignUp(), session = SendTexts(anna, ben);
+        var files = new[] { LockedMessagesTests.File("a.txt", 1000), LockedMessagesTests.File("b.txt", 2000) };
+        Run(new UploadFileCommand(session, NetworkJobsTests.Send(session, ben, "text 1", "", CryptoMode.None), null, files.Select(file => new FileManager(file)).ToList()));
+        _preferences["auto"] = "false";
         Open(ben);
+        Device.Execute("click decryptImageButton");
         Device.Execute("item list 3");
-        Assert.Contains("messages_reader EditText \"text 1\"", Device.Execute("click forwardMailButton"));
-        Device.Execute("item mail_to_input 0");
-        Assert.Contains("3: FWD: subject |", Device.Execute("click messages_send_button"));
-        Device.Execute("item list 4");
-        Assert.Contains(Text(Strings.message_list_id_3), Device.Execute("click addToSecureBagButton"));
+        var screen = Device.Execute("click forwardMailButton");
+        Assert.Contains("messages_reader EditText \"text 1\"", screen);
+        Assert.All(files, file => Assert.Contains("files_item_text TextView \"" + Path.GetFileName(file), screen));
+        Device.Execute("type mail_to_input " + carl);
+        Device.Execute("click messages_send_button");
+        var forward = Receive(carl, ben);
+        Assert.Equal("FWD: subject", forward.Message.Subject);
+        Assert.Equal(files.Select(System.IO.File.ReadAllBytes), files.Select(file => forward.Files[Path.GetFileName(file)]));
+        Device.Execute("item list 3");
+        screen = Device.Execute("click addToSecureBagButton");
+        Assert.Contains(Text(Strings.message_list_id_3), screen);
+        Assert.All(files, file => Assert.Contains("files_item_text TextView \"" + Path.GetFileName(file), screen));
         Device.Execute("click messages_send_button");
         Device.Execute("back");
         Device.Execute("item pager 1");
         Assert.DoesNotContain("text 1", Device.Execute("item list 1"));
         var id = Encrypted(anna, Utility.FilterType.SecureBag).Single().Id;
-        Assert.Contains("| text 1 |", Device.Execute("click decryptImageButton"));
+        Assert.Matches(@"\| text 1 \|.*\| (a\.txt \| b|b\.txt \| a)\.txt", Device.Execute("click decryptImageButton"));
+        Assert.Equal(files.Select(System.IO.File.ReadAllBytes), files.Select(file => System.IO.File.ReadAllBytes(new FileManager(Path.GetFileName(file), FileManager.BelnevikFolder.Download, id).FullPath)));
         Assert.Single(Encrypted(anna, Utility.FilterType.SecureBag));
         Assert.True(OnServer(id));
     }

@@ -64,7 +64,7 @@ namespace RentaTec.Utils
         }
 
         /// <summary>
-        /// Decrypted downloads overwrite the encrypted ones, and a message's kept attachments lie beside the files to send.
+        /// Decrypted downloads overwrite the encrypted ones, and they are the message's attachments.
         /// </summary>
         private static string FolderName(BelnevikFolder folder)
         {
@@ -73,8 +73,8 @@ namespace RentaTec.Utils
                 case BelnevikFolder.Special:
                     return string.Empty;
                 case BelnevikFolder.Send:
-                case BelnevikFolder.Attachments:
                     return "send";
+                case BelnevikFolder.Attachments:
                 case BelnevikFolder.Download:
                 case BelnevikFolder.External:
                     return "download";
