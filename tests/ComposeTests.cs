@@ -296,7 +296,7 @@ public class ComposeTests : AppTests
         Assert.Contains("messages_second_icon ImageButton @CreateGPS ", Device.Execute("click b_delete_button"));
         Assert.DoesNotContain("FATAL", Device.Execute("click messages_second_icon"));
         Assert.Contains("1: Bern, Switzerland", Device.Execute("type actv_address_text Ber"));
-        Device.Execute("map 52.52 13.405");
+        Device.Execute("item actv_address_text 0");
         Assert.Contains("messages_second_icon ImageButton @CreateGPSA", Device.Execute("click b_save_button"));
         Device.Execute("click messages_send_button");
         var received = Receive(anna, ben);

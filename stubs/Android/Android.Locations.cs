@@ -1,7 +1,11 @@
 // Stand-in for Android.Locations of Mono.Android: every provider is on, and the last known location is the one the
-// device last fed in, which listeners get at once. There is no geocoding service, so no place is found by name.
+// device last fed in, which listeners get at once. The geocoder finds a place by its full name in places.txt, the data
+// file of the server replacement's place search.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using Android.Content;
 using Android.OS;
 
@@ -81,7 +85,10 @@ namespace Android.Locations
 
         public IList<Address> GetFromLocationName(string locationName, int maxResults)
         {
-            return new List<Address>();
+            return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "places.txt")).Select(line => line.Split(';'))
+                .Where(place => place[0] == locationName).Take(maxResults)
+                .Select(place => new Address { Latitude = double.Parse(place[1], CultureInfo.InvariantCulture), Longitude = double.Parse(place[2], CultureInfo.InvariantCulture) })
+                .ToList();
         }
     }
 

@@ -16,7 +16,7 @@ namespace RentaTecServer
         public Server(int port)
         {
             _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
-            _places = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "places.txt")).Where(line => !line.StartsWith("#")).ToArray();
+            _places = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "places.txt")).Where(line => !line.StartsWith("#")).Select(line => line.Split(';')[0]).ToArray();
             var minutes = Environment.GetEnvironmentVariable("RENTATEC_SESSION_MINUTES");
             Store = new Store(TimeSpan.FromMinutes(minutes == null ? 30 : double.Parse(minutes)));
         }
