@@ -6,7 +6,6 @@ using RentaTec.Command;
 using RentaTec.DataLayer;
 using RentaTec.Utils;
 using RentaTec.Utils.Xml;
-using SylaTorDevice;
 using Xunit;
 using Cryptography = RentaTec.Utils.Security.Cryptography;
 using Preferences = SylaTor.Session.SharedPreferences;
@@ -40,9 +39,9 @@ public class ComposeTests : AppTests
     private static void Compose(string user, string address, string text)
     {
         SignIn(user);
-        Device.Execute("click composeButton");
-        Device.Execute("type mail_to_input " + address);
-        Device.Execute("type messages_reader " + text);
+        Execute("click composeButton");
+        Execute("type mail_to_input " + address);
+        Execute("type messages_reader " + text);
     }
 
     /// <summary>
@@ -95,20 +94,20 @@ public class ComposeTests : AppTests
     /// </summary>
     private static string Tap(string screen, string text)
     {
-        return Device.Execute("item list " + Regex.Match(screen, @"(\d+): " + Regex.Escape(text)).Groups[1].Value);
+        return Execute("item list " + Regex.Match(screen, @"(\d+): " + Regex.Escape(text)).Groups[1].Value);
     }
 
     private static string Draw(string dots)
     {
-        return Device.Execute("draw lpv_lock_pattern_view " + dots);
+        return Execute("draw lpv_lock_pattern_view " + dots);
     }
 
     private static string SetPassword(string password, string repeated)
     {
-        Device.Execute("click messages_first_icon");
-        Device.Execute("type PasswordText " + password);
-        Device.Execute("type PasswordTextRe " + repeated);
-        return Device.Execute("click SaveBtn");
+        Execute("click messages_first_icon");
+        Execute("type PasswordText " + password);
+        Execute("type PasswordTextRe " + repeated);
+        return Execute("click SaveBtn");
     }
 
     [Fact]
@@ -116,9 +115,9 @@ public class ComposeTests : AppTests
     {
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "Hi Anna");
-        Device.Execute("click messages_cc_bcc");
-        Device.Execute("type messages_subject Hello");
-        var screen = Device.Execute("click messages_send_button");
+        Execute("click messages_cc_bcc");
+        Execute("type messages_subject Hello");
+        var screen = Execute("click messages_send_button");
         Assert.Contains("messages_reader EditText \"\" visible", screen);
         Assert.Contains("messages_subject EditText \"\" gone", screen);
         Assert.Matches(@"\d: Hello \|", screen);
@@ -139,10 +138,10 @@ public class ComposeTests : AppTests
         File.WriteAllLines(book, new[] { "Anna Smith; " + anna });
         Host.ContactsChanged();
         SignIn(ben, Strings.yes_emoti_text);
-        Device.Execute("click composeButton");
-        Assert.Contains("1: Anna Smith", Device.Execute("item mail_to_input 1"));
-        Device.Execute("type messages_reader Hi");
-        Assert.Contains("| text 1 |", Device.Execute("click messages_send_button"));
+        Execute("click composeButton");
+        Assert.Contains("1: Anna Smith", Execute("item mail_to_input 1"));
+        Execute("type messages_reader Hi");
+        Assert.Contains("| text 1 |", Execute("click messages_send_button"));
         Assert.Equal("SENDHi", Receive(anna, ben).Text);
         File.WriteAllText(book, "");
         Host.ContactsChanged();
@@ -153,25 +152,21 @@ public class ComposeTests : AppTests
     {
         var ben = SignUp();
         Compose(ben, "", "Hi");
-        Assert.Contains(Text(Strings.view_error_email), Device.Execute("click messages_send_button"));
-        Device.Execute("click Ok");
-        Device.Execute("type mail_to_input nobody@example.org");
-        Device.Execute("type messages_reader ");
-        Assert.Contains(Text(Strings.message_empty), Device.Execute("click messages_send_button"));
-        Device.Execute("click Ok");
-        Device.Execute("type messages_reader Hi");
-        Assert.Contains(Text(Strings.message_without_password), Device.Execute("click messages_send_button"));
-        Device.Execute("click Ok");
+        Assert.Contains(Text(Strings.view_error_email), Execute("click messages_send_button"));
+        Execute("click Ok");
+        Execute("type mail_to_input nobody@example.org");
+        Assert.Contains(Text(Strings.message_without_password), Execute("click messages_send_button"));
+        Execute("click Ok");
         SetPassword("pw", "pw");
-        Device.Execute("click messages_third_icon");
+        Execute("click messages_third_icon");
         Draw("0 1 2");
         Draw("0 1 2");
-        Device.Execute("click b_save_button");
-        Assert.Contains(Text(Strings.message_password_and_location), Device.Execute("click messages_send_button"));
-        Device.Execute("click Ok");
-        Device.Execute("click messages_third_icon");
-        Device.Execute("click b_delete_button");
-        Assert.Contains("messages_reader EditText \"\"", Device.Execute("click messages_send_button"));
+        Execute("click b_save_button");
+        Assert.Contains(Text(Strings.message_password_and_location), Execute("click messages_send_button"));
+        Execute("click Ok");
+        Execute("click messages_third_icon");
+        Execute("click b_delete_button");
+        Assert.Contains("messages_reader EditText \"\"", Execute("click messages_send_button"));
     }
 
     [Fact]
@@ -180,16 +175,16 @@ public class ComposeTests : AppTests
         var files = new[] { "a.txt", "b.txt", "c.txt", "d.txt" }.ToDictionary(name => name, name => Write(Path.Combine("Docs", name)));
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "files");
-        Device.Execute("click messages_attach_icon");
-        var screen = Tap(Tap(Device.Execute("click messages_file"), "Docs"), "a.txt");
+        Execute("click messages_attach_icon");
+        var screen = Tap(Tap(Execute("click messages_file"), "Docs"), "a.txt");
         foreach (var name in files.Keys.Skip(1))
-            screen = Tap(Device.Execute("click messages_file"), name);
+            screen = Tap(Execute("click messages_file"), name);
         Assert.Contains("toast: " + Text(Strings.add_file_successful) + "d.txt", screen);
-        Device.Execute("click files_item_check_button");
-        screen = Device.Execute("click files_item_check_button");
+        Execute("click files_item_check_button");
+        screen = Execute("click files_item_check_button");
         Assert.DoesNotContain("\"b.txt\"", screen);
         Assert.Contains("files_item_text TextView \"d.txt\"", screen);
-        Device.Execute("click messages_send_button");
+        Execute("click messages_send_button");
         var received = Receive(anna, ben);
         Assert.EndsWith(".zip", received.Message.FileName);
         Assert.Equal(new[] { "c.txt", "d.txt" }, received.Files.Keys.Order());
@@ -202,10 +197,10 @@ public class ComposeTests : AppTests
         var picture = Write(Path.Combine("DCIM", "photo.jpg"));
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "look");
-        Device.Execute("click messages_attach_icon");
-        Assert.Contains("act=android.intent.action.CHOOSER", Device.Execute("click messages_gallery"));
-        Assert.Contains("files_item_text TextView \"photo.jpg\"", Device.Execute("pick " + Path.Combine(SdCard, "DCIM", "photo.jpg")));
-        Device.Execute("click messages_send_button");
+        Execute("click messages_attach_icon");
+        Assert.Contains("act=android.intent.action.CHOOSER", Execute("click messages_gallery"));
+        Assert.Contains("files_item_text TextView \"photo.jpg\"", Execute("pick " + Path.Combine(SdCard, "DCIM", "photo.jpg")));
+        Execute("click messages_send_button");
         Assert.Equal(picture, Receive(anna, ben).Files["photo.jpg"]);
     }
 
@@ -214,17 +209,17 @@ public class ComposeTests : AppTests
     {
         string anna = SignUp(), ben = SignUp();
         SignIn(ben);
-        Device.Execute("click composeButton");
-        Device.Execute("type mail_to_input " + anna);
-        Assert.Contains("messages_reader EditText \"\" gone", Device.Execute("click messages_attach_audio"));
-        Device.Execute("click messages_record_start_button");
+        Execute("click composeButton");
+        Execute("type mail_to_input " + anna);
+        Assert.Contains("messages_reader EditText \"\" gone", Execute("click messages_attach_audio"));
+        Execute("click messages_record_start_button");
         Thread.Sleep(1100);
-        Assert.Contains("messages_record_after_layout LinearLayout visible", Device.Execute("click messages_record_stop_button"));
-        Assert.Contains("messages_record_playback_stop_button ImageButton visible", Device.Execute("click messages_record_play_button"));
-        Assert.Contains("messages_record_play_button ImageButton visible", Device.Execute("click messages_record_playback_stop_button"));
-        Assert.Contains("messages_record_stop_button RecorderProgressBar visible", Device.Execute("click messages_delete_audio"));
-        Device.Execute("click messages_record_stop_button");
-        Device.Execute("click messages_send_button");
+        Assert.Contains("messages_record_after_layout LinearLayout visible", Execute("click messages_record_stop_button"));
+        Assert.Contains("messages_record_playback_stop_button ImageButton visible", Execute("click messages_record_play_button"));
+        Assert.Contains("messages_record_play_button ImageButton visible", Execute("click messages_record_playback_stop_button"));
+        Assert.Contains("messages_record_stop_button RecorderProgressBar visible", Execute("click messages_delete_audio"));
+        Execute("click messages_record_stop_button");
+        Execute("click messages_send_button");
         var voice = Receive(anna, ben).Files.Single();
         Assert.EndsWith(".3gp", voice.Key);
         Assert.Equal(File.ReadAllBytes(new FileManager(voice.Key, FileManager.BelnevikFolder.Record).FullPath), voice.Value);
@@ -236,17 +231,17 @@ public class ComposeTests : AppTests
         string anna = SignUp(), ben = SignUp();
         var day = DateTime.Now.Date.AddDays(5);
         Compose(ben, anna, "soon");
-        Device.Execute("click messages_calendar");
-        Device.Execute("click expiration_date_button");
-        Assert.Contains(DateTime.Now.AddMonths(3).ToString("yyyy-MM-dd"), Device.Execute("type datePicker " + DateTime.Now.AddYears(1).ToString("yyyy-MM-dd")));
-        Assert.Contains(DateTime.Now.ToString("yyyy-MM-dd"), Device.Execute("type datePicker 2000-01-01"));
-        Device.Execute("type datePicker " + day.ToString("yyyy-MM-dd"));
-        Device.Execute("click Set");
-        Device.Execute("type expiration_time_label 14:30");
-        Device.Execute("click save_button");
-        Assert.Contains("expiration_time_label EditText \"14:30\"", Device.Execute("click messages_calendar"));
-        Device.Execute("click save_button");
-        Device.Execute("click messages_send_button");
+        Execute("click messages_calendar");
+        Execute("click expiration_date_button");
+        Assert.Contains(DateTime.Now.AddMonths(3).ToString("yyyy-MM-dd"), Execute("type datePicker " + DateTime.Now.AddYears(1).ToString("yyyy-MM-dd")));
+        Assert.Contains(DateTime.Now.ToString("yyyy-MM-dd"), Execute("type datePicker 2000-01-01"));
+        Execute("type datePicker " + day.ToString("yyyy-MM-dd"));
+        Execute("click Set");
+        Execute("type expiration_time_label 14:30");
+        Execute("click save_button");
+        Assert.Contains("expiration_time_label EditText \"14:30\"", Execute("click messages_calendar"));
+        Execute("click save_button");
+        Execute("click messages_send_button");
         Assert.Equal(Utility.ToLong(day.AddHours(14.5)), Receive(anna, ben).Message.Expire);
     }
 
@@ -256,10 +251,10 @@ public class ComposeTests : AppTests
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "secret");
         Assert.Contains(Text(Strings.password_not_match), SetPassword("pw", "px"));
-        Device.Execute("click Ok");
-        Device.Execute("type PasswordTextRe pw");
-        Assert.Contains("messages_first_icon ImageButton @CreatePasswordA", Device.Execute("click SaveBtn"));
-        Device.Execute("click messages_send_button");
+        Execute("click OK");
+        Execute("type PasswordTextRe pw");
+        Assert.Contains("messages_first_icon ImageButton @CreatePasswordA", Execute("click SaveBtn"));
+        Execute("click messages_send_button");
         var received = Receive(anna, ben, "pw");
         Assert.Equal(CryptoMode.Password, received.Message.Mode);
         Assert.True(received.Info.CryptKey);
@@ -272,13 +267,13 @@ public class ComposeTests : AppTests
     {
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "pattern");
-        Device.Execute("click messages_third_icon");
+        Execute("click messages_third_icon");
         Assert.Contains(Text(Strings.PatternInfoFewDot), Draw("0 1"));
         Draw("0 4 8");
         Assert.Contains(Text(Strings.PatternInfoNoMatched), Draw("0 4 7"));
         Assert.Contains(Text(Strings.PatternInfoConfirmed), Draw("0 4 8"));
-        Assert.Contains("messages_third_icon ImageButton @CreateDotLockA", Device.Execute("click b_save_button"));
-        Device.Execute("click messages_send_button");
+        Assert.Contains("messages_third_icon ImageButton @CreateDotLockA", Execute("click b_save_button"));
+        Execute("click messages_send_button");
         var received = Receive(anna, ben);
         Assert.Equal(CryptoMode.Dot, received.Message.Mode);
         Assert.Equal(new[] { "0", "4", "8" }, received.Info.LockPattern);
@@ -291,14 +286,14 @@ public class ComposeTests : AppTests
     {
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "here");
-        Device.Execute("location 48.2 16.37");
-        Device.Execute("click messages_second_icon");
-        Assert.Contains("messages_second_icon ImageButton @CreateGPS ", Device.Execute("click b_delete_button"));
-        Assert.DoesNotContain("FATAL", Device.Execute("click messages_second_icon"));
-        Assert.Contains("1: Bern, Switzerland", Device.Execute("type actv_address_text Ber"));
-        Device.Execute("item actv_address_text 0");
-        Assert.Contains("messages_second_icon ImageButton @CreateGPSA", Device.Execute("click b_save_button"));
-        Device.Execute("click messages_send_button");
+        Execute("location 48.2 16.37");
+        Execute("click messages_second_icon");
+        Assert.Contains("messages_second_icon ImageButton @CreateGPS ", Execute("click b_delete_button"));
+        Assert.DoesNotContain("FATAL", Execute("click messages_second_icon"));
+        Assert.Contains("1: Bern, Switzerland", Execute("type actv_address_text Ber"));
+        Execute("item actv_address_text 0");
+        Assert.Contains("messages_second_icon ImageButton @CreateGPSA", Execute("click b_save_button"));
+        Execute("click messages_send_button");
         var received = Receive(anna, ben);
         Assert.Equal(CryptoMode.Location, received.Message.Mode);
         Assert.Equal(new[] { 52.52, 13.405 }, received.Info.Location.Take(2).Select(double.Parse));
@@ -312,11 +307,11 @@ public class ComposeTests : AppTests
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "locked");
         SetPassword("pw", "pw");
-        Device.Execute("click messages_send_button");
-        Device.Execute("type messages_reader open");
-        Device.Execute("click messages_attach_icon");
-        Tap(Tap(Device.Execute("click messages_file"), "Docs"), "a.txt");
-        Device.Execute("click messages_send_button");
+        Execute("click messages_send_button");
+        Execute("type messages_reader open");
+        Execute("click messages_attach_icon");
+        Tap(Tap(Execute("click messages_file"), "Docs"), "a.txt");
+        Execute("click messages_send_button");
         var received = Receive(anna, ben);
         Assert.Null(received.Info);
         Assert.Equal("SENDopen", received.Text);

@@ -1,7 +1,6 @@
 using Android.App;
 using RentaTec.Command;
 using RentaTecServer;
-using SylaTorDevice;
 using Xunit;
 using Preferences = SylaTor.Session.SharedPreferences;
 using Strings = SylaTor.Resource.String;
@@ -27,8 +26,8 @@ public class ContactTabTests : AppTests
     {
         Restart();
         Type(address, "secret");
-        var screen = Device.Execute("click signInButton");
-        return answer == 0 ? screen : Device.Execute("click " + Text(answer));
+        var screen = Execute("click signInButton");
+        return answer == 0 ? screen : Execute("click " + Text(answer));
     }
 
     /// <summary>
@@ -45,13 +44,13 @@ public class ContactTabTests : AppTests
     public void TabsTurnWithThePagerAndShowComposeOnTheFirstOnly()
     {
         SignIn(SignUp());
-        var screen = Device.Execute("item pager 1");
+        var screen = Execute("item pager 1");
         Assert.Contains("indicator TabPageIndicator \"" + Text(Strings.contact_tab_insec_contacts_text) + "\"", screen);
         Assert.Contains(Text(Strings.contact_tab_no_contacts_with_secure), screen);
         Assert.Contains("new_message LinearLayout gone", screen);
-        Assert.Contains(Text(Strings.contact_tab_no_siob_contacts), Device.Execute("item pager 2"));
-        Assert.Contains(Text(Strings.settings_help_us), Device.Execute("item pager 3"));
-        Assert.Contains("new_message LinearLayout visible", Device.Execute("item pager 0"));
+        Assert.Contains(Text(Strings.contact_tab_no_siob_contacts), Execute("item pager 2"));
+        Assert.Contains(Text(Strings.settings_help_us), Execute("item pager 3"));
+        Assert.Contains("new_message LinearLayout visible", Execute("item pager 0"));
     }
 
     [Fact]
@@ -59,11 +58,11 @@ public class ContactTabTests : AppTests
     {
         string anna, screen = SignIn(Correspondent(2, out anna));
         Assert.Matches("2: " + anna.Split('@')[0] + @" \| \S+ \S+ \| 2\r?\n", screen);
-        screen = Device.Execute("item list 2");
+        screen = Execute("item list 2");
         Assert.StartsWith("== MessagesActivity", screen);
         Assert.Contains("1: " + anna, screen);
         Assert.Contains("| text 2 |", screen);
-        Assert.DoesNotMatch(@"\| 2\r?\n", Device.Execute("back"));
+        Assert.DoesNotMatch(@"\| 2\r?\n", Execute("back"));
     }
 
     [Fact]
@@ -71,9 +70,9 @@ public class ContactTabTests : AppTests
     {
         string anna;
         SignIn(Correspondent(1, out anna));
-        Assert.Contains("2: " + anna.Split('@')[0], Device.Execute("type etxt_search " + anna.Substring(3, 6)));
-        Assert.Contains("2: " + Text(Strings.mli_disabled_add_new_contact), Device.Execute("type etxt_search zzz"));
-        Assert.Contains("2: " + anna.Split('@')[0], Device.Execute("type etxt_search "));
+        Assert.Contains("2: " + anna.Split('@')[0], Execute("type etxt_search " + anna.Substring(3, 6)));
+        Assert.Contains("2: " + Text(Strings.mli_disabled_add_new_contact), Execute("type etxt_search zzz"));
+        Assert.Contains("2: " + anna.Split('@')[0], Execute("type etxt_search "));
     }
 
     [Fact]
@@ -84,7 +83,7 @@ public class ContactTabTests : AppTests
         SendTexts(anna, ben, "two", "three");
         _server.Store.ExpireSessions();
         var session = _preferences["sesid"];
-        var screen = Device.Execute("click taptorefreshheader_button");
+        var screen = Execute("click taptorefreshheader_button");
         Assert.Contains("0: " + Text(Strings.contact_tab_last_refresh), screen);
         Assert.Matches(@"\| 3\r?\n", screen);
         Assert.NotEqual(session, _preferences["sesid"]);
@@ -95,8 +94,8 @@ public class ContactTabTests : AppTests
     {
         var ben = Correspondent(2, out _);
         SignIn(ben);
-        Assert.Contains(Text(Strings.messages_ask_delete_messages), Device.Execute("longitem list 2"));
-        Assert.Contains("list ListView gone", Device.Execute("click " + Text(Strings.messages_ask_delete_messages_yes)));
+        Assert.Contains(Text(Strings.messages_ask_delete_messages), Execute("longitem list 2"));
+        Assert.Contains("list ListView gone", Execute("click " + Text(Strings.messages_ask_delete_messages_yes)));
         Assert.Contains("list ListView gone", SignIn(ben, 0));
     }
 
@@ -106,35 +105,35 @@ public class ContactTabTests : AppTests
         var book = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "contacts.txt");
         File.WriteAllLines(book, new[] { "Carl Jones; carl@example.org; carl@example.net", "Anna Smith; anna@example.org" });
         SignIn(SignUp(), Strings.yes_emoti_text);
-        Assert.Contains("2: Carl Jones | carl@example.org", Device.Execute("item pager 2"));
-        Assert.Contains("[carl@example.net]", Device.Execute("item list 2"));
-        Assert.Contains("1: carl@example.net", Device.Execute("click carl@example.net"));
-        Device.Execute("back");
+        Assert.Contains("2: Carl Jones | carl@example.org", Execute("item pager 2"));
+        Assert.Contains("[carl@example.net]", Execute("item list 2"));
+        Assert.Contains("1: carl@example.net", Execute("click carl@example.net"));
+        Execute("back");
         File.AppendAllLines(book, new[] { "Bert; bert@example.org" });
-        Assert.Contains("2: Bert | bert@example.org", Device.Execute("menu " + Text(Strings.read_contacts_refresh)));
+        Assert.Contains("2: Bert | bert@example.org", Execute("menu " + Text(Strings.read_contacts_refresh)));
     }
 
     [Fact]
     public void SettingsRowsOpenPagesDialogsAndOtherApps()
     {
         SignIn(SignUp());
-        var rows = Device.Execute("item pager 3");
-        Assert.Equal(rows, Device.Execute("item list 0"));
-        Assert.Equal(rows, Device.Execute("item list 1"));
+        var rows = Execute("item pager 3");
+        Assert.Equal(rows, Execute("item list 0"));
+        Assert.Equal(rows, Execute("item list 1"));
         foreach (var page in new[] { "2 faq_android", "3 updates_android" }.Select(p => p.Split(' ')))
         {
-            Assert.Contains("info_web_view WebView http://www.secure-messenger.example/" + page[1], Device.Execute("item list " + page[0]));
-            Device.Execute("back");
+            Assert.Contains("info_web_view WebView http://www.secure-messenger.example/" + page[1], Execute("item list " + page[0]));
+            Execute("back");
         }
-        Assert.Contains("intent: Intent { act=android.intent.action.VIEW dat=" + Text(Strings.settings_info_darkmarket), Device.Execute("item list 4"));
-        Device.Execute("item list 5");
-        Assert.Contains("dat=market://details?id=sylaTor.sylaTor", Device.Execute("click " + Text(Strings.yes_emoti_text)));
-        Device.Execute("item list 5");
-        Assert.Contains("act=android.intent.action.SEND typ=message/rfc822", Device.Execute("click " + Text(Strings.no_emoti_text)));
-        Assert.Contains("dat=" + Text(Strings.settings_info_mailto_alternative), Device.Execute("item list 6"));
-        Assert.Contains("EMAIL=" + Text(Strings.settings_info_email), Device.Execute("item list 7"));
-        Device.Execute("item list 8");
-        Assert.Contains("WebView http://www.surveymonkey.com/s/QHQNPNN", Device.Execute("click " + Text(Strings.contact_tab_error_dialog_ok)));
+        Assert.Contains("intent: Intent { act=android.intent.action.VIEW dat=" + Text(Strings.settings_info_darkmarket), Execute("item list 4"));
+        Execute("item list 5");
+        Assert.Contains("dat=market://details?id=sylaTor.sylaTor", Execute("click " + Text(Strings.yes_emoti_text)));
+        Execute("item list 5");
+        Assert.Contains("act=android.intent.action.SEND typ=message/rfc822", Execute("click " + Text(Strings.no_emoti_text)));
+        Assert.Contains("dat=" + Text(Strings.settings_info_mailto_alternative), Execute("item list 6"));
+        Assert.Contains("EMAIL=" + Text(Strings.settings_info_email), Execute("item list 7"));
+        Execute("item list 8");
+        Assert.Contains("WebView http://www.surveymonkey.com/s/QHQNPNN", Execute("click " + Text(Strings.contact_tab_error_dialog_ok)));
     }
 
     [Fact]
@@ -143,7 +142,7 @@ public class ContactTabTests : AppTests
         _preferences["new_version"] = "true";
         var screen = SignIn(SignUp(), 0);
         Assert.Contains(Text(Strings.new_version_message), screen);
-        Assert.Contains("dat=market://details?id=sylaTor.sylaTor", Device.Execute("click " + Text(Strings.yes_emoti_text)));
+        Assert.Contains("dat=market://details?id=sylaTor.sylaTor", Execute("click " + Text(Strings.yes_emoti_text)));
         Assert.Null(_preferences["new_version"]);
     }
 
@@ -151,8 +150,8 @@ public class ContactTabTests : AppTests
     public void BackAsksThenSignsOut()
     {
         SignIn(SignUp());
-        Device.Execute("back");
-        var screen = Device.Execute("click " + Text(Strings.yes_emoti_text));
+        Execute("back");
+        var screen = Execute("click " + Text(Strings.yes_emoti_text));
         Assert.StartsWith("== SignInActivity", screen);
         Assert.Contains("GCM Unregistered", screen);
         Assert.Null(_preferences["sesid"]);

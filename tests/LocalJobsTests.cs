@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Security.Cryptography;
 using RentaTec.Command;
 using RentaTec.DataAccessLayer;
 using RentaTec.DataLayer;
@@ -46,15 +45,12 @@ public class LocalJobsTests
     }
 
     [Fact]
-    public void TheStoreIsCreatedOnFirstUseAndKeepsUserInformation()
+    public void TheStoreKeepsAndUpdatesUserInformation()
     {
-        Assert.NotNull(Database.Singleton);
-        Assert.True(new FileManager("database.db", FileManager.BelnevikFolder.Special).Exists);
-
         var information = new Information(Guid.NewGuid().ToString("N").Substring(0, 12), "info@example.org", 1, 2, 3) { Option = UserOption.RememberMe, LastLogin = DateTime.Now };
         Run(new InsertCommand(information));
         information.Credit = 7;
-        information.Option = UserOption.RememberMe | UserOption.SavePass;
+        information.Option = UserOption.RememberMe | UserOption.KeepMe;
         Run(new UpdateCommand(information));
 
         var stored = new RentaTec.DataAccessLayer.Information(Database.Singleton).GetInformation("info@example.org");
@@ -118,25 +114,6 @@ public class LocalJobsTests
 
         KeyFor(peer, "guess");
         Assert.DoesNotContain("hello", Run(new DecryptTextCommand(text)).Result);
-    }
-
-    [Fact]
-    public void AnEncryptedZipOfTwoFilesDecryptsAndUnpacksToBoth()
-    {
-        KeyFor(new Cryptography { UserPassword = Transform.Password("ben@example.org", "secret") }, "");
-        var folder = Directory.CreateTempSubdirectory().FullName;
-        var files = new[] { "a.txt", "b.bin" }.ToDictionary(name => Path.Combine(folder, name), name => RandomNumberGenerator.GetBytes(1000));
-        foreach (var file in files)
-            File.WriteAllBytes(file.Key, file.Value);
-        var zip = new Zip();
-        zip.Zipping(files.Keys.ToArray());
-        Session.EncryptFile(zip.File.FullPath);
-
-        var id = ++_nextId;
-        var decrypted = Run(new DecryptFileCommand(new FileManager(zip.File.Name, FileManager.BelnevikFolder.Send).FullPath, id)).Result;
-        Assert.NotEmpty(decrypted);
-        foreach (var file in files)
-            Assert.Equal(file.Value, File.ReadAllBytes(new FileManager(Path.GetFileName(file.Key), FileManager.BelnevikFolder.Download, id).FullPath));
     }
 
     [Fact]

@@ -5,7 +5,6 @@ using RentaTec.Command;
 using RentaTec.DataLayer;
 using RentaTec.Utils;
 using RentaTec.Utils.Xml;
-using SylaTorDevice;
 using Xunit;
 using Cryptography = RentaTec.Utils.Security.Cryptography;
 using Preferences = SylaTor.Session.SharedPreferences;
@@ -45,8 +44,8 @@ public class LockedMessagesTests : AppTests
         };
         Run(new UploadFileCommand(session, Send(session, ben, "locked", password, mode), info, files.Length == 0 ? null : files.Select(file => new FileManager(file)).ToList()));
         SignIn(ben);
-        Device.Execute("item list 2");
-        return Device.Execute("click decryptImageButton");
+        Execute("item list 2");
+        return Execute("click decryptImageButton");
     }
 
     internal static string File(string name, int length)
@@ -60,49 +59,49 @@ public class LockedMessagesTests : AppTests
     public void AMessagePasswordIsAskedForAndOnlyTheRightOneDecryptsTextAndFile()
     {
         Assert.StartsWith("== PasswordDecryptionActivity", Open("pw", files: File("a.txt", 1000)));
-        Device.Execute("type PasswordText wrong");
-        var screen = Device.Execute("click SaveBtn");
+        Execute("type PasswordText wrong");
+        var screen = Execute("click SaveBtn");
         Assert.Contains(Text(Strings.message_corrupted), screen);
         Assert.DoesNotContain("| locked |", screen);
         Assert.DoesNotContain("FATAL", screen);
-        Device.Execute("click Ok");
-        Device.Execute("click decryptImageButton");
-        Device.Execute("type PasswordText pw");
-        Assert.Matches(@"\| locked \|.*\| a\.txt", Device.Execute("click SaveBtn"));
+        Execute("click Ok");
+        Execute("click decryptImageButton");
+        Execute("type PasswordText pw");
+        Assert.Matches(@"\| locked \|.*\| a\.txt", Execute("click SaveBtn"));
     }
 
     [Fact]
     public void ALockPatternOpensOnlyWhenDrawnTheSameWay()
     {
         Assert.StartsWith("== LockPatternDecryptionActivity", Open(dots: Pattern));
-        Device.Execute("draw lpv_lock_pattern_view 8 4 0");
-        Assert.Contains(Text(Strings.lockpattern_decryption_failed), Device.Execute("click b_save_button"));
-        Device.Execute("click Ok");
-        Device.Execute("click decryptImageButton");
-        Device.Execute("draw lpv_lock_pattern_view 0 4 8");
-        Assert.Contains("| locked |", Device.Execute("click b_save_button"));
+        Execute("draw lpv_lock_pattern_view 8 4 0");
+        Assert.Contains(Text(Strings.lockpattern_decryption_failed), Execute("click b_save_button"));
+        Execute("click Ok");
+        Execute("click decryptImageButton");
+        Execute("draw lpv_lock_pattern_view 0 4 8");
+        Assert.Contains("| locked |", Execute("click b_save_button"));
     }
 
     [Fact]
     public void APlaceOpensOnlyWithinItsRadius()
     {
-        Device.Execute("location 40.7128 74.006");
+        Execute("location 40.7128 74.006");
         var screen = Open(location: NewYork);
         Assert.Contains(Text(Strings.location_decryption_failed), screen);
-        Device.Execute("click Ok");
-        Device.Execute("location 40.713 -74.006");
-        Assert.Contains("| locked |", Device.Execute("click decryptImageButton"));
+        Execute("click Ok");
+        Execute("location 40.713 -74.006");
+        Assert.Contains("| locked |", Execute("click decryptImageButton"));
     }
 
     [Fact]
     public void SeveralLocksAreTakenInTurn()
     {
-        Device.Execute("location 40.713 -74.006");
+        Execute("location 40.713 -74.006");
         Open("pw", NewYork, Pattern);
-        Device.Execute("type PasswordText pw");
-        Assert.StartsWith("== LockPatternDecryptionActivity", Device.Execute("click SaveBtn"));
-        Device.Execute("draw lpv_lock_pattern_view 0 4 8");
-        Assert.Contains("| locked |", Device.Execute("click b_save_button"));
+        Execute("type PasswordText pw");
+        Assert.StartsWith("== LockPatternDecryptionActivity", Execute("click SaveBtn"));
+        Execute("draw lpv_lock_pattern_view 0 4 8");
+        Assert.Contains("| locked |", Execute("click b_save_button"));
     }
 
     [Fact]
@@ -110,7 +109,7 @@ public class LockedMessagesTests : AppTests
     {
         var screen = Open(files: new[] { File("a.txt", 1000), File("b.txt", 2000) });
         Assert.Matches(@"\| locked \|.*\| (a\.txt \| b|b\.txt \| a)\.txt", screen);
-        var file = Regex.Match(Device.Execute("click imageText"), @"intent: Intent { act=android.intent.action.VIEW dat=file://(\S+) typ=text/plain").Groups[1].Value;
+        var file = Regex.Match(Execute("click imageText"), @"intent: Intent { act=android.intent.action.VIEW dat=file://(\S+) typ=text/plain").Groups[1].Value;
         Assert.Equal(file.EndsWith("a.txt") ? 1000 : 2000, new FileInfo(file).Length);
     }
 
@@ -118,15 +117,12 @@ public class LockedMessagesTests : AppTests
     public void AVoiceMessagePlaysPausesAndStopsAtItsEnd()
     {
         Assert.Contains("| 00:00 | 00:02", Open(files: File("voice.3gp", 6 + 13 * 125)));
-        Device.Execute("click PlayPauseButton");
-        Thread.Sleep(1500);
-        Assert.Contains("| 00:01 | 00:02", Device.Execute("screen"));
-        Assert.Contains("| 00:00 | 00:02", Device.Execute("click PlayPauseButton"));
-        Device.Execute("click PlayPauseButton");
-        Thread.Sleep(1500);
-        Assert.Contains("| 00:01 | 00:02", Device.Execute("screen"));
-        Thread.Sleep(2000);
-        Assert.Contains("| 00:00 | 00:02", Device.Execute("screen"));
+        Execute("click PlayPauseButton");
+        Until("screen", screen => screen.Contains("| 00:01 | 00:02"));
+        Assert.Contains("| 00:00 | 00:02", Execute("click PlayPauseButton"));
+        Execute("click PlayPauseButton");
+        Until("screen", screen => screen.Contains("| 00:01 | 00:02"));
+        Until("screen", screen => screen.Contains("| 00:00 | 00:02"));
     }
 
     [Fact]

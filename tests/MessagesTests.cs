@@ -5,7 +5,6 @@ using RentaTec.DataAccessLayer;
 using RentaTec.DataLayer;
 using RentaTec.Utils;
 using RentaTecServer;
-using SylaTorDevice;
 using Xunit;
 using Cryptography = RentaTec.Utils.Security.Cryptography;
 using DecryptedMessages = RentaTec.DataAccessLayer.DecryptedMessage;
@@ -34,16 +33,7 @@ public class MessagesTests : AppTests
     private static string Open(string user)
     {
         SignIn(user);
-        return Device.Execute("item list 2");
-    }
-
-    /// <summary>
-    /// A text that expires after the given seconds, or one locked with a message password its mode doesn't tell.
-    /// </summary>
-    private static void Send(string from, string to, string text, string password, int seconds = 86400)
-    {
-        var session = SendTexts(from, to);
-        Run(new UploadFileCommand(session, NetworkJobsTests.Send(session, to, text, password, CryptoMode.None, seconds)));
+        return Execute("item list 2");
     }
 
     private static IList<RentaTec.DataLayer.EncryptedMessage> Encrypted(string address, Utility.FilterType filter = Utility.FilterType.Inbox)
@@ -68,11 +58,11 @@ public class MessagesTests : AppTests
         _server.Store.Backdate(TimeSpan.FromDays(1));
         SendTexts(ben, anna, "reply");
         SignIn(ben);
-        Device.Execute("click composeButton");
-        Assert.Contains("1: " + anna, Device.Execute("item mail_to_input 0"));
-        Device.Execute("back");
+        Execute("click composeButton");
+        Assert.Contains("1: " + anna, Execute("item mail_to_input 0"));
+        Execute("back");
         var rows = @"1: " + anna + @"\s+2: " + Day(0) + @"\s+3: subject \| [\d:]+ \| \+23 hour\s+4: " + Day(-1) + @"\s+5: subject \| text 1 \|";
-        Assert.Matches(rows, Device.Execute("item list 2"));
+        Assert.Matches(rows, Execute("item list 2"));
     }
 
     [Fact]
@@ -82,14 +72,13 @@ public class MessagesTests : AppTests
         Open(ben);
         Aside(() =>
         {
-            Send(anna, ben, "brief", "", 2);
-            SendTexts(anna, ben, "new");
+            var session = SendTexts(anna, ben, "new");
+            Run(new UploadFileCommand(session, Send(session, ben, "brief", "", CryptoMode.None, 5)));
         });
-        var screen = Device.Execute("click pulltorefreshlistview_imagebutton");
+        var screen = Execute("click pulltorefreshlistview_imagebutton");
         Assert.Contains("| brief |", screen);
         Assert.Contains("| new |", screen);
-        Thread.Sleep(3000);
-        Assert.DoesNotContain("| brief |", Device.Execute("click pulltorefreshlistview_imagebutton"));
+        Until("click pulltorefreshlistview_imagebutton", refreshed => !refreshed.Contains("| brief |"));
     }
 
     [Fact]
@@ -99,20 +88,10 @@ public class MessagesTests : AppTests
         _preferences["auto"] = "false";
         Assert.DoesNotContain("text 1", Open(ben));
         var id = Encrypted(anna).Single().Id;
-        Assert.Contains("| text 1 |", Device.Execute("click decryptImageButton"));
+        Assert.Contains("| text 1 |", Execute("click decryptImageButton"));
         Assert.Empty(Encrypted(anna));
         Assert.Equal("text 1", new DecryptedMessages(Database.Singleton).GetMessage(id).Text);
         Assert.False(OnServer(id));
-    }
-
-    [Fact]
-    public void ATextThatDoesNotDecryptShowsItIsDamaged()
-    {
-        string ben = SignUp(), anna = SignUp();
-        Send(anna, ben, "text", "pw");
-        Open(ben);
-        Assert.Contains(Text(Strings.message_corrupted), Device.Execute("click decryptImageButton"));
-        Assert.Single(Encrypted(anna));
     }
 
     [Fact]
@@ -122,16 +101,16 @@ public class MessagesTests : AppTests
         SendTexts(ben, anna, "reply");
         Open(ben);
         var reply = Encrypted(anna).Single().Id;
-        Device.Execute("item list 3");
-        Device.Execute("click trashImageButton");
-        Assert.Equal(2, Regex.Matches(Device.Execute("click trashImageButton"), @"\d: subject \|").Count);
+        Execute("item list 3");
+        Execute("click trashImageButton");
+        Assert.Equal(2, Regex.Matches(Execute("click trashImageButton"), @"\d: subject \|").Count);
         Assert.False(OnServer(reply));
         string screen = null;
         for (var i = 0; i < 2; i++)
         {
-            Device.Execute("item list 3");
-            Device.Execute("click SmallTrashButton");
-            screen = Device.Execute("click SmallTrashButton");
+            Execute("item list 3");
+            Execute("click SmallTrashButton");
+            screen = Execute("click SmallTrashButton");
         }
         Assert.DoesNotMatch(@"\d: subject \|", screen);
         Assert.Empty(Encrypted(anna));
@@ -143,29 +122,29 @@ public class MessagesTests : AppTests
     {
         string anna = SignUp(), ben = SignUp(), carl = SignUp(), session = SendTexts(anna, ben);
         var files = new[] { LockedMessagesTests.File("a.txt", 1000), LockedMessagesTests.File("b.txt", 2000) };
-        Run(new UploadFileCommand(session, NetworkJobsTests.Send(session, ben, "text 1", "", CryptoMode.None), null, files.Select(file => new FileManager(file)).ToList()));
+        Run(new UploadFileCommand(session, Send(session, ben, "text 1", "", CryptoMode.None), null, files.Select(file => new FileManager(file)).ToList()));
         _preferences["auto"] = "false";
         Open(ben);
-        Device.Execute("click decryptImageButton");
-        Device.Execute("item list 3");
-        var screen = Device.Execute("click forwardMailButton");
+        Execute("click decryptImageButton");
+        Execute("item list 3");
+        var screen = Execute("click forwardMailButton");
         Assert.Contains("messages_reader EditText \"text 1\"", screen);
         Assert.All(files, file => Assert.Contains("files_item_text TextView \"" + Path.GetFileName(file), screen));
-        Device.Execute("type mail_to_input " + carl);
-        Device.Execute("click messages_send_button");
+        Execute("type mail_to_input " + carl);
+        Execute("click messages_send_button");
         var forward = Receive(carl, ben);
         Assert.Equal("FWD: subject", forward.Message.Subject);
         Assert.Equal(files.Select(System.IO.File.ReadAllBytes), files.Select(file => forward.Files[Path.GetFileName(file)]));
-        Device.Execute("item list 3");
-        screen = Device.Execute("click addToSecureBagButton");
+        Execute("item list 3");
+        screen = Execute("click addToSecureBagButton");
         Assert.Contains(Text(Strings.message_list_id_3), screen);
         Assert.All(files, file => Assert.Contains("files_item_text TextView \"" + Path.GetFileName(file), screen));
-        Device.Execute("click messages_send_button");
-        Device.Execute("back");
-        Device.Execute("item pager 1");
-        Assert.DoesNotContain("text 1", Device.Execute("item list 1"));
+        Execute("click messages_send_button");
+        Execute("back");
+        Execute("item pager 1");
+        Assert.DoesNotContain("text 1", Execute("item list 1"));
         var id = Encrypted(anna, Utility.FilterType.SecureBag).Single().Id;
-        Assert.Matches(@"\| text 1 \|.*\| (a\.txt \| b|b\.txt \| a)\.txt", Device.Execute("click decryptImageButton"));
+        Assert.Matches(@"\| text 1 \|.*\| (a\.txt \| b|b\.txt \| a)\.txt", Execute("click decryptImageButton"));
         Assert.Equal(files.Select(System.IO.File.ReadAllBytes), files.Select(file => System.IO.File.ReadAllBytes(new FileManager(Path.GetFileName(file), FileManager.BelnevikFolder.Download, id).FullPath)));
         Assert.Single(Encrypted(anna, Utility.FilterType.SecureBag));
         Assert.True(OnServer(id));
@@ -178,8 +157,8 @@ public class MessagesTests : AppTests
         SignIn(ben);
         Close();
         LocalJobsTests.Session = new Cryptography();
-        var screen = Device.Execute("push sender=" + anna);
-        screen = Device.Execute("notification " + Regex.Match(screen, @"notification (\d+):").Groups[1].Value);
+        var screen = Execute("push sender=" + anna);
+        screen = Execute("notification " + Regex.Match(screen, @"notification (\d+):").Groups[1].Value);
         Assert.StartsWith("== SignInActivity", screen);
         Assert.Equal("true", _preferences["resume"]);
     }

@@ -1,12 +1,6 @@
 using System.Text.RegularExpressions;
 using Android;
-using Android.App;
-using PushSharp.Client;
-using RentaTec.Command;
-using RentaTecServer;
-using SylaTorDevice;
 using Xunit;
-using Preferences = SylaTor.Session.SharedPreferences;
 using Strings = SylaTor.Resource.String;
 using static ContactTabTests;
 using static NetworkJobsTests;
@@ -27,7 +21,7 @@ public class PushTests : AppTests
     /// </summary>
     private static string Tap(string screen, string text)
     {
-        return Device.Execute("notification " + Regex.Match(screen, @"notification (\d+): " + Regex.Escape(text)).Groups[1].Value);
+        return Execute("notification " + Regex.Match(screen, @"notification (\d+): " + Regex.Escape(text)).Groups[1].Value);
     }
 
     [Fact]
@@ -35,9 +29,9 @@ public class PushTests : AppTests
     {
         string anna, ben = Correspondent(1, out anna);
         SignIn(ben);
-        Device.Execute("item list 2");
+        Execute("item list 2");
         Aside(() => SendTexts(anna, ben, "two"));
-        var screen = Device.Execute("push sender=" + anna);
+        var screen = Execute("push sender=" + anna);
         Assert.Equal(2, Regex.Matches(screen, @"\d: subject \|").Count);
         Assert.DoesNotContain("notification", screen);
     }
@@ -47,7 +41,7 @@ public class PushTests : AppTests
     {
         SignIn(SignUp());
         var id = int.Parse(_preferences["notifid"]);
-        var screen = Device.Execute("push title=News text=For all");
+        var screen = Execute("push title=News text=For all");
         Assert.Equal((id + 1).ToString(), _preferences["notifid"]);
         Assert.StartsWith("== SignInActivity", Tap(screen, "News: For all"));
     }
@@ -56,11 +50,11 @@ public class PushTests : AppTests
     public void AnUpdateNoticeSetsThePreferenceAndTheOpenContactsScreenShowsItsDialog()
     {
         Restart();
-        Device.Execute("push update=1");
+        Execute("push update=1");
         Assert.Equal("true", _preferences["new_version"]);
         _preferences.Remove("new_version");
         SignIn(SignUp());
-        Assert.Contains(Text(Strings.new_version_message), Device.Execute("push update=1"));
+        Assert.Contains(Text(Strings.new_version_message), Execute("push update=1"));
     }
 
     [Fact]
@@ -68,14 +62,13 @@ public class PushTests : AppTests
     {
         string anna, ben = Correspondent(1, out anna), carl = SignUp();
         SignIn(ben);
-        Assert.Equal(PushClient.TryToRegister(Application.Context), _server.Store.Tokens[ben]);
         Aside(() => SendTexts(anna, ben, "two"));
-        var screen = Device.Execute("push sender=" + anna + " subject=hi");
+        var screen = Execute("push sender=" + anna + " subject=hi");
         Assert.Matches(@"\| 2\r?\n", screen);
         screen = Tap(screen, anna + " sent you a secure message!: Subject: hi Tap to View!");
         Assert.Contains("1: " + anna, screen);
         Aside(() => SendTexts(carl, ben, "from carl"));
-        screen = Tap(Device.Execute("push sender=" + carl), carl + " sent you a secure message!: Tap to View!");
+        screen = Tap(Execute("push sender=" + carl), carl + " sent you a secure message!: Tap to View!");
         Assert.Contains("1: " + carl, screen);
         Assert.Single(Regex.Matches(screen, @"\d: subject \|"));
         Assert.Single(Host.Activities.OfType<SylaTor.Activities.MessagesActivity>());

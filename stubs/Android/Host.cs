@@ -163,12 +163,17 @@ namespace Android
         }
 
         /// <summary>
-        /// The first view with this id name in the top dialog, else in the top activity.
+        /// The first view with this id name in the top dialog, else in the top activity; the user can't touch one that is
+        /// hidden or inside a hidden view.
         /// </summary>
         public static View Find(string id)
         {
-            return Run(() => Dialogs.Select(d => d.ContentView).Reverse().Concat(new View[] { Activity.Top == null ? null : Activity.Top.Content })
+            var view = Run(() => Dialogs.Select(d => d.ContentView).Reverse().Concat(new View[] { Activity.Top == null ? null : Activity.Top.Content })
                 .Select(root => Find(root, id)).FirstOrDefault(v => v != null));
+            for (var shown = view; shown != null; shown = shown.Parent)
+                if (shown.Visibility != ViewStates.Visible)
+                    throw new ArgumentException(id + " is not shown");
+            return view;
         }
 
         private static View Find(View view, string id)
