@@ -290,7 +290,7 @@ public class ComposeTests : AppTests
         Execute("click messages_second_icon");
         Assert.Contains("messages_second_icon ImageButton @CreateGPS ", Execute("click b_delete_button"));
         Assert.DoesNotContain("FATAL", Execute("click messages_second_icon"));
-        Assert.Contains("1: Bern, Switzerland", Execute("type actv_address_text Ber"));
+        Assert.Contains("0: Berlin, Germany", Execute("type actv_address_text Ber"));
         Execute("item actv_address_text 0");
         Assert.Contains("messages_second_icon ImageButton @CreateGPSA", Execute("click b_save_button"));
         Execute("click messages_send_button");
