@@ -168,12 +168,15 @@ namespace Android
         /// </summary>
         public static View Find(string id)
         {
-            var view = Run(() => Dialogs.Select(d => d.ContentView).Reverse().Concat(new View[] { Activity.Top == null ? null : Activity.Top.Content })
-                .Select(root => Find(root, id)).FirstOrDefault(v => v != null));
-            for (var shown = view; shown != null; shown = shown.Parent)
-                if (shown.Visibility != ViewStates.Visible)
-                    throw new ArgumentException(id + " is not shown");
-            return view;
+            return Run(() =>
+            {
+                var view = Dialogs.Select(d => d.ContentView).Reverse().Concat(new View[] { Activity.Top == null ? null : Activity.Top.Content })
+                    .Select(root => Find(root, id)).FirstOrDefault(v => v != null);
+                for (var shown = view; shown != null; shown = shown.Parent)
+                    if (shown.Visibility != ViewStates.Visible)
+                        throw new ArgumentException(id + " is not shown");
+                return view;
+            });
         }
 
         private static View Find(View view, string id)

@@ -1,4 +1,4 @@
-// The replacement of the app's server: its state, in memory: users, sessions, messages with their uploaded files, logs, and the push registration id each user signed in with.
+// The replacement of the app's server: its state, in memory: users, sessions, messages with their uploaded files and logs.
 using System.Collections.Specialized;
 using System.Xml.Linq;
 using RentaTec.Utils.Security;
@@ -20,8 +20,6 @@ namespace RentaTecServer
         }
 
         public List<string> Logs { get; } = new List<string>();
-
-        public Dictionary<string, string> Tokens { get; } = new Dictionary<string, string>();
 
         public static XElement Error(int number, string message)
         {
@@ -93,7 +91,6 @@ namespace RentaTecServer
                         return Error(405, "Wrong address or password.");
 
                     session.User = email;
-                    Tokens[email] = (string)request.Element("token");
                     return Files(email, request);
             }
 
