@@ -1,3 +1,4 @@
+using Android;
 using Android.App;
 using RentaTec.Command;
 using RentaTecServer;
@@ -68,11 +69,19 @@ public class ContactTabTests : AppTests
     [Fact]
     public void SearchFiltersTheListUntilItIsEmptied()
     {
-        string anna;
-        SignIn(Correspondent(1, out anna));
-        Assert.Contains("2: " + anna.Split('@')[0], Execute("type etxt_search " + anna.Substring(3, 6)));
+        string anna, ben = Correspondent(1, out anna);
+        var book = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "contacts.txt");
+        File.WriteAllLines(book, new[] { "Anna Smith; " + anna, "Bert; Bert@Example.org" });
+        Host.ContactsChanged();
+        SignIn(ben, Strings.yes_emoti_text);
+        var screen = Execute("type etxt_search " + anna.Substring(3, 6));
+        Assert.Contains("2: Anna Smith", screen);
+        Assert.DoesNotContain("3: ", screen);
+        Assert.Contains("2: Bert | Bert@Example.org", Execute("type etxt_search bert@"));
         Assert.Contains("2: " + Text(Strings.mli_disabled_add_new_contact), Execute("type etxt_search zzz"));
-        Assert.Contains("2: " + anna.Split('@')[0], Execute("type etxt_search "));
+        Assert.Contains("2: Anna Smith", Execute("type etxt_search "));
+        File.WriteAllText(book, "");
+        Host.ContactsChanged();
     }
 
     [Fact]

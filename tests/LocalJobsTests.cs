@@ -102,6 +102,7 @@ public class LocalJobsTests
         Run(new ClearTableCommand());
         Assert.Equal(0, new RentaTec.DataAccessLayer.EncryptedMessage(Database.Singleton).Count);
         Assert.Equal(0, new RentaTec.DataAccessLayer.DecryptedMessage(Database.Singleton).Count);
+        Assert.Equal(0, new RentaTec.DataAccessLayer.DecryptedMessage(Database.Singleton).MaxId);
     }
 
     [Fact]

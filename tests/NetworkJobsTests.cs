@@ -1,10 +1,12 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Text;
 using RentaTec.Command;
 using RentaTec.DataAccessLayer;
 using RentaTec.DataLayer;
 using RentaTec.Utils;
+using RentaTec.Utils.Security;
 using RentaTec.Utils.Xml;
 using RentaTecServer;
 using Xunit;
@@ -110,11 +112,11 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
         return Xml.GetFiles(Xml.ToXDocument(Decrypt(Run(new ReloadCommand(session))))).List.ToList();
     }
 
-    internal static string Send(string session, string address, string text, string messagePassword, CryptoMode mode, int seconds = 86400)
+    internal static string Send(string session, string address, string text, string messagePassword, CryptoMode mode, int seconds = 86400, string encrypted = null)
     {
         Run(new MailCommand(session, address, messagePassword));
         var message = new EncryptedMessage { Address = address, Subject = "subject", Mode = mode, Expire = Utility.ToLong(DateTime.Now.AddSeconds(seconds)) };
-        return Xml.GetSend(Xml.ToXDocument(Decrypt(Run(new SendCommand(session, message, Run(new EncryptTextCommand(text)).Result))))).Path;
+        return Xml.GetSend(Xml.ToXDocument(Decrypt(Run(new SendCommand(session, message, encrypted ?? Run(new EncryptTextCommand(text)).Result))))).Path;
     }
 
     /// <summary>
@@ -216,13 +218,18 @@ public class NetworkJobsTests : IClassFixture<ServerFixture>
     [Fact]
     public void AutoDecryptsAWaitingMessageWithNoExtraLock()
     {
-        string anna = SignUp(), ben = SignUp(), session;
-        SendTexts(anna, ben, "Hi Ben");
-        var id = Receive(ben, out session).Single().Id;
+        string anna = SignUp(), ben = SignUp(), session = SendTexts(anna, ben, "Hi Ben");
+        var voice = LockedMessagesTests.File(Guid.NewGuid() + ".3gp", 100);
+        Run(new UploadFileCommand(session, Send(session, ben, null, "", CryptoMode.None, encrypted: ""), null, new List<FileManager> { new FileManager(voice) }));
+        var unmarked = LocalJobsTests.Session.Encrypt("Hi", Encoding.ASCII.GetBytes(LocalJobsTests.Session.PasswordFile)).ToBase64();
+        Run(new UploadFileCommand(session, Send(session, ben, null, "", CryptoMode.None, encrypted: unmarked)));
+        var ids = Receive(ben, out session).Select(message => message.Id).ToList();
         Run(new AutoCommand(anna, session));
-        Assert.Equal("Hi Ben", new DecryptedMessages(Database.Singleton).GetMessage(id).Text);
-        Assert.Null(new EncryptedMessages(Database.Singleton).GetMessageForID(id));
-        Assert.Equal(302, Error(Run(new DownloadCommand(session, id))));
+        Assert.Equal("Hi Ben", new DecryptedMessages(Database.Singleton).GetMessage(ids[0]).Text);
+        Assert.Null(new EncryptedMessages(Database.Singleton).GetMessageForID(ids[0]));
+        Assert.Equal(302, Error(Run(new DownloadCommand(session, ids[0]))));
+        Assert.Equal(File.ReadAllBytes(voice), File.ReadAllBytes(new FileManager(Path.GetFileName(voice), FileManager.BelnevikFolder.External, ids[1]).FullPath));
+        Assert.NotNull(new EncryptedMessages(Database.Singleton).GetMessageForID(ids[2]));
     }
 
     [Fact]

@@ -47,9 +47,9 @@ namespace RentaTec.Command
 					text = decryptText.Result;
 				}
 
-				var isOk = string.IsNullOrEmpty(message.FileName) || string.IsNullOrEmpty(message.Text);
+				var isOk = string.IsNullOrEmpty(message.FileName);
 
-				if (string.IsNullOrEmpty(text) || text.Substring(0, 4) == "SEND")
+				if (string.IsNullOrEmpty(text) || text.StartsWith("SEND"))
 				{
 					if (!isOk)
 					{

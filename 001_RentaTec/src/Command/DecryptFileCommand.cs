@@ -32,7 +32,7 @@ namespace RentaTec.Command
 				Result = string.Empty;
 			}
 
-            if (_file.Extension == ".zip")
+            if (Result != string.Empty && _file.Extension == ".zip")
             {
                 _zip = new Zip(_file);
                 _zip.Unzipping(_file);

@@ -41,7 +41,7 @@ namespace RentaTec.Command
 				Cryptography.EncryptFile(_zip.File.FullPath);
 				fileManager = new FileManager(_zip.File.Name, FileManager.BelnevikFolder.Send);
 			}
-			else if (_file != null)
+			else if (_file != null && _file.Count > 0)
 			{
 				Cryptography.EncryptFile(_file[0].FullPath);
 				fileManager = new FileManager(_file[0].Name, FileManager.BelnevikFolder.Send);

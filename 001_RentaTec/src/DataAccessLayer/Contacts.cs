@@ -329,7 +329,7 @@ namespace RentaTec.DataAccessLayer
             searchString = searchString.ToLower();
             if (filterType == Utility.FilterType.Contacts)
             {
-                List<Contact> list1 = PhoneContactList.Where(c => c.Address.Contains(searchString) ||
+                List<Contact> list1 = PhoneContactList.Where(c => c.Address.ToLower().Contains(searchString) ||
                     c.Name.ToLower().Contains(searchString)).ToList();
 
                 IList<Contact> list2 = new EncryptedMessage(Database.Singleton).
@@ -378,8 +378,8 @@ namespace RentaTec.DataAccessLayer
                         else
                             list.Add(contact);
                     }
-                    list.AddRange(PhoneContactList.Where(c => c.Address.Contains(searchString) ||
-                    c.Name.ToLower().Contains(searchString)));
+                    list.AddRange(PhoneContactList.Where(c => !list.Contains(c) && (c.Address.ToLower().Contains(searchString) ||
+                    c.Name.ToLower().Contains(searchString))).ToList());
                 }
                 if (ReadContacts)
                     list = MergeWithPhoneContacts(list);

@@ -185,9 +185,8 @@ namespace RentaTec.DataAccessLayer
                     command.CommandText = "SELECT * FROM Contacts";
                     command.CommandType = CommandType.Text;
 
-                    SqliteDataReader reader = command.ExecuteReader();
-
-                    return reader.VisibleFieldCount < 5;
+                    using (SqliteDataReader reader = command.ExecuteReader())
+                        return reader.VisibleFieldCount < 5;
                 }
             }
         }

@@ -89,6 +89,7 @@ namespace RentaTec.DataAccessLayer
                 {
                     foreach (var item in messages)
                     {
+                        command.Parameters.Clear();
                         command.Parameters.AddWithValue("@Id", item.Id);
                         command.CommandText = "DELETE FROM DecryptMessage WHERE Id = @Id;";
                         command.CommandType = CommandType.Text;
@@ -557,7 +558,8 @@ namespace RentaTec.DataAccessLayer
                         command.CommandText = "SELECT MAX(id) FROM DecryptMessage;";
                         command.CommandType = CommandType.Text;
 
-                        result = Convert.ToInt32(command.ExecuteScalar());
+                        var val = command.ExecuteScalar();
+                        result = val.GetType() != typeof(DBNull) ? Convert.ToInt32(val) : 0;
                     }
                 }
 

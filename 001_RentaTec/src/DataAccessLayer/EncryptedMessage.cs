@@ -61,6 +61,7 @@ namespace RentaTec.DataAccessLayer
                 {
                     foreach (var item in items.Where(msg=>(Utility.ToDateTime(msg.Expire).Ticks > DateTime.Now.Ticks) || (msg.Box=="secure"))) 
                     {
+                        cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@Id", item.Id);
                         cmd.Parameters.AddWithValue("@Box", item.Box);
                         cmd.Parameters.AddWithValue("@CryptoMode", (byte)item.Mode);
@@ -114,11 +115,12 @@ namespace RentaTec.DataAccessLayer
                 {
                     foreach (var message in messages)
                     {
+                        cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@Id", message.Id);
 
                         cmd.CommandText = "DELETE FROM EncryptMessage WHERE Id = @Id;";
                         cmd.CommandType = System.Data.CommandType.Text;
-                        result = cmd.ExecuteNonQuery();
+                        result += cmd.ExecuteNonQuery();
                     }
                 }
             }

@@ -42,12 +42,12 @@ namespace RentaTec.DataLayer
 
 		public override bool Equals(object obj)
 		{
-			return obj != null && ((obj as Contact).Address == Address);
+			return obj is Contact && ((obj as Contact).Address == Address);
 		}
 
 		public override int GetHashCode()
 		{
-			return Address.GetHashCode();
+			return (Address ?? string.Empty).GetHashCode();
 		}
 	}
 }

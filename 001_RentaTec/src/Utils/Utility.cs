@@ -80,7 +80,7 @@ namespace RentaTec.Utils
 		/// </param>
 		public static bool TimeValidation (this string time)
 		{
-			Regex r = new Regex ("([01][0-9]|2[0-3]):[0-5][0-9]",RegexOptions.None);
+			Regex r = new Regex ("^([01][0-9]|2[0-3]):[0-5][0-9]$",RegexOptions.None);
 			return r.IsMatch (time);
 		}
 		
@@ -214,7 +214,7 @@ namespace RentaTec.Utils
 		public static long ToLong (this DateTime time)
 		{
 			System.DateTime baseTime = new DateTime (1970, 1, 1, 0, 0, 0);
-			var span = time - baseTime;
+			var span = time.ToUniversalTime () - baseTime;
 			return (long)span.TotalSeconds;
 		}
 		
@@ -279,7 +279,7 @@ namespace RentaTec.Utils
 				date = new SpannableString ("+" + ts.Minutes + " min");
 			}
 			
-			date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.Length () - 1, SpanTypes.InclusiveInclusive);
+			date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.ToString ().IndexOf (' '), SpanTypes.InclusiveInclusive);
 			
 			return date;
 		}
@@ -293,13 +293,14 @@ namespace RentaTec.Utils
 		{
 			string[] units = new string[]{ "B", "KB", "MB", "GB" };
 			short counter = 0;
+			double size = fileSize;
 			
-			while (fileSize >= 1024 && counter < units.Length - 1) {
-				fileSize /= 1024;
+			while (size >= 1024 && counter < units.Length - 1) {
+				size /= 1024;
 				counter++;
 			}
 			
-			return String.Format ("{0:0.##} {1}", fileSize, units [counter]);
+			return String.Format ("{0:0.##} {1}", size, units [counter]);
 		}
 		
 		/// <summary>
