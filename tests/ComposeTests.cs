@@ -176,6 +176,11 @@ public class ComposeTests : AppTests
         string anna = SignUp(), ben = SignUp();
         Compose(ben, anna, "files");
         Execute("click messages_attach_icon");
+        Execute("click messages_file");
+        foreach (var folder in Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "sdcard").Split('/', StringSplitOptions.RemoveEmptyEntries))
+            Execute("item list 0");
+        Assert.Contains("toast: " + Text(Strings.toast_exit), Execute("back"));
+        Execute("back");
         var screen = Tap(Tap(Execute("click messages_file"), "Docs"), "a.txt");
         foreach (var name in files.Keys.Skip(1))
             screen = Tap(Execute("click messages_file"), name);
@@ -272,6 +277,7 @@ public class ComposeTests : AppTests
         Draw("0 4 8");
         Assert.Contains(Text(Strings.PatternInfoNoMatched), Draw("0 4 7"));
         Assert.Contains(Text(Strings.PatternInfoConfirmed), Draw("0 4 8"));
+        Draw("0 4 7");
         Assert.Contains("messages_third_icon ImageButton @CreateDotLockA", Execute("click b_save_button"));
         Execute("click messages_send_button");
         var received = Receive(anna, ben);

@@ -44,6 +44,7 @@ public class PushTests : AppTests
         var screen = Execute("push title=News text=For all");
         Assert.Equal((id + 1).ToString(), _preferences["notifid"]);
         Assert.StartsWith("== SignInActivity", Tap(screen, "News: For all"));
+        Assert.Contains("News: \n", Execute("push title=News").ReplaceLineEndings("\n"));
     }
 
     [Fact]

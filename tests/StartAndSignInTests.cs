@@ -109,6 +109,12 @@ public class StartAndSignInTests : IClassFixture<ServerFixture>, IDisposable
         Execute("back");
         Execute("click " + Text(Strings.yes_emoti_text));
         Assert.Contains("emailText EditText \"" + address + "\"", Restart());
+        Execute("check checkBox1");
+        Execute("type passwordText secret");
+        Execute("click signInButton");
+        Execute("back");
+        Execute("click " + Text(Strings.yes_emoti_text));
+        Assert.Contains("emailText EditText \"\"", Restart());
     }
 
     [Fact]

@@ -246,7 +246,7 @@ namespace SylaTor.Activities
         {
             switch (propertyChangedEventArgs.PropertyName)
             {
-                case "Contact":
+                case "Contacts":
                     RefreshAdapter();
                     break;
             }
@@ -598,7 +598,7 @@ namespace SylaTor.Activities
                     if (f == Utility.FilterType.InIndex)
                     {
                         Contacts.GetSingleton().SynchronizingStarted += () => { try { ListView.Adapter = null; ListView.EmptyView.FindViewById<TextView>(Resource.Id.contact_tab_contact_status).Visibility = ViewStates.Gone; ListView.EmptyView.FindViewById<Button>(Resource.Id.read_contacts_button).Visibility = ViewStates.Gone; ListView.EmptyView.FindViewById<TextView>(Resource.Id.read_contacts_text).Visibility = ViewStates.Visible; ListView.EmptyView.FindViewById<ProgressBar>(Resource.Id.read_contacts_progressbar).Visibility = ViewStates.Visible; } catch (Exception) { _isReadingContacts = true; } };
-                        Contacts.GetSingleton().SynchronizingFinished += () => { try { ListView.EmptyView.FindViewById<TextView>(Resource.Id.contact_tab_contact_status).Visibility = ViewStates.Visible; ListView.EmptyView.FindViewById<Button>(Resource.Id.read_contacts_button).Visibility = ViewStates.Visible; ListView.EmptyView.FindViewById<TextView>(Resource.Id.read_contacts_text).Visibility = ViewStates.Gone; ListView.EmptyView.FindViewById<ProgressBar>(Resource.Id.read_contacts_progressbar).Visibility = ViewStates.Gone; } catch (Exception) { _isReadingContacts = false; } };
+                        Contacts.GetSingleton().SynchronizingFinished += () => { _isReadingContacts = false; try { ListView.EmptyView.FindViewById<TextView>(Resource.Id.contact_tab_contact_status).Visibility = ViewStates.Visible; ListView.EmptyView.FindViewById<Button>(Resource.Id.read_contacts_button).Visibility = ViewStates.Visible; ListView.EmptyView.FindViewById<TextView>(Resource.Id.read_contacts_text).Visibility = ViewStates.Gone; ListView.EmptyView.FindViewById<ProgressBar>(Resource.Id.read_contacts_progressbar).Visibility = ViewStates.Gone; } catch (Exception) { _isReadingContacts = false; } };
                     }
 
                     RefreshCurrentAdapter();

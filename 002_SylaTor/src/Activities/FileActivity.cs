@@ -101,8 +101,8 @@ namespace SylaTor.Activities
         public override void OnBackPressed()
         {
             // Compared as strings, so the exit sequence only starts when the shown path exactly
-            // equals the start folder.
-            if(_parentPath == _defaultDirectory)
+            // equals the start folder, or is the file system root, which has no parent to climb to.
+            if(_parentPath == _defaultDirectory || _parentPath == "/")
             {
                 _isExit++;
                 if(_isExit == 1)

@@ -163,6 +163,7 @@ namespace SylaTor.Activities
                 {
                     HideProgressBar();
                     var builder = new AlertDialog.Builder(this);
+                    builder.SetTitle(title);
                     builder.SetMessage(text);
                     builder.SetNeutralButton(Resources.GetString(Resource.String.ok), delegate(object sender, DialogClickEventArgs args)
                         {
@@ -198,7 +199,7 @@ namespace SylaTor.Activities
         public void SetupUI(View view)
         {
             // Set up touch listener for non-text box views to hide keyboard.
-            if (!typeof(EditText).Equals(view))
+            if (!(view is EditText))
             {
                 // The handler ignores the touch event's details and only hides the keyboard for
                 // this activity.

@@ -138,7 +138,7 @@ namespace SylaTor.Activities
         public void SetupUI(View view)
         {
             // Set up touch listener for non-text box views to hide keyboard.
-            if (!typeof(EditText).Equals(view))
+            if (!(view is EditText))
             {
                 // The handler ignores the event's details and only hides this activity's keyboard.
                 view.Touch += delegate { HideSoftKeyboard(this); };

@@ -83,7 +83,7 @@ namespace SylaTor.Activities
 			};
 
 			_saveButton.Click += (sender, args) => {
-				_preferences ["lockpattern"] = _model.Sequence.ToString ();
+				_preferences ["lockpattern"] = _sequence.ToString ();
 				Finish ();
 			};
 			

@@ -160,7 +160,7 @@ namespace SylaTor.Activities
 
       if (Intent.Action == Intent.ActionSend && Intent.Extras.ContainsKey(Intent.ExtraStream))
       {
-        TryToAddFile((Android.Net.Uri)Intent.Extras.GetParcelable(Intent.ExtraStream));
+        TryToAddFile((Android.Net.Uri)Intent.Extras.GetParcelable(Intent.ExtraStream), Intent.Type);
       }
 
       var notificationManager = GetSystemService(NotificationService) as NotificationManager;
@@ -337,24 +337,26 @@ namespace SylaTor.Activities
           var fileName = string.Empty;
           try
           {
+            cursorName.MoveToFirst();
             fileName = DisplayFileName(cursorName.GetString(0));
+            cursorName.Close();
           }
           catch (Exception)
           {
             // Doesn't matter. Problem with resolver.
           }
 
-          var inputStream = ContentResolver.OpenInputStream(uri);
           var extension = MimeTypeMap.Singleton.GetExtensionFromMimeType(dataType);
-          if (!string.IsNullOrEmpty(extension))
+          if (!string.IsNullOrEmpty(extension) || (dataType ?? string.Empty).Contains("/"))
           {
             var dataExtension = MimeTypeMap.Singleton.GetExtensionFromMimeType(dataType);
             if (string.IsNullOrEmpty(dataExtension) && dataType.Contains("/"))
             {
-              dataExtension = dataType.Substring(dataType.IndexOf("/"), dataType.Length - dataType.IndexOf("/"));
+              dataExtension = dataType.Substring(dataType.IndexOf("/") + 1);
             }
 
             var tempFile = new FileManager(string.IsNullOrEmpty(fileName) ? DateTime.Now.ToString("ddMMyyyyhhmmss") + "." + dataExtension : fileName, FileManager.BelnevikFolder.Cache);
+            using (var inputStream = ContentResolver.OpenInputStream(uri))
             using (var outputStream = new FileStream(tempFile.FullPath, FileMode.CreateNew, FileAccess.Write))
             {
               inputStream.CopyTo(outputStream);
@@ -365,6 +367,7 @@ namespace SylaTor.Activities
           else
           {
             Toast.MakeText(this, Resources.GetString(Resource.String.unknown), ToastLength.Short).Show();
+            cursor.Close();
             return;
           }
         }
@@ -821,7 +824,7 @@ namespace SylaTor.Activities
           SetProgressBarMessage(Resources.GetString(Resource.String.decoding));
           break;
         case Invoker.CommandTypes.DecryptText:
-          if (args.Result == string.Empty || args.Result.Substring(0, 4) == "SEND")
+          if (args.Result == string.Empty || args.Result.StartsWith("SEND"))
           {
             // Create new decrypted message
             var message = new RentaTec.DataLayer.DecryptedMessage
@@ -1118,6 +1121,7 @@ namespace SylaTor.Activities
           _model.InfoXml.Location[2] = _model.InfoXml.Location[2].Replace(',', '.');
           var radius = Double.Parse(_model.InfoXml.Location[2], CultureInfo.InvariantCulture);
           _model.LocationDecrypt = location2.DistanceTo(location) < radius;
+          (GetSystemService(LocationService) as LocationManager).RemoveUpdates(this);
         }
       }
     }

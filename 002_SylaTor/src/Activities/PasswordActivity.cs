@@ -67,12 +67,12 @@ namespace SylaTor.Activities
 			else 
 			{
 				// With one field empty, the other is cleared and focus moves to the empty one; if
-				// both are empty, the second check runs last and focus ends in the repeat field.
+				// both are empty, focus goes to the first field.
 				if(_passwordText.Text == string.Empty) {
 					_rePasswordText.Text = string.Empty;
 					_passwordText.RequestFocus ();
 				}
-				if(_rePasswordText.Text == string.Empty) {
+				else if(_rePasswordText.Text == string.Empty) {
 					_passwordText.Text = string.Empty;
 					_rePasswordText.RequestFocus ();
 				}

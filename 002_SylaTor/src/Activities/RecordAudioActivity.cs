@@ -208,6 +208,8 @@ namespace SylaTor.Activities
 			// Releases the native recorder and player that MediaRecorder and MediaPlayer hold.
 			if(_recorder != null) _recorder.Release();
 			if(_player != null) _player.Release();
+			_recorderTimer.Stop();
+			_playbackTimer.Stop();
 			base.OnDestroy();
 		}
 

@@ -293,7 +293,7 @@ namespace SylaTor.Activities
                 _isInsert = last == null || last.Email != _emailText.Text;
 
                 _model.Email = _emailText.Text;
-                _model.Option |= _keepMeCheckBox.Checked
+                _model.Option = _keepMeCheckBox.Checked
                                     ? UserOption.SavePass
                                     : UserOption.Nothing;
                 _model.Option |= _rememberMeCheckBox.Checked

@@ -77,6 +77,7 @@ namespace SylaTor.Adapters
                     _avatarImage.SetImageDrawable(Android.App.Application.Context.Resources.GetDrawable(Resource.Drawable.avatar_anon));
                 }
 
+                _avatarImage.Visibility = ViewStates.Visible;
                 if (string.IsNullOrEmpty(message.Address) && string.IsNullOrEmpty(message.Name))
                 {
                     _avatarImage.Visibility = ViewStates.Gone;
@@ -134,9 +135,9 @@ namespace SylaTor.Adapters
 
             for (int i = 0; i < objects.Count; i++)
             {
-                if (!string.IsNullOrEmpty(objects[i].Name))
+                if (!string.IsNullOrEmpty(objects[i].Name) || !string.IsNullOrEmpty(objects[i].Address))
                 {
-                    var ch = objects[i].Name[0];
+                    var ch = string.IsNullOrEmpty(objects[i].Name) ? string.Empty : objects[i].Name.Substring(0, 1);
                     var key = ch.ToString().ToUpper();
 
                     if (string.IsNullOrEmpty(key))

@@ -747,6 +747,7 @@ namespace SylaTor.Adapters
             if (message.Expire > 0 && message.Box != "secure")
             {
                 holder.ExpirationLabel.TextFormatted = (ICharSequence)message.Expire.ToRemaining();
+                holder.ExpirationLabel.Visibility = ViewStates.Visible;
             }
             else
             {
@@ -869,6 +870,10 @@ namespace SylaTor.Adapters
             if (!message.Download.HasValue)
             {
                 holder.CheckMarkImage.Visibility = ViewStates.Gone;
+            }
+            else
+            {
+                holder.CheckMarkImage.Visibility = ViewStates.Visible;
             }
 
             holder.TimeLabel.Text = message.Time.ToDateTime().ToString("HH:mm");

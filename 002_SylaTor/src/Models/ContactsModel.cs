@@ -56,7 +56,7 @@ namespace SylaTor.Models
             set
             {
                 _contacts = value;
-                OnPropertyChanged("ContactPhone");
+                OnPropertyChanged("Contacts");
             }
         }
         public IList<Contact> SearchContacts

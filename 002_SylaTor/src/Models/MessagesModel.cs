@@ -196,7 +196,7 @@ namespace SylaTor.Models
             set
             {
                 _downloadFile = value;
-                OnPropertyChanged("Download");
+                OnPropertyChanged("DownloadFile");
             }
         }
     

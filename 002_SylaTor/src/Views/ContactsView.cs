@@ -97,11 +97,12 @@ namespace SylaTor.Views
 		}
 
 		/// <summary>
-		/// Leaves _address null, so Address reads the typed text.
+		/// Clears _address, so Address reads the typed text.
 		/// </summary>
 		public View SetElementsForDetails()
 		{
 			var view = this.SetResources();
+			Address = null;
 			this._addressLabel.Enabled = true;
 			this._addressLabel.FocusableInTouchMode = true;
 			this._addressLabel.Hint = Resources.GetString(Resource.String.contactsenderReceiver_fillEmailHint);

@@ -495,8 +495,8 @@ namespace SylaTor.Views
                 var fileLength = new FileInfo(file).Length;
                 if (_newMessageModel.FilesLength + fileLength < (5 << 20))
                 {
-                    _newMessageModel.FilesLength += fileLength;
                     _newMessageModel.Files.Add(fileName, new FileManager(file));
+                    _newMessageModel.FilesLength += fileLength;
 
                     if (Path.GetExtension(file) != ".3gp")
                     {

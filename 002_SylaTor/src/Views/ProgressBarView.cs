@@ -69,7 +69,7 @@ namespace SylaTor.Views
             {
                 // All icons share one LayoutParams instance with 2dp side margins.
                 ImageView icon = new ImageView(_activity) { LayoutParameters = layoutParams };
-                icon.SetImageDrawable(lockIcon);
+                icon.SetImageResource(Resource.Drawable.progressbar);
                 icon.SetBackgroundDrawable(null);
                 progress.AddView(icon);
                 _lockList.Add(icon);
@@ -96,14 +96,14 @@ namespace SylaTor.Views
         }
 
         /// <summary>
-        /// Expects 0 to 100, and 0 is raised to 1 before scaling. With 8 locks and 50, 8 * 0.5 = 4
+        /// Expects 0 to 100, and 0 is raised to the share of one lock. With 8 locks and 50, 8 * 0.5 = 4
         /// icons become opaque and the other 4 fade to alpha 50; the float product is truncated, so
         /// 30 gives 2.
         /// </summary>
         public void SetProgress(int progress)
         {
-            if (progress == 0)//display at least 1/lockCount-the lock so it's allways visible the processbar 
-                progress = 1;
+            if (progress == 0 && _lockCount > 0)//display at least 1/lockCount-the lock so it's allways visible the processbar 
+                progress = (100 + _lockCount - 1) / _lockCount;
 
             int lockedElements = (int)((float)_lockCount * ((float) progress / 100));
             for (int i = 0; i < lockedElements; ++i)

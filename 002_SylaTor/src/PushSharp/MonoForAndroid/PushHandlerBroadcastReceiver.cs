@@ -62,6 +62,8 @@ namespace PushSharp.MonoForAndroid
             string sender = string.Empty;
             string subject = string.Empty;
             string update = string.Empty;
+            string title = string.Empty;
+            string text = string.Empty;
 
 
             if (intent != null && intent.Extras != null)
@@ -74,6 +76,12 @@ namespace PushSharp.MonoForAndroid
 
                 if(intent.Extras.Get("update") != null)
                    update = intent.Extras.Get("update").ToString();
+
+                if (intent.Extras.Get("title") != null)
+                    title = intent.Extras.Get("title").ToString();
+
+                if (intent.Extras.Get("text") != null)
+                    text = intent.Extras.Get("text").ToString();
                     
             }
             var sp = new SylaTor.Session.SharedPreferences(context);
@@ -87,11 +95,10 @@ namespace PushSharp.MonoForAndroid
 
             else if (string.IsNullOrEmpty(sender) && string.IsNullOrEmpty(subject) && string.IsNullOrEmpty(update))
             {
-                // The announcement branch needs "title" and "text" extras, because ToString on a
-                // missing one throws. Tapping the notification opens SignInActivity.
+                // A missing "title" or "text" extra shows as empty. Tapping the notification opens
+                // SignInActivity.
                 var notificationManager = GetSystemService(Context.NotificationService) as NotificationManager;
-                var notification = new Notification(Resource.Drawable.notification_icon,
-                    intent.Extras.Get("title").ToString());
+                var notification = new Notification(Resource.Drawable.notification_icon, title);
 
                 notification.LedOnMS = 100;
                 notification.Flags = NotificationFlags.AutoCancel;
@@ -102,7 +109,7 @@ namespace PushSharp.MonoForAndroid
                 // The id is stored as text: a stored "4" posts notification 4 and then saves "5",
                 // so the next announcement does not replace this one.
                 var notificaionId = Convert.ToInt32(sp["notifid"]);
-                notification.SetLatestEventInfo(this, intent.Extras.Get("title").ToString(), intent.Extras.Get("text").ToString(),
+                notification.SetLatestEventInfo(this, title, text,
                     PendingIntent.GetActivity(this, 0, intent1, 0));
                 notificationManager.Notify(notificaionId, notification);
 
