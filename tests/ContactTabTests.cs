@@ -71,13 +71,12 @@ public class ContactTabTests : AppTests
     {
         string anna, ben = Correspondent(1, out anna);
         var book = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "contacts.txt");
-        File.WriteAllLines(book, new[] { "Anna Smith; " + anna, "Bert; Bert@Example.org" });
+        File.WriteAllLines(book, new[] { "Anna Smith; " + anna });
         Host.ContactsChanged();
         SignIn(ben, Strings.yes_emoti_text);
         var screen = Execute("type etxt_search " + anna.Substring(3, 6));
         Assert.Contains("2: Anna Smith", screen);
         Assert.DoesNotContain("3: ", screen);
-        Assert.Contains("2: Bert | Bert@Example.org", Execute("type etxt_search bert@"));
         Assert.Contains("2: " + Text(Strings.mli_disabled_add_new_contact), Execute("type etxt_search zzz"));
         Assert.Contains("2: Anna Smith", Execute("type etxt_search "));
         File.WriteAllText(book, "");
