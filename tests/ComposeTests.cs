@@ -134,17 +134,14 @@ public class ComposeTests : AppTests
     public void ARecipientPickedByNameAmongTheKnownOnesGetsTheMessage()
     {
         string anna, ben = Correspondent(1, out anna);
-        var book = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "contacts.txt");
-        File.WriteAllLines(book, new[] { "Anna Smith; " + anna });
-        Host.ContactsChanged();
+        AddressBook("Anna Smith; " + anna);
         SignIn(ben, Strings.yes_emoti_text);
         Execute("click composeButton");
         Assert.Contains("1: Anna Smith", Execute("item mail_to_input 1"));
         Execute("type messages_reader Hi");
         Assert.Contains("| text 1 |", Execute("click messages_send_button"));
         Assert.Equal("SENDHi", Receive(anna, ben).Text);
-        File.WriteAllText(book, "");
-        Host.ContactsChanged();
+        AddressBook();
     }
 
     [Fact]

@@ -41,6 +41,15 @@ public class ContactTabTests : AppTests
         return user;
     }
 
+    /// <summary>
+    /// The phone's address book becomes these lines, and the app hears that it changed.
+    /// </summary>
+    internal static void AddressBook(params string[] lines)
+    {
+        File.WriteAllLines(Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "contacts.txt"), lines);
+        Host.ContactsChanged();
+    }
+
     [Fact]
     public void TabsTurnWithThePagerAndShowComposeOnTheFirstOnly()
     {
@@ -70,17 +79,14 @@ public class ContactTabTests : AppTests
     public void SearchFiltersTheListUntilItIsEmptied()
     {
         string anna, ben = Correspondent(1, out anna);
-        var book = Path.Combine(Environment.GetEnvironmentVariable("SYLATOR_DATA"), "contacts.txt");
-        File.WriteAllLines(book, new[] { "Anna Smith; " + anna });
-        Host.ContactsChanged();
+        AddressBook("Anna Smith; " + anna);
         SignIn(ben, Strings.yes_emoti_text);
         var screen = Execute("type etxt_search " + anna.Substring(3, 6));
         Assert.Contains("2: Anna Smith", screen);
         Assert.DoesNotContain("3: ", screen);
         Assert.Contains("2: " + Text(Strings.mli_disabled_add_new_contact), Execute("type etxt_search zzz"));
         Assert.Contains("2: Anna Smith", Execute("type etxt_search "));
-        File.WriteAllText(book, "");
-        Host.ContactsChanged();
+        AddressBook();
     }
 
     [Fact]
