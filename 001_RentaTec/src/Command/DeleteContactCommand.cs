@@ -17,11 +17,11 @@ namespace RentaTec.Command
         private string _sessionId;
 		private Utility.FilterType _filter;
 
-		public DeleteContactCommand(string userName, Utility.FilterType fitler, string sessionId)
+		public DeleteContactCommand(string userName, Utility.FilterType filter, string sessionId)
         {
             _userName = userName;
             _sessionId = sessionId;
-			_filter = fitler;
+			_filter = filter;
         }
 
         public override bool CanExecute()
@@ -41,16 +41,16 @@ namespace RentaTec.Command
 
                 encrypted.DeleteByUser(_userName, _filter);
                 decrypted.DeleteByUser(_userName, _filter);
-                var id = encryptedId.Concat(decryptedId).ToArray();
-                var newId = new int[id.Count()];
+                var ids = encryptedId.Concat(decryptedId).ToArray();
+                var messageIds = new int[ids.Count()];
 
-                for (int i = 0; i < id.Count(); i++)
+                for (int i = 0; i < ids.Count(); i++)
                 {
-                    newId[i] = Convert.ToInt32(id[i]);
+                    messageIds[i] = Convert.ToInt32(ids[i]);
                 }
 
                 this.Result = http.UploadValue(XmlSendType.Delete, Transform.ToBase64(
-                    Cryptography.Encrypt(Xml.ToUTF8(Xml.Delete(newId)), Transform.Secret(Cryptography.Secret))), _sessionId);
+                    Cryptography.Encrypt(Xml.ToUTF8(Xml.Delete(messageIds)), Transform.Secret(Cryptography.Secret))), _sessionId);
             }
         }
 	}

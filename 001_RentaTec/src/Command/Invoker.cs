@@ -161,13 +161,13 @@ namespace RentaTec.Command
                                arg.Result = string.Empty;
                            }
 
-                           Email(args.Error);
+                           LogError(args.Error);
                        }
                        catch (Exception)
                        {
                            arg.CommandType = CommandTypes.Error;
                            arg.Result = args.Error.Message;
-                           Email(args.Error);
+                           LogError(args.Error);
                        }
 
                        finally
@@ -186,7 +186,7 @@ namespace RentaTec.Command
 							   }
 						   }
 
-                           Email(args.Error);
+                           LogError(args.Error);
                            MethodFinished();
                            OnCommandFinished(arg);
                        }
@@ -196,7 +196,7 @@ namespace RentaTec.Command
 
         }
 
-		void Email(Exception ex)
+		void LogError(Exception ex)
 		{
 			if (ex != null)
 			{
@@ -217,7 +217,7 @@ namespace RentaTec.Command
 
         public bool IsCommandActive(ICommand command)
         {
-            return _commandList.Any(command1 => command1.GetType() == command.GetType());
+            return _commandList.Any(queued => queued.GetType() == command.GetType());
         }
 
 		public void Put(ICommand command)

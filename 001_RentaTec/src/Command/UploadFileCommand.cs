@@ -12,15 +12,15 @@ namespace RentaTec.Command
 		private readonly string _sessionID;
 		private readonly string _url;
 		private readonly FileManager _infoFile;
-		private readonly IList<FileManager> _file;
+		private readonly IList<FileManager> _files;
 		private readonly Zip _zip;
 
-		public UploadFileCommand(string sesID, string url, FileManager infoFile = null, IList<FileManager> file = null)
+		public UploadFileCommand(string sesID, string url, FileManager infoFile = null, IList<FileManager> files = null)
 		{
 			_sessionID = sesID;
 			_url = url;
 			_infoFile = infoFile;
-			_file = file;
+			_files = files;
 			_zip = new Zip();
 		}
 
@@ -33,18 +33,18 @@ namespace RentaTec.Command
 		{
 			FileManager fileManager = null;
 			
-			bool willZip = _file != null && _file.Count > 1;
+			bool willZip = _files != null && _files.Count > 1;
 				
 			if (willZip)
 			{
-				_zip.Zipping(_file.Select(file => file.FullPath).ToArray());
+				_zip.Zipping(_files.Select(file => file.FullPath).ToArray());
 				Cryptography.EncryptFile(_zip.File.FullPath);
 				fileManager = new FileManager(_zip.File.Name, FileManager.BelnevikFolder.Send);
 			}
-			else if (_file != null && _file.Count > 0)
+			else if (_files != null && _files.Count > 0)
 			{
-				Cryptography.EncryptFile(_file[0].FullPath);
-				fileManager = new FileManager(_file[0].Name, FileManager.BelnevikFolder.Send);
+				Cryptography.EncryptFile(_files[0].FullPath);
+				fileManager = new FileManager(_files[0].Name, FileManager.BelnevikFolder.Send);
 			}
 
 			using (var httpManager = new HttpManager())

@@ -191,24 +191,24 @@ namespace RentaTec.DataAccessLayer
                 SynchronizingStarted();
         }
 
-        private List<Contact> MergeWithPhoneContacts(List<Contact> _list)
+        private List<Contact> MergeWithPhoneContacts(List<Contact> list)
         {
             List<Contact> temp;
-            for (int i = 0; i < _list.Count; i++)
+            for (int i = 0; i < list.Count; i++)
             {
-                temp = PhoneContactList.Where(c => c.Address == _list[i].Address).
+                temp = PhoneContactList.Where(c => c.Address == list[i].Address).
                Select(c => c).ToList();
 
                 if (temp.Count > 0)
                 {
-                    temp[0].Time = _list[i].Time;
-                    temp[0].UnreadCount = _list[i].UnreadCount;
-                    temp[0].MessageCount = _list[i].MessageCount;
-                    _list[i] = temp[0];
+                    temp[0].Time = list[i].Time;
+                    temp[0].UnreadCount = list[i].UnreadCount;
+                    temp[0].MessageCount = list[i].MessageCount;
+                    list[i] = temp[0];
                 }
             }
 
-            return _list;
+            return list;
         }
 
         public string GetEmailAddressForName(string name)
@@ -329,37 +329,37 @@ namespace RentaTec.DataAccessLayer
             searchString = searchString.ToLower();
             if (filterType == Utility.FilterType.Contacts)
             {
-                List<Contact> list1 = PhoneContactList.Where(c => c.Address.ToLower().Contains(searchString) ||
+                List<Contact> contacts = PhoneContactList.Where(c => c.Address.ToLower().Contains(searchString) ||
                     c.Name.ToLower().Contains(searchString)).ToList();
 
-                IList<Contact> list2 = new EncryptedMessage(Database.Singleton).
+                IList<Contact> encryptedContacts = new EncryptedMessage(Database.Singleton).
                     GetNamesAndDatesFromSearchText(searchString, filterType);
-                foreach (Contact contact in list2)
+                foreach (Contact contact in encryptedContacts)
                 {
-                    if (list1.Contains(contact))
+                    if (contacts.Contains(contact))
                     {
-                        list1[list1.IndexOf(contact)].MessageCount += contact.MessageCount;
+                        contacts[contacts.IndexOf(contact)].MessageCount += contact.MessageCount;
                     }
                     else
-                        list1.Add(contact);
+                        contacts.Add(contact);
                 }
 
-                IList<Contact> list3 = new DecryptedMessage(Database.Singleton).
+                IList<Contact> decryptedContacts = new DecryptedMessage(Database.Singleton).
                     GetNamesAndDatesFromSearchText(searchString);
-                foreach (Contact contact in list3)
+                foreach (Contact contact in decryptedContacts)
                 {
-                    if (list1.Contains(contact))
+                    if (contacts.Contains(contact))
                     {
-                        list1[list1.IndexOf(contact)].MessageCount += contact.MessageCount;
+                        contacts[contacts.IndexOf(contact)].MessageCount += contact.MessageCount;
                     }
                     else
-                        list1.Add(contact);
+                        contacts.Add(contact);
                 }
 
-                if (list1.Count > 0)
-                    return SortList(list1);
-                list1.Add(new Contact());
-                return new Android.Runtime.JavaList<Contact>(list1);
+                if (contacts.Count > 0)
+                    return SortList(contacts);
+                contacts.Add(new Contact());
+                return new Android.Runtime.JavaList<Contact>(contacts);
             }
             else
             {
