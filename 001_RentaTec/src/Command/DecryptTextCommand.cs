@@ -8,7 +8,6 @@ using RentaTec.Utils.Security;
 
 namespace RentaTec.Command
 {
-    using RentaTec.Utils;
     public class DecryptTextCommand : Command
     {
         private readonly string _text;

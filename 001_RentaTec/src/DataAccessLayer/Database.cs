@@ -20,7 +20,7 @@ namespace RentaTec.DataAccessLayer
 
         public string ConnectionString { get { return _connectionString; } }
 
-        public static Database Singleton { get { Database result = _single ?? new Database(); _single = result; return result; } }
+        public static Database Singleton { get { return _single ?? (_single = new Database()); } }
         private void Create()
         {
             // Wenn die Datenbank noch nicht existiert -> anlegen

@@ -113,8 +113,7 @@ namespace RentaTec.Utils
 		{
 			if (fileSystemInfo == null)
 				return false;
-			var result = ((fileSystemInfo.Attributes & FileAttributes.Hidden) == FileAttributes.Hidden);
-			return !result;
+			return !((fileSystemInfo.Attributes & FileAttributes.Hidden) == FileAttributes.Hidden);
 		}
 		
 		/// <summary>
@@ -235,18 +234,18 @@ namespace RentaTec.Utils
 			
 			TimeSpan ts = new TimeSpan (tickDiff);
 			
-			var endName = " day";
-			var Hours = " hour";
+			var days = " day";
+			var hours = " hour";
 			var mins = " min";
 			
 			SpannableString date =  new SpannableString ("+1 min");
 			
 			if (ts.Days > 0) {
-				date = new SpannableString ("+" + ts.Days + endName);
-				date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.Length () - endName.Length, SpanTypes.InclusiveInclusive);
+				date = new SpannableString ("+" + ts.Days + days);
+				date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.Length () - days.Length, SpanTypes.InclusiveInclusive);
 			} else if (ts.Hours > 0) {
-				date = new SpannableString ("+" + ts.Hours + Hours);
-				date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.Length () - Hours.Length, SpanTypes.InclusiveInclusive);
+				date = new SpannableString ("+" + ts.Hours + hours);
+				date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.Length () - hours.Length, SpanTypes.InclusiveInclusive);
 			} else if (ts.Minutes > 0) {
 				date = new SpannableString ("+" + ts.Minutes + mins);
 				date.SetSpan (new ForegroundColorSpan (Color.ParseColor ("#ec1d23")), 1, date.Length () - mins.Length, SpanTypes.InclusiveInclusive);
