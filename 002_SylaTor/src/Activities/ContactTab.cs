@@ -451,8 +451,8 @@ namespace SylaTor.Activities
 
             }
 
-            public TabAdapter(FragmentManager p0, IList<string> tabNames, IList<TapToRefreshListFragment> fragments)
-                : base(p0)
+            public TabAdapter(FragmentManager fragmentManager, IList<string> tabNames, IList<TapToRefreshListFragment> fragments)
+                : base(fragmentManager)
             {
                 _tabNames = tabNames;
                 _fragments = fragments;
@@ -493,9 +493,9 @@ namespace SylaTor.Activities
 
             public void RefreshAdapters()
             {
-                foreach (var contactAdapter in _fragments)
+                foreach (var fragment in _fragments)
                 {
-                    contactAdapter.RefreshCurrentAdapter();
+                    fragment.RefreshCurrentAdapter();
                 }
             }
             #endregion
@@ -773,12 +773,12 @@ namespace SylaTor.Activities
                     ListView.LongClickable = true;
                     ListView.ItemLongClick += (sender, args) =>
                                               {
-                                                  var msg = (Adapter as ContactAdapter).GetItem((int)args.Id);
+                                                  var contact = (Adapter as ContactAdapter).GetItem((int)args.Id);
 
                                                   (Activity as ContactTab).ShowDeleteDialog(() =>
                                                                                             {
                                                                                                 Adapter.Remove(Adapter.GetItem((int)args.Id));
-                                                                                                (new Invoker()).Put(new DeleteContactCommand(msg.Address, FilterType, _preferences["sesid"]));
+                                                                                                (new Invoker()).Put(new DeleteContactCommand(contact.Address, FilterType, _preferences["sesid"]));
                                                                                             });
                                               };
                 }
@@ -903,7 +903,7 @@ namespace SylaTor.Activities
                 if (_invoker == null)
                 {
                     _invoker = new Invoker();
-                    _invoker.CommandFinished += ck;
+                    _invoker.CommandFinished += InvokerOnCommandFinished;
                 }
 
                 Utils.Utils.PushNotificationReceived -= (Activity as ContactTab).Reload;
@@ -925,21 +925,21 @@ namespace SylaTor.Activities
                 if (FilterType == Utility.FilterType.Contact || FilterType == Utility.FilterType.Secure)
                 {
                     var encrypt = new EncryptedMessage(Database.Singleton);
-                    var msg = (Adapter as ContactAdapter).GetItem((int)id);
+                    var contact = (Adapter as ContactAdapter).GetItem((int)id);
 
-                    var task = Task.Factory.StartNew(() => encrypt.GetMessagesForAddress(msg.Address, Utility.FilterType.Contact).Count(m => (m.FileName == string.Empty || m.FileName.Contains(".3gp")) && m.Mode == CryptoMode.Encrypted && m.Box != "out"));
+                    var task = Task.Factory.StartNew(() => encrypt.GetMessagesForAddress(contact.Address, Utility.FilterType.Contact).Count(m => (m.FileName == string.Empty || m.FileName.Contains(".3gp")) && m.Mode == CryptoMode.Encrypted && m.Box != "out"));
 
                     if (!string.IsNullOrEmpty(SearchString))
                     {
                         _preferences["search"] = SearchString;
                     }
 
-                    _preferences["address"] = msg.Address;
+                    _preferences["address"] = contact.Address;
                     _preferences["filter"] = FilterType.ToString();
 
                     if (_preferences.Auto && await task > 0)
                     {
-                        _invoker.Put(new AutoCommand(msg.Address, _preferences["sesid"]));
+                        _invoker.Put(new AutoCommand(contact.Address, _preferences["sesid"]));
                         ShowProgressBar(Resources.GetString(Resource.String.messages_checking));
                     }
                     else
@@ -1055,7 +1055,7 @@ namespace SylaTor.Activities
                 StartActivity(Intent.CreateChooser(emailIntent, Application.Context.Resources.GetString(Resource.String.settings_info_email_intent)));
             }
 
-            private void ck(object sender, Invoker.InvokerEventArgs args)
+            private void InvokerOnCommandFinished(object sender, Invoker.InvokerEventArgs args)
             {
                 switch (args.CommandType)
                 {

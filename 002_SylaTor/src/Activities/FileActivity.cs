@@ -33,7 +33,7 @@ namespace SylaTor.Activities
         /// Counts back presses at the start folder: the first shows a toast and the second
         /// finishes. Any list click resets it.
         /// </summary>
-        private int _isExit;
+        private int _backPressCount;
         private  SharedPreferences _preferences;
         /// <summary>
         /// The start folder, replaced by the external storage path when media is mounted. It is
@@ -45,7 +45,7 @@ namespace SylaTor.Activities
         {
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.files);
-            _isExit = 0;
+            _backPressCount = 0;
             _preferences = new SharedPreferences(this);
             var view = LayoutInflater.Inflate(Resource.Layout.header, null);
             _path = view.FindViewById<TextView>(Resource.Id.path);
@@ -104,12 +104,12 @@ namespace SylaTor.Activities
             // equals the start folder, or is the file system root, which has no parent to climb to.
             if(_parentPath == _defaultDirectory || _parentPath == "/")
             {
-                _isExit++;
-                if(_isExit == 1)
+                _backPressCount++;
+                if(_backPressCount == 1)
                 {
                     Toast.MakeText(this, Resources.GetString(Resource.String.toast_exit), ToastLength.Short).Show();
                 }
-                if(_isExit == 2)
+                if(_backPressCount == 2)
                 {
                     Finish();
                 }
@@ -169,7 +169,7 @@ namespace SylaTor.Activities
             }
 
             // Any click cancels a pending exit and syncs the header text with the new folder.
-            _isExit = 0;
+            _backPressCount = 0;
             _path.Text = _parentPath;
             base.OnListItemClick(l, v, position, id);
         }

@@ -102,9 +102,9 @@ namespace SylaTor.Activities
                 else
                     dialog.CancelEvent += (sender, args) =>
                                               {
-                                                  var imageManager =
+                                                  var inputMethodManager =
                                                (InputMethodManager)GetSystemService(InputMethodService);
-                                                  imageManager.ToggleSoftInput(
+                                                  inputMethodManager.ToggleSoftInput(
                                                       ShowFlags.Forced, HideSoftInputFlags.None);
                                               };
             }
@@ -210,8 +210,8 @@ namespace SylaTor.Activities
                     }
                     else
                     {
-                        var str = _preferences["save_password"];
-                        if (!string.IsNullOrEmpty(str) && str == "true" &&
+                        var savePassword = _preferences["save_password"];
+                        if (!string.IsNullOrEmpty(savePassword) && savePassword == "true" &&
                             string.IsNullOrEmpty(_preferences["pw"]))
                             _preferences["pw"] = Transform.PasswordToSave(_model.Email,
                                                                               _passwordText.Text);
@@ -267,10 +267,10 @@ namespace SylaTor.Activities
                     break;
                 case Invoker.CommandTypes.Error:
                     HideProgressBar();
-                    var str1 = args.Result.Contains("errorno") ? MessageFromServer(args.Result) : args.Result;
-                    if (!string.IsNullOrEmpty(str1) || !string.IsNullOrEmpty(args.Result))
+                    var message = args.Result.Contains("errorno") ? MessageFromServer(args.Result) : args.Result;
+                    if (!string.IsNullOrEmpty(message) || !string.IsNullOrEmpty(args.Result))
                     {
-                        ShowError(str1, "");
+                        ShowError(message, "");
                         if (args.Result != "No connection.")
                             ClearFields();
                         _emailText.RequestFocus();

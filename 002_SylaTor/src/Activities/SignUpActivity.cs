@@ -89,9 +89,9 @@ namespace SylaTor.Activities
                 dialog.CancelEvent +=
                     (sender, args) =>
                         {
-                            var imageManager =
+                            var inputMethodManager =
                                 (InputMethodManager)GetSystemService(InputMethodService);
-                        imageManager.ToggleSoftInput(
+                        inputMethodManager.ToggleSoftInput(
                             ShowFlags.Forced, HideSoftInputFlags.None);
                     };
             }

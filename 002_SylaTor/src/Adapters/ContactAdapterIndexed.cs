@@ -29,35 +29,35 @@ namespace SylaTor.Adapters
                 _avatarImage = view.FindViewById<ImageView>(Resource.Id.cnvAvatar);
             }
 
-            public void Bind(Contact message)
+            public void Bind(Contact contact)
             {
-                if (!string.IsNullOrEmpty(message.Name) && message.Name != message.Address)
+                if (!string.IsNullOrEmpty(contact.Name) && contact.Name != contact.Address)
                 {
-                    _nameLabel.Text = message.Name;
+                    _nameLabel.Text = contact.Name;
                     _addressLabel.Visibility = ViewStates.Visible;
-                    _addressLabel.Text = message.Address;
+                    _addressLabel.Text = contact.Address;
                 }
-                else if (!string.IsNullOrEmpty(message.Address))
+                else if (!string.IsNullOrEmpty(contact.Address))
                 {
                     _addressLabel.Visibility = ViewStates.Gone;
-                    var atIndex = message.Address.IndexOf("@", StringComparison.Ordinal);
-                    _nameLabel.Text = atIndex >= 0 ? message.Address.Substring(0, atIndex) : message.Address;
+                    var atIndex = contact.Address.IndexOf("@", StringComparison.Ordinal);
+                    _nameLabel.Text = atIndex >= 0 ? contact.Address.Substring(0, atIndex) : contact.Address;
                 }
 
-                if (message.Time > 0)
+                if (contact.Time > 0)
                 {
                     _dateLabel.Visibility = ViewStates.Visible;
-                    _dateLabel.Text = Utility.ToDateTime(message.Time).ToString(Utils.Utils.DateFormat);
+                    _dateLabel.Text = Utility.ToDateTime(contact.Time).ToString(Utils.Utils.DateFormat);
                 }
                 else
                 {
                     _dateLabel.Visibility = ViewStates.Invisible;
                 }
 
-                if (message.UnreadCount > 0)
+                if (contact.UnreadCount > 0)
                 {
                     _unreadCountLabel.Visibility = ViewStates.Visible;
-                    _unreadCountLabel.Text = message.UnreadCount.ToString();
+                    _unreadCountLabel.Text = contact.UnreadCount.ToString();
                     _envelopeImage.Visibility = ViewStates.Visible;
                     _nameLabel.Typeface = Utils.Fonts.Singleton.Bold;
                 }
@@ -68,9 +68,9 @@ namespace SylaTor.Adapters
                     _unreadCountLabel.Visibility = ViewStates.Gone;
                 }
 
-                if (message.Image != null)
+                if (contact.Image != null)
                 {
-                    _avatarImage.SetImageBitmap(Utility.ScaleBitmap(message.Image, _avatarImage.Drawable.IntrinsicWidth, _avatarImage.Drawable.IntrinsicHeight));
+                    _avatarImage.SetImageBitmap(Utility.ScaleBitmap(contact.Image, _avatarImage.Drawable.IntrinsicWidth, _avatarImage.Drawable.IntrinsicHeight));
                 }
                 else
                 {
@@ -78,7 +78,7 @@ namespace SylaTor.Adapters
                 }
 
                 _avatarImage.Visibility = ViewStates.Visible;
-                if (string.IsNullOrEmpty(message.Address) && string.IsNullOrEmpty(message.Name))
+                if (string.IsNullOrEmpty(contact.Address) && string.IsNullOrEmpty(contact.Name))
                 {
                     _avatarImage.Visibility = ViewStates.Gone;
                     _addressLabel.Visibility = ViewStates.Gone;

@@ -104,16 +104,16 @@ namespace SylaTor.Views
 
             _sendButton.Click += SendButtonOnClick;
 
-            var _attachIcon = View.FindViewById<ImageButton>(Resource.Id.messages_attach_icon);
-            _attachIcon.Click += delegate
+            var attachIcon = View.FindViewById<ImageButton>(Resource.Id.messages_attach_icon);
+            attachIcon.Click += delegate
             {
                 _attachLayout.Visibility = _attachLayout.Visibility == ViewStates.Visible
                     ? ViewStates.Gone
                     : ViewStates.Visible;
             };
 
-            var _cc_bcc = View.FindViewById<ImageButton>(Resource.Id.messages_cc_bcc);
-            _cc_bcc.Click += delegate
+            var ccBccButton = View.FindViewById<ImageButton>(Resource.Id.messages_cc_bcc);
+            ccBccButton.Click += delegate
             {
                 _subjectField.Visibility = _subjectField.Visibility == ViewStates.Visible
                     ? ViewStates.Gone
@@ -209,8 +209,8 @@ namespace SylaTor.Views
                 });
             };
 
-            var _delete_file = View.FindViewById<ImageButton>(Resource.Id.messages_delete_audio);
-            _delete_file.Click += delegate
+            var deleteAudioButton = View.FindViewById<ImageButton>(Resource.Id.messages_delete_audio);
+            deleteAudioButton.Click += delegate
             {
                 _afterRecordLayout.Visibility = ViewStates.Gone;
                 if (_newMessageModel.Files.Remove(Path.GetFileName(_recordAudio.RecordedFile.FullPath)))

@@ -99,19 +99,19 @@ namespace SylaTor.Views
 
         #region private methods
 
-        public View SetElementsForDetails(string str)
+        public View SetElementsForDetails(string address)
         {
             View view = _context.LayoutInflater.Inflate(Resource.Layout.headerview, null);
            
             _addressLabel = view.FindViewById<TextView>(Resource.Id.mail_from_text);
-            _addressLabel.Text = str;
+            _addressLabel.Text = address;
             _addressAutoComplete = view.FindViewById<AutoCompleteTextView>(Resource.Id.mail_to_input);
             
 
             _addressAutoComplete.Visibility = ViewStates.Gone;
 
             // When no contact picture is found, the layout's own avatar image stays.
-            Bitmap avatar = Contacts.GetSingleton().GetAvatarForAddress(str);
+            Bitmap avatar = Contacts.GetSingleton().GetAvatarForAddress(address);
             if (null != avatar)
             {
                 ImageView ava = view.FindViewById<ImageView>(Resource.Id.avatar);
@@ -163,11 +163,11 @@ namespace SylaTor.Views
         /// Empty text leaves the current image untouched; otherwise a known address shows its
         /// picture and an unknown one the placeholder.
         /// </summary>
-        private void UpdateAvatar(string str)
+        private void UpdateAvatar(string address)
         {
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(address))
             {
-                Bitmap avatar = Contacts.GetSingleton().GetAvatarForAddress(str);
+                Bitmap avatar = Contacts.GetSingleton().GetAvatarForAddress(address);
                 if (null != avatar)
                     _avatar.SetImageBitmap(avatar);
                 else

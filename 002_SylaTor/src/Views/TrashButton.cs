@@ -58,8 +58,8 @@ namespace SylaTor.Views
 
             // First value of the trash_type styleable, defaulting to large; a value matching
             // neither case leaves _isSmall false.
-            int isSmall = array.GetInteger(0, (int)TrashButtonType.LargeTrash);
-            switch (isSmall)
+            int trashType = array.GetInteger(Resource.Styleable.trash_type_type, (int)TrashButtonType.LargeTrash);
+            switch (trashType)
             {
                 case (int)TrashButtonType.LargeTrash:
                     _isSmall = false;

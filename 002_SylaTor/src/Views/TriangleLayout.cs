@@ -43,10 +43,10 @@ namespace SylaTor.Views
             SetWillNotDraw(false);
             BackgroundColor = new Color(221, 221, 221);
             TypedArray array = context.ObtainStyledAttributes(attrs, Resource.Styleable.which_side);
-            string str = array.GetString(0);
-            if (str != null)
+            string side = array.GetString(Resource.Styleable.which_side_side);
+            if (side != null)
             {
-                switch (str)
+                switch (side)
                 {
                     case "left":
                         _preferredSide = Side.Left;

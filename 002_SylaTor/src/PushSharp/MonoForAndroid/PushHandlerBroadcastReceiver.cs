@@ -104,16 +104,16 @@ namespace PushSharp.MonoForAndroid
                 notification.Flags = NotificationFlags.AutoCancel;
                 var alert = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
                 notification.Sound = alert;
-                var intent1 = new Intent(this, typeof (SylaTor.Activities.SignInActivity));
+                var signInIntent = new Intent(this, typeof (SylaTor.Activities.SignInActivity));
 
                 // The id is stored as text: a stored "4" posts notification 4 and then saves "5",
                 // so the next announcement does not replace this one.
-                var notificaionId = Convert.ToInt32(sp["notifid"]);
+                var notificationId = Convert.ToInt32(sp["notifid"]);
                 notification.SetLatestEventInfo(this, title, text,
-                    PendingIntent.GetActivity(this, 0, intent1, 0));
-                notificationManager.Notify(notificaionId, notification);
+                    PendingIntent.GetActivity(this, 0, signInIntent, 0));
+                notificationManager.Notify(notificationId, notification);
 
-                sp["notifid"] = (++notificaionId).ToString();
+                sp["notifid"] = (++notificationId).ToString();
             }
             else if(!string.IsNullOrEmpty(update))
             {
