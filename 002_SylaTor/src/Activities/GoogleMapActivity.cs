@@ -315,8 +315,7 @@ namespace SylaTor.Activities
 					imm.ToggleSoftInput (ShowFlags.Forced, HideSoftInputFlags.None);
 				};
 
-				var tmp = sp.Tutorial | mode;
-				sp.Tutorial = (uint)tmp;
+				sp.Tutorial = (uint)(sp.Tutorial | mode);
 			}
 		}
 

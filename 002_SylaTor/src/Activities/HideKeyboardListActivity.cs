@@ -131,7 +131,7 @@ namespace SylaTor.Activities
             var inputMethodManager = (InputMethodManager)activity.GetSystemService(InputMethodService);
             if (inputMethodManager != null && activity.CurrentFocus != null)
             {
-                inputMethodManager.HideSoftInputFromWindow(activity.CurrentFocus.WindowToken, 0);
+                inputMethodManager.HideSoftInputFromWindow(activity.CurrentFocus.WindowToken, HideSoftInputFlags.None);
             }
         }
 
@@ -166,8 +166,7 @@ namespace SylaTor.Activities
                 XDocument xDoc = RentaTec.Utils.Xml.Xml.ToXDocument(str);
                 RentaTec.Utils.Xml.Error err = RentaTec.Utils.Xml.Xml.GetError(xDoc);
 			
-                var errorno = err.ErrorNo;
-                switch (errorno)
+                switch (err.ErrorNo)
                 {
                     // These codes return the literal text "100" rather than a resource string.
                     case 100:

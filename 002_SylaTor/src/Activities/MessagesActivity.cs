@@ -127,7 +127,7 @@ namespace SylaTor.Activities
 
       _newMessageBottom = new MessageDialogView(this, _model, _header);
       _newMessageBottom.SendingFinished += Reload;
-      FindViewById<ViewGroup>(Resource.Id.MessagesTopLayout).AddView(_newMessageBottom.View, 1, new LinearLayout.LayoutParams(-2, -2, 0.1f));
+      FindViewById<ViewGroup>(Resource.Id.MessagesTopLayout).AddView(_newMessageBottom.View, 1, new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, 0.1f));
 
       // Set messages list
       _pullToRefresh = ListView as PullToRefreshListView;
@@ -604,11 +604,11 @@ namespace SylaTor.Activities
           // Refresh adapter
           RefreshAdapter();
 
-          var adatper = ListView as PullToRefreshListView;
+          var listView = ListView as PullToRefreshListView;
           // Refresh list if it defined as Android-Belnevik list
-          if (adatper != null)
+          if (listView != null)
           {
-            RunOnUiThread(adatper.OnRefreshComplete);
+            RunOnUiThread(listView.OnRefreshComplete);
           }
           break;
         case "Message":
@@ -804,10 +804,10 @@ namespace SylaTor.Activities
             }
             else
             {
-              var adatper = ListView as PullToRefreshListView;
-              if (adatper != null)
+              var listView = ListView as PullToRefreshListView;
+              if (listView != null)
               {
-                RunOnUiThread(adatper.OnRefreshComplete);
+                RunOnUiThread(listView.OnRefreshComplete);
               }
             }
 
@@ -1112,7 +1112,7 @@ namespace SylaTor.Activities
           _model.InfoXml.Location[1] = new string(_model.InfoXml.Location[1].Where(ch => char.IsDigit(ch) || ch == ',' || ch == '.' || ch == '-').ToArray());
           _model.InfoXml.Location[1] = _model.InfoXml.Location[1].Replace(',', '.');
           var lonFile = Double.Parse(_model.InfoXml.Location[1], CultureInfo.InvariantCulture);
-          var location2 = new Location("userloc")
+          var messageLocation = new Location("userloc")
           {
             Latitude = latFile,
             Longitude = lonFile
@@ -1120,7 +1120,7 @@ namespace SylaTor.Activities
           _model.InfoXml.Location[2] = new string(_model.InfoXml.Location[2].Where(ch => char.IsDigit(ch) || ch == ',' || ch == '.').ToArray());
           _model.InfoXml.Location[2] = _model.InfoXml.Location[2].Replace(',', '.');
           var radius = Double.Parse(_model.InfoXml.Location[2], CultureInfo.InvariantCulture);
-          _model.LocationDecrypt = location2.DistanceTo(location) < radius;
+          _model.LocationDecrypt = messageLocation.DistanceTo(location) < radius;
           (GetSystemService(LocationService) as LocationManager).RemoveUpdates(this);
         }
       }

@@ -657,7 +657,7 @@ namespace SylaTor.Adapters
                 : _activity.Resources.GetDrawable(Resource.Drawable.lockpatternIconDeselected));
             holder.TextLabel.Visibility = ViewStates.Gone;
             holder.TimeLabel.Text = message.Time.ToDateTime().ToString("HH:mm");
-            holder.ExpirationLabel.TextFormatted = (ICharSequence)message.Expire.ToRemaining();
+            holder.ExpirationLabel.TextFormatted = message.Expire.ToRemaining();
 
             if (holder.DecryptLongClickHandler != null)
             {
@@ -746,7 +746,7 @@ namespace SylaTor.Adapters
             holder.TimeLabel.Text = message.Time.ToDateTime().ToString("HH:mm");
             if (message.Expire > 0 && message.Box != "secure")
             {
-                holder.ExpirationLabel.TextFormatted = (ICharSequence)message.Expire.ToRemaining();
+                holder.ExpirationLabel.TextFormatted = message.Expire.ToRemaining();
                 holder.ExpirationLabel.Visibility = ViewStates.Visible;
             }
             else
@@ -817,7 +817,7 @@ namespace SylaTor.Adapters
             holder.CheckMarkImage.Visibility = ViewStates.Visible;
 
             holder.TimeLabel.Text = message.Time.ToDateTime().ToString("HH:mm");
-            holder.ExpirationLabel.TextFormatted = (ICharSequence)message.Expire.ToRemaining();
+            holder.ExpirationLabel.TextFormatted = message.Expire.ToRemaining();
 
             holder.TrashButton.Visibility = ViewStates.Invisible;
             holder.TrashButton.ClickedEvent += (sender, args) =>
@@ -877,7 +877,7 @@ namespace SylaTor.Adapters
             }
 
             holder.TimeLabel.Text = message.Time.ToDateTime().ToString("HH:mm");
-            holder.ExpirationLabel.TextFormatted = (ICharSequence)message.Expire.ToRemaining();
+            holder.ExpirationLabel.TextFormatted = message.Expire.ToRemaining();
 
             holder.TrashButton.Visibility = ViewStates.Invisible;
             holder.TrashButton.ClickedEvent += (sender, args) =>

@@ -125,15 +125,15 @@ namespace SylaTor.Models
                 // Nine masks, each clearing one nibble, so index must be 0 to 8 or the lookup
                 // throws IndexOutOfRangeException.
                 ulong[] masks = {
-                                    (ulong) 0xfffffffffffffff0, 
-                                    (ulong) 0xffffffffffffff0f,
-                                    (ulong) 0xfffffffffffff0ff,
-                                    (ulong) 0xffffffffffff0fff,
-                                    (ulong) 0xfffffffffff0ffff,
-                                    (ulong) 0xffffffffff0fffff,
-                                    (ulong) 0xfffffffff0ffffff,
-                                    (ulong) 0xffffffff0fffffff,
-                                    (ulong) 0xfffffff0ffffffff
+                                    0xfffffffffffffff0, 
+                                    0xffffffffffffff0f,
+                                    0xfffffffffffff0ff,
+                                    0xffffffffffff0fff,
+                                    0xfffffffffff0ffff,
+                                    0xffffffffff0fffff,
+                                    0xfffffffff0ffffff,
+                                    0xffffffff0fffffff,
+                                    0xfffffff0ffffffff
                                 };
                 Sequence &= masks[index];
                 // After clearing, XOR acts as OR, and a value above 15 spills into higher nibbles.

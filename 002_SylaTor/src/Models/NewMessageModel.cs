@@ -54,14 +54,12 @@ namespace SylaTor.Models
                 // text. Returns null when no location is set.
                 if (Location != null)
                 {
-                    string[] encryptedLocation =
-                        new string[]
+                    return new string[]
                         {
                             securityLib.EncryptInfo(Location.Latitude.ToString()),
                             securityLib.EncryptInfo(Location.Longitude.ToString()),
                             securityLib.EncryptInfo(Location.Radius.ToString())
                         };
-                    return encryptedLocation;
                 }
                 return null;
             }
